@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EnemyDisplayClass
+{
+    
+    public int enmeyID;
+    
+    public int magic;
+}

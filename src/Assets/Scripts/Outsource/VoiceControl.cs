@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using DG.Tweening;
+using UnityEngine.UI;
+
+public class VoiceControl : MonoBehaviour
+{
+	public NPCClass nc;
+
+	public void Click()
+	{
+		nc.VoiceClicked();
+	}
+}

@@ -1,0 +1,79 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class BWTest : MonoBehaviour
+{
+    static string[] SentiWords;
+
+    IEnumerator LoadWWW()
+    {
+        WWW www;
+
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            www = new WWW(Application.streamingAssetsPath + "/BadWord.txt");
+        }
+        else
+        {
+            www = new WWW("file://" + Application.streamingAssetsPath + "/BadWord.txt");
+        }
+
+        yield return www;
+
+        if (!www.Equals("") && !www.Equals(null))
+        {
+            SentiWords = www.text.Split('、', ',', '\n');
+        }
+    }
+
+
+    // Use this for initialization
+    void Start()
+    {
+        if (SentiWords == null)
+        {
+            StartCoroutine("LoadWWW");
+        }
+    }
+
+    public static string CheckBadWord(string t)
+    {
+        if (SentiWords == null)
+        {
+            return t;
+        }
+        for (int i = 0; i < SentiWords.Length; i++)
+        {
+            if (SentiWords[i] == "" || SentiWords[i] == null)
+            {
+                continue;
+            }
+            else
+            {
+                if (t.Contains(SentiWords[i]) || t == SentiWords[i])
+                {
+                    Debug.Log("包含敏感词汇:" + SentiWords[i] + "," + "需要进行替换");
+                    string s = t;
+                    //把所有敏感词汇替换成*
+                    int r = SentiWords[i].ToCharArray().Length;
+                    string ss = "";
+                    for (int q = 0; q < r; q++)
+                    {
+                        ss = ss + "*";
+
+                    }
+                    Debug.Log(s.Replace(SentiWords[i], ss));
+                    s = s.Replace(SentiWords[i], ss);
+                    t = s;
+
+                }
+                t = t.Replace(SentiWords[i], "*");
+            }
+        }
+
+        //返回最终过滤掉的名字
+        return t;
+
+    }
+}
