@@ -575,6 +575,10 @@ public class CraftUIControl : MonoBehaviour
         CraftTab[mode].GetComponent<Button>().interactable = false;
         AvailableGearDisplay.Display(GearCode);
     }
+    public void ResetGearTab()//show the tab on display again
+    {
+        AvailableGearDisplay.Display(DisplayingGearCode);
+    }
     public void SetAllSubFramDisable()
     {
         AF.UI_s.Craft_stuff.SetActive(false);

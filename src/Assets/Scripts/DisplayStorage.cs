@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Spine;
-using Spine.Unity;
 
 // this class should belong to the storage UI
 // It helps to create the right amount of buttons and display them in the right order
@@ -14,6 +12,7 @@ public class DisplayStorage : MonoBehaviour
     public List<GameObject> Buttons;
     public GameObject Scrollbar;
     public int Mode;
+    public static class STORAGEMODE { public const int OnlySeeStorage = 11; }//a view-only mode, none of 0-10 below
     public int GearPosition;
     public Sprite Sprite_null;
     public int highlightNum;

@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Spine;
-using Spine.Unity;
-using UnityEngine.EventSystems;
 public class ForgeAnimator : MonoBehaviour
 {
     public Vector3 Partical0;

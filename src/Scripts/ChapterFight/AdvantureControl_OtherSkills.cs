@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 public partial class AdvantureControl
 {
     IEnumerator OtherSkills(bool IsStaff, bool hitself, int skillID)

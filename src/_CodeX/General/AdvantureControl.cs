@@ -1,10 +1,8 @@
-using BerserkPixel.Healthbar.PieSlice;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static UnityEngine.GraphicsBuffer;
 
 public partial class AdvantureControl : MonoBehaviour
 {

@@ -175,7 +175,7 @@ public class CharacterAnimator : MonoBehaviour
     }
     #endregion
     #region skills animation
-    public void ItemGrabWave(float speed, bool lefthand, bool leftside, bool wave, Sprite Item)
+    public void ItemGrabWave(float speed, bool lefthand, bool leftside, bool wave, Sprite Item = null)
     {
         CloseCurrentCoroutine();
         coroutine = AniIE_GrabAndWave(speed, lefthand, leftside, wave, Item);

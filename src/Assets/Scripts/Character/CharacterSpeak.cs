@@ -22,7 +22,7 @@ public class CharacterSpeak : MonoBehaviour
         if (g != null)
             g.transform.position = transform.position + new Vector3(0, 30, 0) + PositionAdjust;
     }
-    public void Speak(string line, float Speed, bool SelfDestroy)
+    public void Speak(string line, float Speed = 0.5f, bool SelfDestroy = true)
     {
         if (g != null)
             Destroy(g);

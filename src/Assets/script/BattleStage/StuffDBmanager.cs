@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Mono.Data.Sqlite;
 using UnityEngine;
 using UnityEngine.UI;
 

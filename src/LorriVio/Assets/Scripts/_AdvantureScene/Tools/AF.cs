@@ -61,6 +61,9 @@ public class AF : MonoBehaviour
          1001,
          1101
         };
+    public enum GearType { staff = 3, Shield = 7, Head = 8, Body = 9, Accessory = 10, ItemStart = 11 }//index into GearCode
+    public enum CraftItemType { furnace = 0, forge = 1, handwork = 2, magic = 3, advanture = 4 }//ItemCode, as ItemName
+    public enum GearSyS { GearWorkload = 15 }//column of Gear()
     public static int[] SkillCode =
            {
          0,

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+// Moves from one point to another (speed 1 = in one second), then stops.
+public class Self_moveLerp : MonoBehaviour
+{
+    private Vector3 from, to;
+    private float speed, t;
+    private bool moving;
+
+    public void act(Vector3 from, Vector3 to, float speed)
+    {
+        this.from = from;
+        this.to = to;
+        this.speed = speed;
+        t = 0;
+        moving = true;
+        transform.position = from;
+    }
+
+    void Update()
+    {
+        if (!moving) return;
+        t += speed * Time.deltaTime;
+        transform.position = Vector3.Lerp(from, to, t);
+        if (t >= 1)
+        {
+            moving = false;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// The outline around a sprite: shown while enabled, in this color.
+public class SpriteOutline : MonoBehaviour
+{
+    public Color color = Color.white;
+}
