@@ -52,7 +52,7 @@ public static class Blank
 
     static bool Serialized(FieldInfo f)
     {
-        if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
+        if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false))
         {
             return false;
         }

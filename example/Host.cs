@@ -23,7 +23,8 @@ public static class Host
   key NAME                   press a key (KeyCode name: F5, Escape, Space, Alpha1 ...) or a mouse button
                              (mouse0, mouse1, mouse2) for one frame
   wait SECONDS               run frames for that much unscaled time
-  look                       print ""name: text"" for every active object that shows a text, in hierarchy order
+  look                       print ""name: text"" for every active object that shows a text (a Text or an
+                             InputField), in hierarchy order; line breaks print as "" / ""
   help                       this text
   quit                       end";
 
@@ -49,7 +50,7 @@ public static class Host
             {
                 e = e.InnerException;
             }
-            output.AppendLine("error: " + e.GetType().Name + ": " + e.Message);
+            output.AppendLine("error: " + e.GetType().Name + ": " + e.Message + (e is ArgumentException ? "" : Where(e)));
         }
         lock (UnityEngine.Engine.Errors)
         {
@@ -287,8 +288,8 @@ public static class Host
         }
     }
 
-    // "name: text" for every enabled Text with something to show on an active object; a text's line
-    // breaks print as " / ".
+    // "name: text" for every enabled Text (and InputField) with something to show on an active object;
+    // a text's line breaks print as " / ".
     public static string Look()
     {
         var output = new StringBuilder();
@@ -303,6 +304,13 @@ public static class Host
                 if (t.enabled && !string.IsNullOrEmpty(t.text) && t.text.Trim().Length > 0)
                 {
                     output.AppendLine(go.name + ": " + t.text.Replace("\r", "").Replace("\n", " / "));
+                }
+            }
+            foreach (InputField f in go.GetComponents<InputField>())
+            {
+                if (f.enabled && !string.IsNullOrEmpty(f.text))
+                {
+                    output.AppendLine(go.name + ": " + f.text.Replace("\r", "").Replace("\n", " / "));
                 }
             }
         }

@@ -4,10 +4,18 @@ using UnityEngine.SceneManagement;
 
 // Starts the game as the host: registers the scenes, loads "Start" and runs a frame, then reads one
 // command a line from stdin (Host.Usage) until "quit", the end of input or Application.Quit.
+// Option: --save DIR keeps the save and PlayerPrefs in DIR (Application.persistentDataPath).
 public static class Program
 {
     public static int Main(string[] args)
     {
+        for (int i = 0; i + 1 < args.Length; i++)
+        {
+            if (args[i] == "--save")
+            {
+                Application.persistentDataPath = args[i + 1];
+            }
+        }
         Host.RegisterScenes();
         if (Environment.GetEnvironmentVariable("EXAMPLE_REPORT") != null)
         {

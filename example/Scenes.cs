@@ -30,6 +30,8 @@ public static partial class Scenes
     static void BuildStart()
     {
         Begin();
+        // the title screen runs at normal speed, even when the pause menu left the game stopped
+        Time.timeScale = 1;
         EnsurePlatform();
         GameObject canvas = Root("Canvas");
         canvas.AddComponent<RectTransform>();
@@ -61,7 +63,6 @@ public static partial class Scenes
     {
         Begin();
         EnsurePlatform();
-        Blank.Sizes["ShowControl.Particals"] = 6;
         Blank.Sizes["Petchoose.PetSprites"] = 8;
 
         GameObject map = Root("map");
@@ -230,17 +231,6 @@ public static partial class Scenes
         return go.transform;
     }
 
-    static T Add<T>(GameObject go) where T : Component
-    {
-        return Blank.Add<T>(go);
-    }
-
-    // A plain scene object with the leaf parts, inside its frame (see Blank.Object).
-    static GameObject Thing(string name, Transform parent)
-    {
-        return Blank.Object(name, parent);
-    }
-
     // A speech bubble: LineLocator.Text is the child "Text" (Text + AudioSource); "End" is the
     // bouncing mark shown when the line is complete.
     static GameObject LinePrefab(string name)
@@ -265,7 +255,7 @@ public static partial class Scenes
     {
         GameObject go = Child(name, parent);
         SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
-        go.AddComponent<BoxCollider2D>();
+        go.AddComponent<BoxCollider2D>().size = new Vector2(16, 24);
         go.AddComponent<SpriteOutline>().enabled = false;
         go.AddComponent<Self_randommove>();
         CharacterAnimator ca = go.AddComponent<CharacterAnimator>();
@@ -281,14 +271,16 @@ public static partial class Scenes
         return go;
     }
 
+    // A hand is the held item's sprite itself (the scripts reach it with GetComponentInChildren while the
+    // hand is hidden, which finds the object's own components); hidden until an animation shows it.
     static GameObject Hand(string name, Transform parent, bool left)
     {
         GameObject hand = Child(name, parent);
+        hand.AddComponent<SpriteRenderer>();
+        hand.AddComponent<SpriteOutline>().enabled = false;
         Weaponwave w = hand.AddComponent<Weaponwave>();
         w.left = left;
-        GameObject held = Child("Item", hand.transform);
-        held.AddComponent<SpriteRenderer>();
-        held.AddComponent<SpriteOutline>().enabled = false;
+        hand.SetActive(false);
         return hand;
     }
 

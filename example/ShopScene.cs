@@ -74,7 +74,7 @@ public static partial class Scenes
         Transform ui = canvas.transform;
 
         ItemListAssets(il);
-        BuildFloor(sig, us);
+        BuildFloor(sig);
 
         us.ShopItemGenerator = floor;
         us.money = Label("money", ui, "");
@@ -104,7 +104,7 @@ public static partial class Scenes
         siu.Buttons = new List<Button>();
         for (int i = 0; i < 3; i++)
         {
-            GameObject b = Thing("Buttons[" + i + "]", upgrade.transform);
+            GameObject b = Blank.Object("Buttons[" + i + "]", upgrade.transform);
             siu.Buttons.Add(b.GetComponent<Button>());
             ShopItemUpgrade_button sub = b.AddComponent<ShopItemUpgrade_button>();
             sub.level = i == 0 ? 1 : 2;
@@ -119,6 +119,9 @@ public static partial class Scenes
         crObject.AddComponent<RectTransform>();
         CraftResult cr = crObject.AddComponent<CraftResult>();
         cr.DS = ds;
+        GameObject shown = Blank.Object("Display", crObject.transform);
+        shown.AddComponent<SpriteOutline>().enabled = false;
+        cr.Display = shown.GetComponent<SpriteRenderer>();
         GameObject skill = SkillPanel(ui);
         GameObject tutor = Panel("Tutor_UI", ui);
         tutor.AddComponent<TutorUI>();
@@ -135,7 +138,7 @@ public static partial class Scenes
         tc.sprites = new List<GameObject>();
         for (int i = 0; i < 3; i++)
         {
-            GameObject s = Thing("sprites[" + i + "]", speedSet.transform);
+            GameObject s = Blank.Object("sprites[" + i + "]", speedSet.transform);
             s.AddComponent<SpriteOutline>();
             tc.sprites.Add(s);
         }
@@ -153,7 +156,7 @@ public static partial class Scenes
         ua.Mission_text = new List<Text>();
         for (int i = 0; i < 4; i++)
         {
-            GameObject m = Thing("Mission_text[" + i + "]", advUI.transform);
+            GameObject m = Blank.Object("Mission_text[" + i + "]", advUI.transform);
             ua.Mission_text.Add(m.AddComponent<Text>());
             m.AddComponent<Outline>();
             m.AddComponent<MissionFianal>();
@@ -329,10 +332,11 @@ public static partial class Scenes
         cuc.GearInfo = Texts("GearInfo", gear, 7);
         cuc.Material = Texts("Material", gear, 3);
         cuc.MaterialNeed = Texts("MaterialNeed", gear, 3);
+        // buttons that carry their own label (the scripts reach it with GetComponentInChildren)
         cuc.CraftButton = Blank.Object("CraftButton", gear);
-        Label("Label", cuc.CraftButton.transform, "");
+        cuc.CraftButton.AddComponent<Text>();
         cuc.AutoButton = Blank.Object("AutoButton", gear);
-        Label("Label", cuc.AutoButton.transform, "");
+        cuc.AutoButton.AddComponent<Text>();
         cuc.element = Blank.Object("element", gear);
         cuc.element.AddComponent<Element>();
 
@@ -604,7 +608,7 @@ public static partial class Scenes
 
     //----------------------------------the shop floor----------------------------------
 
-    static void BuildFloor(ShopItemGenerator sig, UI_shop us)
+    static void BuildFloor(ShopItemGenerator sig)
     {
         List<Vector3> Row(float y)
         {
@@ -656,7 +660,9 @@ public static partial class Scenes
             cc.LP = Child("LP", t.transform);
             cc.LP.tag = "LP";
             cc.LP.transform.localPosition = new Vector3(0, 10, 0);
-            cc.LP.AddComponent<BoxCollider2D>().enabled = false;
+            BoxCollider2D spot = cc.LP.AddComponent<BoxCollider2D>();
+            spot.size = new Vector2(24, 24);
+            spot.enabled = false;
             cc.bar = Child("bar", t.transform);
             cc.bar.AddComponent<SpriteRenderer>();
             cc.bar_rate = Child("bar_rate", cc.bar.transform);
@@ -678,34 +684,34 @@ public static partial class Scenes
             {
                 case 0:
                     FurnaceAnimator fa = t.AddComponent<FurnaceAnimator>();
-                    fa.LeftObject = Thing("LeftObject", t.transform);
+                    fa.LeftObject = Blank.Object("LeftObject", t.transform);
                     fa.LeftObject.AddComponent<Self_resize>().enabled = false;
-                    fa.RightObject = Thing("RightObject", t.transform);
+                    fa.RightObject = Blank.Object("RightObject", t.transform);
                     fa.RightObject.AddComponent<Self_resize>().enabled = false;
-                    fa.Partical = Thing("Partical", t.transform);
+                    fa.Partical = Blank.Object("Partical", t.transform);
                     fa.Partical.SetActive(false);
                     break;
                 case 1:
                     ForgeAnimator fg = t.AddComponent<ForgeAnimator>();
-                    fg.CraftGear = Thing("CraftGear", t.transform);
+                    fg.CraftGear = Blank.Object("CraftGear", t.transform);
                     fg.CraftGear.SetActive(false);
                     break;
                 case 2:
                     CraftTableAnimator ct = t.AddComponent<CraftTableAnimator>();
-                    ct.Box = Thing("Box", t.transform);
+                    ct.Box = Blank.Object("Box", t.transform);
                     ct.Box.AddComponent<Self_resize>().enabled = false;
-                    ct.Bottle = Thing("Bottle", t.transform);
+                    ct.Bottle = Blank.Object("Bottle", t.transform);
                     ct.Bottle.AddComponent<Self_resize>().enabled = false;
                     break;
                 case 3:
                     MagicAnimator ma = t.AddComponent<MagicAnimator>();
-                    ma.Partical0 = Thing("Partical0", t.transform);
+                    ma.Partical0 = Blank.Object("Partical0", t.transform);
                     ma.Partical0.SetActive(false);
-                    ma.Partical1 = Thing("Partical1", t.transform);
+                    ma.Partical1 = Blank.Object("Partical1", t.transform);
                     ma.Partical1.SetActive(false);
-                    ma.Crystal = Thing("Crystal", t.transform);
+                    ma.Crystal = Blank.Object("Crystal", t.transform);
                     ma.Crystal.AddComponent<Self_randommove>();
-                    ma.Gear = Thing("Gear", t.transform);
+                    ma.Gear = Blank.Object("Gear", t.transform);
                     ma.Gear.AddComponent<SpriteOutline>().enabled = false;
                     ma.Gear.AddComponent<Self_randommove>();
                     ma.Gear.SetActive(false);
@@ -714,6 +720,7 @@ public static partial class Scenes
                     HayAnimator ha = t.AddComponent<HayAnimator>();
                     ha.horse = Child("horse", t.transform);
                     ha.horse.AddComponent<SpriteRenderer>();
+                    ha.horse.AddComponent<Animator>();
                     ha.horse.AddComponent<HorseAnimator>();
                     ha.horse.AddComponent<Self_randommove>();
                     ha.horse_goout = new Vector3(-40, 0, 0);
@@ -775,7 +782,15 @@ public static partial class Scenes
             staff.Add(c);
         }
         SetList(il, "Char_prefab", staff);
-        SetList(il, "Enemy_prefab", Things("Enemy_prefab", 80, "enemy", typeof(EnemyAnimator), typeof(Self_shaking)));
+        List<GameObject> enemies = Things("Enemy_prefab", 80, "enemy", typeof(EnemyAnimator), typeof(Self_shaking));
+        for (int i = 0; i < enemies.Count; i++)
+        {
+            // the enemy each shows; 77-79 are the big bosses (79 is enemy 178)
+            EnemyAnimator ea = enemies[i].GetComponent<EnemyAnimator>();
+            ea.EnemyID = i == 79 ? 178 : i;
+            ea.BigBoss = i >= 77;
+        }
+        SetList(il, "Enemy_prefab", enemies);
         SetList(il, "Mine", Things("Mine", 10, "mine", typeof(MineAndTree), typeof(Self_shaking)));
         SetList(il, "Tree", Things("Tree", 10, "tree", typeof(MineAndTree), typeof(Self_shaking)));
         SetList(il, "Chest", Things("Chest", 2, "chest", typeof(Chest_Adv), typeof(Self_shaking)));

@@ -285,8 +285,12 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            var list = new List<T>();
-            Collect(this, includeInactive, list);
+            // Unity searches the object itself whatever the flag, then its active (or all) children
+            var list = new List<T>(GetComponents<T>());
+            foreach (Transform child in transform.children)
+            {
+                Collect(child.gameObject, includeInactive, list);
+            }
             return list.ToArray();
         }
 

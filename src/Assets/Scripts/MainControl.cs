@@ -33,6 +33,11 @@ public class MainControl : MonoBehaviour
 
     void Start()
     {
+        //a new game's purse: what the tutorial's first two purchases cost (craft table, chest)
+        if (AF.User.user.tutorial == 0 && getmoney() == 0)
+        {
+            AF.User.user.money = int.Parse(AF.Sys.ShopItem()[2][8]) + int.Parse(AF.Sys.ShopItem()[5][8]);
+        }
         AF.UI_s.money.text = getmoney().ToString();
     }
 

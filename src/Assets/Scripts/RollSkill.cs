@@ -2,14 +2,14 @@ using System.Collections.Generic;
 using UnityEngine;
 
 //Battle rules of statuses and passive skills (AF.RS).
-//Statuses (Status table): 0..11 harmful (0 poison, 7 death countdown), 12..22 helpful (12 regeneration), 23.. battle states.
+//Statuses (Status table): 0..11 harmful (0 poison, 7 doom countdown, 8 burn), 12..22 helpful (12 regeneration), 23.. battle states.
 public class RollSkill : MonoBehaviour
 {
     //skills 273..284 ward off the harmful statuses 0..11
     const int WardSkill = 273;
     //skill 225: max HP +20%, 233: DEF +20%, 234: MDEF +20%
     //skills 230/231/232: hit +10/20/30
-    //skills 294..299: more or fewer enemies, mines, trees, chests, food on adventures
+    //skills 294/295: fewer/more enemies, 296 mines, 297 trees, 298 chests (fewer mimics), 299 food on adventures
 
     public bool PutStatusIntoStuffClass(ref StaffClass sc, int statusCode, int last)
     {
@@ -23,10 +23,20 @@ public class RollSkill : MonoBehaviour
         return true;
     }
 
-    //after a turn: regeneration heals, every status counts down
+    //after a turn: burn hurts, regeneration heals, every status counts down
     //(poison hurts in AdvantureControl.FightAct when the poisoned one acts)
     public void RenewStatusInStuffClass(ref StaffClass sc)
     {
+        if (sc.Status[8] > 0 && sc.HP > 1)
+        {
+            //like poison, burn never kills
+            int burn = (int)(sc.Attribute[0] * 0.05f + 0.5f);
+            if (burn < 1)
+                burn = 1;
+            sc.HP -= burn;
+            if (sc.HP < 1)
+                sc.HP = 1;
+        }
         if (sc.Status[12] > 0 && sc.HP > 0)
         {
             int heal = (int)(sc.Attribute[0] * 0.1f + 0.5f);
