@@ -22,9 +22,12 @@ public static class Host
   type OBJECT TEXT           set the text of the InputField on OBJECT and end the edit; then run a frame
   key NAME                   press a key (KeyCode name: F5, Escape, Space, Alpha1 ...) or a mouse button
                              (mouse0, mouse1, mouse2) for one frame
+  mouse X Y                  move the mouse to screen pixel X, Y (0 0 is the bottom left of 1920 x 1080);
+                             then run a frame
   wait SECONDS               run frames for that much unscaled time
   look                       print ""name: text"" for every active object that shows a text (a Text or an
                              InputField), in hierarchy order; line breaks print as "" / ""
+  look OBJECT                print ""name: sprite"" for the picture (Image or SpriteRenderer) of OBJECT
   help                       this text
   quit                       end";
 
@@ -100,12 +103,17 @@ public static class Host
                 Key(words[1]);
                 UnityEngine.Engine.Frame();
                 break;
+            case "mouse":
+                Need(words, 3, "mouse X Y");
+                Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);
+                UnityEngine.Engine.Frame();
+                break;
             case "wait":
                 Need(words, 2, "wait SECONDS");
                 UnityEngine.Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "look":
-                output.Append(Look());
+                output.Append(words.Length > 1 ? LookAt(words[1]) : Look());
                 break;
             case "help":
                 output.AppendLine(Usage);
@@ -264,6 +272,10 @@ public static class Host
         {
             throw new ArgumentException("no active input field named '" + objectName + "'");
         }
+        if (!field.interactable)
+        {
+            throw new ArgumentException("the input field on '" + objectName + "' takes no typing now");
+        }
         field.text = text;
         if (Scenes.EndEdit.TryGetValue(field, out Action endEdit))
         {
@@ -288,7 +300,24 @@ public static class Host
         }
     }
 
-    // "name: text" for every enabled Text (and InputField) with something to show on an active object;
+    // "name: sprite" for each active object that spec means and that shows a picture.
+    static string LookAt(string spec)
+    {
+        var output = new StringBuilder();
+        foreach (GameObject go in Find(spec))
+        {
+            Image image = go.GetComponent<Image>();
+            SpriteRenderer renderer = go.GetComponent<SpriteRenderer>();
+            Sprite sprite = image != null ? image.sprite : renderer != null ? renderer.sprite : null;
+            if (sprite != null)
+            {
+                output.AppendLine(go.name + ": " + sprite.name);
+            }
+        }
+        return output.ToString();
+    }
+
+    // "name: text" for every enabled, not transparent Text (and InputField) with something to show on an active object;
     // a text's line breaks print as " / ".
     public static string Look()
     {
@@ -301,7 +330,7 @@ public static class Host
             }
             foreach (Text t in go.GetComponents<Text>())
             {
-                if (t.enabled && !string.IsNullOrEmpty(t.text) && t.text.Trim().Length > 0)
+                if (t.enabled && t.color.a > 0 && !string.IsNullOrEmpty(t.text) && t.text.Trim().Length > 0)
                 {
                     output.AppendLine(go.name + ": " + t.text.Replace("\r", "").Replace("\n", " / "));
                 }

@@ -112,6 +112,8 @@ public static partial class Scenes
         Petchoose pc = page1.AddComponent<Petchoose>();
         sc.PC = pc;
         pc.Pet = Child("Pet", page1.transform).AddComponent<Image>();
+        Button("PetLeft", page1.transform, () => pc.SetPet(-1));
+        Button("PetRight", page1.transform, () => pc.SetPet(1));
         sc.texts.Add(Label("texts[5]", Button("Random", page1.transform, pc.SetRandomPet), ""));
         sc.texts.Add(Label("texts[6]", Button("Start", page1.transform, sc.SelectPet), ""));
 

@@ -27,6 +27,7 @@ public static partial class Scenes
         GameObject hub = Root("AF");
         AF af = hub.AddComponent<AF>();
         MainControl mc = hub.AddComponent<MainControl>();
+        mc.AdvantureAuto = true; // the auto-repeat adventure button is offered
         ItemList il = hub.AddComponent<ItemList>();
         fomula fo = hub.AddComponent<fomula>();
         StuffDBmanager db = hub.AddComponent<StuffDBmanager>();
@@ -101,13 +102,18 @@ public static partial class Scenes
         GameObject craft = CraftPanel(ui, us);
         GameObject upgrade = Panel("ShopItemUpgrade", ui);
         ShopItemUpgrade siu = upgrade.AddComponent<ShopItemUpgrade>();
+        siu.Upgrades = new List<GameObject>();
         siu.Buttons = new List<Button>();
         for (int i = 0; i < 3; i++)
         {
-            GameObject b = Blank.Object("Buttons[" + i + "]", upgrade.transform);
+            // an option's line holds its buy button: Reset shows only the options that apply
+            GameObject line = Child("Upgrades[" + i + "]", upgrade.transform);
+            siu.Upgrades.Add(line);
+            GameObject b = Blank.Object("Buttons[" + i + "]", line.transform);
             siu.Buttons.Add(b.GetComponent<Button>());
             ShopItemUpgrade_button sub = b.AddComponent<ShopItemUpgrade_button>();
-            sub.level = i == 0 ? 1 : 2;
+            // option i builds table level i + 1 (gear 1102 + i: good, then fast or lucky)
+            sub.level = i + 1;
         }
         GameObject overview = OverviewPanel(ui);
         GameObject detail = DetailPanel(ui);
@@ -235,7 +241,6 @@ public static partial class Scenes
         s["DisplayStorage.Buttons"] = 0;
         s["DisplaySkills.Buttons"] = 0;
         s["DisplayStuffs.Prefabs"] = 0;
-        s["ShopItemUpgrade.Upgrades"] = 3;
         s["ShopItemUpgrade.Texts"] = 18;
         s["ShopItemUpgrade.Sprites"] = 3;
         s["ShopItemUpgrade.Images"] = 12;
@@ -654,7 +659,7 @@ public static partial class Scenes
         {
             GameObject t = Prefab(AF.ItemName[code] + "[" + level + "]");
             t.tag = code == 4 ? "hay" : "CraftItem";
-            t.AddComponent<SpriteRenderer>();
+            t.AddComponent<SpriteRenderer>().sprite = Sprite.Create(t.name);
             CraftControl cc = t.AddComponent<CraftControl>();
             cc.ItemCode = code;
             cc.LP = Child("LP", t.transform);
@@ -743,7 +748,7 @@ public static partial class Scenes
     {
         GameObject c = Prefab(name);
         c.tag = "Chest";
-        c.AddComponent<SpriteRenderer>();
+        c.AddComponent<SpriteRenderer>().sprite = Sprite.Create(name);
         c.AddComponent<AudioSource>();
         c.AddComponent<Self_resize>().enabled = false;
         c.AddComponent<CharacterSpeak>();

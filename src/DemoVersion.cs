@@ -684,11 +684,11 @@ public class CraftUIControl : MonoBehaviour
                     int mcode = int.Parse(AF.Sys.Gear()[int.Parse(AF.User.user.Temp[gearID][10])][17 + i * 2]);
                     int number = int.Parse(AF.Sys.Gear()[int.Parse(AF.User.user.Temp[gearID][10])][18 + i * 2]);
                     AF.User.user.Material[mcode] += number;
-                    AF.UI_s.PutTempInStorageMagic(gearID);
-                    DisplayAvailableTabs();
                 }
                 catch { }
             }
+            AF.UI_s.PutTempInStorageMagic(gearID);
+            DisplayAvailableTabs();
         }
         else
         {

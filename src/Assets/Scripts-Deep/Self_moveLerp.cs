@@ -14,17 +14,22 @@ public class Self_moveLerp : MonoBehaviour
         this.speed = speed;
         t = 0;
         moving = true;
-        transform.position = from;
+        Place(from);
     }
 
     void Update()
     {
         if (!moving) return;
         t += speed * Time.deltaTime;
-        transform.position = Vector3.Lerp(from, to, t);
+        Place(Vector3.Lerp(from, to, t));
         if (t >= 1)
         {
             moving = false;
         }
+    }
+
+    protected virtual void Place(Vector3 p)
+    {
+        transform.position = p;
     }
 }

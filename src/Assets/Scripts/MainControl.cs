@@ -33,12 +33,19 @@ public class MainControl : MonoBehaviour
 
     void Start()
     {
-        //a new game's purse: what the tutorial's first two purchases cost (craft table, chest)
+        //a new game's purse: what the tutorial's first two purchases cost (craft table, chest) and its first craft
         if (AF.User.user.tutorial == 0 && getmoney() == 0)
         {
-            AF.User.user.money = int.Parse(AF.Sys.ShopItem()[2][8]) + int.Parse(AF.Sys.ShopItem()[5][8]);
+            AF.User.user.money = int.Parse(AF.Sys.ShopItem()[2][8]) + int.Parse(AF.Sys.ShopItem()[5][8]) + AF.fomula.CostCalculate(User.FirstStaff, 0);
         }
+        AF.UI_s.petID = AF.User.user.PetID;
         AF.UI_s.money.text = getmoney().ToString();
+        //a new game opens the tutorial at its first page, with only the shop button open
+        if (AF.User.user.tutorial == 0)
+        {
+            AF.UI_s.tutorial(0);
+            SetTutorUI(0);
+        }
     }
 
     //----------------------------------texts and sounds----------------------------------

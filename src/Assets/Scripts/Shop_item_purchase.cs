@@ -78,7 +78,7 @@ public class Shop_item_purchase : MonoBehaviour
 				else {
 					Displays[i - 5].sprite = AF.item.GearList[1121 + level + 1];
 					Descriptions[i].text = "<size=20>" + AF.Sys.ShopItem()[6][AF.LanguageSetting] + "</size>\n" + AF.Sys.ShopItem()[6][AF.LanguageSetting + 4];
-					Prices[i].text = AF.Sys.ShopItem()[6][8];
+					Prices[i].text = (int.Parse(AF.Sys.ShopItem()[6][8]) * (level + 1)).ToString();
 					Prices[i].transform.parent.GetComponent<Button>().interactable = true;
 				}
 			}

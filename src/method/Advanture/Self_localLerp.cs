@@ -1,30 +1,10 @@
 using UnityEngine;
 
 // Moves from one local point to another (speed 1 = in one second), then stops.
-public class Self_localLerp : MonoBehaviour
+public class Self_localLerp : Self_moveLerp
 {
-    private Vector3 from, to;
-    private float speed, t;
-    private bool moving;
-
-    public void act(Vector3 from, Vector3 to, float speed)
+    protected override void Place(Vector3 p)
     {
-        this.from = from;
-        this.to = to;
-        this.speed = speed;
-        t = 0;
-        moving = true;
-        transform.localPosition = from;
-    }
-
-    void Update()
-    {
-        if (!moving) return;
-        t += speed * Time.deltaTime;
-        transform.localPosition = Vector3.Lerp(from, to, t);
-        if (t >= 1)
-        {
-            moving = false;
-        }
+        transform.localPosition = p;
     }
 }

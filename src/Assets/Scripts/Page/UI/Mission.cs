@@ -47,6 +47,7 @@ public class Mission : MonoBehaviour {
 	}
 	public void Reset(MissionClass MC, MissionDisplay md){
 		thisMC = MC;
+		MD = md;
 		List<string> data = new List<string>();
 		if(MC.MissionID == -1){ //隨機任務1
 			if(PlayerPrefs.GetInt("RMFinished") == 1){
@@ -87,7 +88,6 @@ public class Mission : MonoBehaviour {
 			data = AF.Sys.ReadLineNew(MC.MissionID, AF.Sys.Mission());
 		}
 		MissionID = MC.MissionID;
-		MD = md;
 		//NPCS is AF.item.Character's ID;
 		int NPCS;
 		if(MissionID == -1){
