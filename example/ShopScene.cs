@@ -159,6 +159,7 @@ public static partial class Scenes
         advUI.AddComponent<RectTransform>();
         UI_advanture ua = advUI.AddComponent<UI_advanture>();
         ua.ACs = new List<AdvantureControl> { null, null, null, null };
+        ua.AutoCode = new int[] { -1, -1, -1, -1 }; // no lane on auto-repeat
         ua.Mission_text = new List<Text>();
         for (int i = 0; i < 4; i++)
         {
