@@ -46,17 +46,32 @@ public class MainControlTests
     }
 
     [Fact]
-    public void DeliveringAMissionPaysItsRewardAndOpensTheNext()
+    public void DeliveringAMissionPaysCashGearAndAreasAndOpensTheNext()
     {
+        // mission 182: one kill of enemy 7 by anyone; pays C1000, the sword 331 and areas 2..4, opens 205
         Game.InShop(u =>
         {
             u.tutorial = 100;
             u.money = 0;
+            u.Mission[0] = 2;
+            u.Mission[182] = 1;
+            u.ShopItem[0] = Row((5, "1"));
+            u.storage = 10;
+            u.StuffEnemy[7] = new List<string>(new string[58]);
+            for (int i = 0; i < 58; i++)
+            {
+                u.StuffEnemy[7][i] = i == 2 ? "1" : "0";
+            }
         });
         Game.Play("press UI_shop ButtonMission", "press Mission(Clone) Deliver", "wait 1");
-        Assert.Equal(300, AF.User.user.money);
-        Assert.Equal(2, AF.User.user.Mission[0]);
-        Assert.Equal(1, AF.User.user.Mission[1]);
+        Assert.Equal(1000, AF.User.user.money);
+        Assert.Equal(2, AF.User.user.Mission[182]);
+        Assert.Equal(1, AF.User.user.Mission[205]);
+        Assert.NotNull(AF.User.user.Advanture[4]);
+        // the sword lands in the chest, and shows with a crafter
+        string shown = Game.Play("press ShopItemButtons[20] click", "wait 1.5", "press StorageButton(Clone) DisplayGearResult", "look");
+        Assert.Equal("331", AF.User.user.Storage[0][0]);
+        Assert.Contains("Blackwater", shown);
     }
 
     [Fact]

@@ -496,7 +496,7 @@ public class MainControl : MonoBehaviour
         }
     }
 
-    //a gear of base quality, made by the owner
+    //a gear of base quality; the owner is no staff row, so the shop's first staff stands as its crafter
     void GivePlainGear(int gearID)
     {
         List<string> row = AF.Sys.Gear()[gearID];
@@ -506,7 +506,7 @@ public class MainControl : MonoBehaviour
         gear.ATKmin = gear.ATKmax;
         if ((gearID >= AF.GearCode[10] && gearID < AF.GearCode[11]) || (gearID >= 801 && gearID < 850))
             gear.ATKmin = ParseOr(row[12], 0);
-        gear.crafter = AF.User.user.BossID;
+        gear.crafter = User.FirstStaff;
         AF.fomula.GearNameSetter(ref gear);
         AF.fomula.PriceCalculate(ref gear);
         AF.UI_s.PutGearInStorage(gear);
