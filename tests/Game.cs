@@ -16,6 +16,9 @@ public static class Game
         Directory.CreateDirectory(Application.persistentDataPath);
         UnityEngine.Random.InitState(seed);
         Steamworks.SteamUserStats.Achievements.Clear();
+        // the game's statics, as a new run of the program has them
+        AF.OnAdvanturePage = false;
+        AF.Dragable = false;
         if (!registered)
         {
             Host.RegisterScenes();
@@ -40,6 +43,10 @@ public static class Game
         string all = "";
         foreach (string line in lines)
         {
+            if (line == "key F5")
+            {
+                WaitForSave(); // as a player waits while the autosave's icon shows
+            }
             string output = Host.Execute(line);
             Assert.DoesNotContain("error:", output);
             all += output + "\n";
@@ -49,6 +56,16 @@ public static class Game
 
     public static User Saved()
     {
+        WaitForSave();
         return new MyDbpass_User(PlayerPrefs.GetInt("Player")).user;
+    }
+
+    // the autosave writes on a thread of its own
+    static void WaitForSave()
+    {
+        for (int i = 0; i < 1000 && AF.User != null && AF.User.saving; i++)
+        {
+            System.Threading.Thread.Sleep(10);
+        }
     }
 }
