@@ -159,6 +159,20 @@ public class SessionTests
     }
 
     [Fact]
+    public void A_save_in_the_tutorial_opens_it_again_at_its_step_and_the_keys_answer_once_it_is_closed()
+    {
+        Game.InShop(u => { });
+        Play("press UI_shop ButtonShop|press Shop_item_purchase Purchase 2|press Shop_item_purchase Purchase 5");
+        Play("press UI_shop ButtonPurse|press Purse_UI Save|wait 1|scene Start|scene AF");
+        Assert.Contains("Good! Open the", Play("look"));
+        Assert.True(Open(2));
+        Assert.False(Open(4));
+
+        Play("press Tutor_UI Close|key Escape");
+        Assert.True(Shown("Purse_UI"));
+    }
+
+    [Fact]
     public void The_pet_now_and_then_drops_a_coin_else_it_barks()
     {
         Game.InShop(Shop, 3);

@@ -27,6 +27,10 @@ public class MainControl : MonoBehaviour
     //seconds each page of ShowTutorial stays
     const float TutorStep = 4;
 
+    //per tutorial step 0..11: the menu (UI_shop.tutorial) and the page that the step showed when it was reached
+    static readonly int[] TutorMenus = { 0, 0, 1, 2, 2, 0, 4, 1, 1, 5, 3, 2 };
+    static readonly int[] TutorPages = { 0, 2, 3, 5, 7, 12, 13, 15, 20, 23, 32, 33 };
+
     private List<string> infos = new List<string>();
     private List<string[]> waitingMessages = new List<string[]>();
     private int tutorRun;
@@ -40,11 +44,11 @@ public class MainControl : MonoBehaviour
         }
         AF.UI_s.petID = AF.User.user.PetID;
         AF.UI_s.money.text = getmoney().ToString();
-        //a new game opens the tutorial at its first page, with only the shop button open
-        if (AF.User.user.tutorial == 0)
+        //a save in the tutorial opens it where its step stopped: the page and the menu buttons that the step showed
+        if (AF.User.user.tutorial < TutorMenus.Length)
         {
-            AF.UI_s.tutorial(0);
-            SetTutorUI(0);
+            AF.UI_s.tutorial(TutorMenus[AF.User.user.tutorial]);
+            SetTutorUI(TutorPages[AF.User.user.tutorial]);
         }
     }
 
