@@ -645,6 +645,11 @@ public class CraftUIControl : MonoBehaviour
     }
     public void TakeThingsFromCraftList(int gearID, int MyID)
     {
+        //magic: the enchanted gear goes back to the chest, so with no room there it stays in the queue
+        if (ItemCode == 3 && AF.User.user.Storage.Count >= AF.User.user.storage)
+        {
+            return;
+        }
         int tempnum = 0;
         for (int i = 9; i >= 0; i--)
         {
@@ -671,12 +676,6 @@ public class CraftUIControl : MonoBehaviour
         if (ItemCode == 3)
         {
             //magic
-            int count = AF.User.user.Storage.Count;
-            int e = AF.User.user.storage;
-            if (count >= e)
-            {
-                return;
-            }
             for (int i = 0; i <= 1; i++)
             {
                 try

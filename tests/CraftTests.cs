@@ -116,6 +116,14 @@ public class CraftTests
         Assert.Single(u.Storage);
         Assert.Equal(1, u.Material[50]);
         Assert.Equal(1, u.Material[47]);
+
+        // with no room in the chest the enchant stays in the queue, its materials spent
+        Game.InShop(user => { ShopWithSwords(user, 2); user.craftnumber = 2; user.storage = 0; });
+        Game.Play("press ShopItemButtons[12] click", "press DisplayingGearButton(Clone)#0 DisplayGearDetail", "press element Button_DisplayElement 1", "press Craft_UI PutThingIntoCraftList");
+        Game.Play("press DisplayingGearButton(Clone)#0 DisplayGearDetail", "press Craft_UI PutThingIntoCraftList", "press CraftingFrame[1] OnMouseDown");
+        u = SavedNow();
+        Assert.NotEqual("0", u.CraftList[1][12]);
+        Assert.Equal(0, u.Material[50]);
     }
 
     [Fact]
