@@ -46,6 +46,12 @@ public class StaffTests
         Assert.Equal(220, saved.money);
         Assert.Equal(new[] { "381", "351" }, Ids(saved.Storage));
         Assert.Null(saved.Temp[0]);
+
+        // sold from a staff's weapon list: the list's last weapon goes, the shield stays
+        Shop(4, new[] { 501, 301 });
+        Game.Play("press UI_shop ButtonStuff", "press StuffBrief(Clone)#0 ShowStuffDetail", "press GearButtons[0] button", "press CraftResult SecondButtonClicked");
+        Assert.Equal(new[] { "501" }, Ids(AF.User.user.Storage));
+        Assert.Equal(140, AF.User.user.money);
     }
 
     [Fact]
@@ -166,5 +172,10 @@ public class StaffTests
         string after = Game.Play("press UI_shop DragModeStart", "wait 30", "look", "key F5", "wait 1");
         Assert.Contains("Info: Blackwater crafted", after);
         Assert.Equal(new[] { "0", "2", "5" }, Game.Saved().ShopItem[0].Skip(6).Take(3));
+
+        // dragged over Ironfist's table, then dropped on the floor: he goes back to his own
+        Game.Play("press UI_shop DragModeStart", "mouse 454 556", "press Char_prefab[2](Clone) OnMouseDrag", "press Char_prefab[2](Clone) OnMouseDrag", "wait 0.2");
+        Game.Play(Drag("Char_prefab[2](Clone)", 700, 1000));
+        Assert.Equal(new[] { "0", "2", "5" }, AF.User.user.ShopItem[0].Skip(6).Take(3));
     }
 }

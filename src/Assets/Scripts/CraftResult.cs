@@ -312,7 +312,8 @@ public class CraftResult : MonoBehaviour
             return;
         }
         AF.UI_s.Storage.GetComponentInChildren<DisplayStorage>().ResetStorage(ButtonID-1);
-        CreatNewDisplay(DS.Buttons[0].GetComponent<DisplayingGearButton>().GearID, 0);
+        if (AF.UI_s.Gear_result.activeSelf) //else no weapon is left and ResetStorage closed it
+            CreatNewDisplay(DS.Buttons[0].GetComponent<DisplayingGearButton>().GearID, 0);
 
     }
     void SellAll(int ID)

@@ -194,7 +194,7 @@ public class StuffDrag : MonoBehaviour
 	{
 		if(other.gameObject.tag == "LP")
 		{
-			if (other.gameObject == CurrentItem)
+			if (other.transform.parent.gameObject == CurrentItem)
 			{
 				newItem = oldItem;
 			}
