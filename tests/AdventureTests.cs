@@ -97,6 +97,11 @@ public class AdventureTests
         int ore = saved.Advanture[0].Skip(4).Take(3).Sum(int.Parse);
         int wood = saved.Advanture[0].Skip(1).Take(3).Sum(int.Parse);
         Assert.True(ore > 0 && ore % 4 == 0 && wood % 3 == 0, ore + " ores, " + wood + " woods");
+        // each ore counted under its own find, the area's columns 12..14
+        for (int k = 4; k <= 6; k++)
+        {
+            Assert.Equal(saved.Material[int.Parse(AF.Sys.Adv()[0][8 + k])], int.Parse(saved.Advanture[0][k]));
+        }
         Assert.Equal(1, saved.Material[737]);
         Assert.Equal("0", saved.ShopItem[0][11]);
     }
@@ -113,6 +118,12 @@ public class AdventureTests
         Assert.Equal(4, saved.money);
         Assert.Equal("2", saved.Advanture[0][0]);
         Assert.False(GameObject.FindGameObjectsWithTag("hay")[0].GetComponent<CraftControl>().crafting);
+
+        // money again: one Go! runs once and waits for its results
+        AF.MC.setmoney(100);
+        Game.Play("press AF CloseOverallUI", Table, Area, Go, "wait 600", Table, "wait 10", "press Advanture_result close");
+        Assert.Equal(89, AF.User.user.money);
+        Assert.Equal("3", AF.User.user.Advanture[0][0]);
     }
 
     [Fact]
@@ -139,6 +150,14 @@ public class AdventureTests
         Game.Play("wait 5", "key F5");
         Assert.Equal(5, Game.Saved().money);
         Assert.False(GameObject.FindGameObjectsWithTag("hay")[0].GetComponent<CraftControl>().crafting);
+
+        // a restart refused for money leaves the results open, and their Close ends the run once
+        Game.InShop(u => Stable(u, 15), 3);
+        Game.Play(Table, Area, Go, "wait 300", Table, "wait 10");
+        Assert.Contains("OverallText: Not enough money!", Game.Play("press Advanture_result RestartMission", "look"));
+        string closed = Game.Play("press AF CloseOverallUI", "press Advanture_result close", "look");
+        Assert.Single(closed.Split("came back").Skip(1));
+        Assert.Equal("1", AF.User.user.Advanture[0][0]);
     }
 
     [Fact]

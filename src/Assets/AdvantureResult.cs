@@ -262,6 +262,15 @@ public class AdvantureResult : MonoBehaviour
 
     public void RestartMission()
     {
+        CraftControl craftC = ac.GetComponent<CraftControl>();
+        int Cost = AF.fomula.CostCalculate(craftC.StaffID, 0);
+
+        //refused for money, the run is not ended: the window stays for its Close
+        if (AF.MC.getmoney() < Cost && !TriggerEvent)
+        {
+            AF.MC.ShowOverallUI(AF.MC.GetString(45), AF.MC.GetString(174), AF.MC.GetString(18));
+            return;
+        }
 
         Advantures[ItemID].SetActive(false);
         ac.GetComponent<AdvantureControl>().close();
@@ -274,18 +283,7 @@ public class AdvantureResult : MonoBehaviour
             return;
         }
 
-        CraftControl craftC = ac.GetComponent<CraftControl>();
-        int Cost = AF.fomula.CostCalculate(craftC.StaffID, 0);
-
-        if (AF.MC.getmoney() < Cost)
-        {
-            AF.MC.ShowOverallUI(AF.MC.GetString(45), AF.MC.GetString(174), AF.MC.GetString(18));
-            return;
-        }
-        else
-        {
-            AF.MC.setmoney(AF.MC.getmoney() - Cost);
-        }
+        AF.MC.setmoney(AF.MC.getmoney() - Cost);
 
         if (AF.User.user.ShopItem[ItemID][11] == 0.ToString())
         {

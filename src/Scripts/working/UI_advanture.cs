@@ -328,6 +328,7 @@ public class UI_advanture : MonoBehaviour
         if (AF.MC.getmoney() < c)
         {
             AF.MC.ShowOverallUI(AF.MC.GetString(45), AF.MC.GetString(174), AF.MC.GetString(18));
+            AutoCode[itemID] = -1; //the loop stops: a Go! to this area runs once again
             return;
         }
         AF.MC.setmoney(AF.MC.getmoney() - c);

@@ -62,7 +62,7 @@ public partial class AdvantureControl : MonoBehaviour
                     if (r_num < mine_drop[2] * (CurrentStaff.Attribute[4] / 500 + 1))
                     {
                         iID.Add(int.Parse(AdvantureData[15]));
-                        AF.User.user.Advanture[AdvID][4] = ((int.Parse(AF.User.user.Advanture[AdvID][4])) + 1).ToString();
+                        AF.User.user.Advanture[AdvID][6] = ((int.Parse(AF.User.user.Advanture[AdvID][6])) + 1).ToString();
                     }
                     else if (r_num < ((mine_drop[2] + mine_drop[1]) * (CurrentStaff.Attribute[4] / 500 + 1)))
                     {
@@ -72,7 +72,7 @@ public partial class AdvantureControl : MonoBehaviour
                     else
                     {
                         iID.Add(int.Parse(AdvantureData[13]));
-                        AF.User.user.Advanture[AdvID][6] = ((int.Parse(AF.User.user.Advanture[AdvID][6])) + 1).ToString();
+                        AF.User.user.Advanture[AdvID][4] = ((int.Parse(AF.User.user.Advanture[AdvID][4])) + 1).ToString();
                     }
                 }
                 break;
