@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -136,7 +137,11 @@ public class SessionTests
         Assert.Contains("Welcome", Play("look"));
         Assert.True(Open(4));
         Assert.False(Open(2));
-        Play("press UI_shop ButtonShop|press Shop_item_purchase Purchase 2");
+        // the page names the table as the shop sells it
+        string shop = Regex.Replace(Play("press UI_shop ButtonShop|look"), "<[^>]*>", "");
+        Assert.Contains("Buy a Craft Table", shop);
+        Assert.Contains("Descriptions[2]: Craft Table", shop);
+        Play("press Shop_item_purchase Purchase 2");
         Assert.Contains("buy a <color", Play("look"));
         Play("press Shop_item_purchase Purchase 5");
         Assert.True(Open(2));
