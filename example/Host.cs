@@ -18,7 +18,9 @@ public static class Host
                              active object OBJECT that has it, as a click on a button wired to it would
                              (also OnMouseDown and the other mouse messages); then run a frame.
                              OBJECT is a name, or a path a/b/c (its last names), and #N picks the N-th
-                             (from 0) of the objects that match, in hierarchy order: DisplayingGearButton(Clone)#2
+                             (from 0) of the objects that match, in hierarchy order: DisplayingGearButton(Clone)#2.
+                             While the buttons that the scene wires to METHOD are all off (not interactable or
+                             not active), it says so and calls nothing
   type OBJECT TEXT           set the text of the InputField on OBJECT and end the edit; then run a frame
   key NAME                   press a key (KeyCode name: F5, Escape, Space, Alpha1 ...) or a mouse button
                              (mouse0, mouse1, mouse2) for one frame
@@ -209,6 +211,11 @@ public static class Host
                     continue;
                 }
                 object[] args = argCount == 0 ? null : new[] { Convert(arg, method.GetParameters()[0].ParameterType) };
+                if (!Clickable(c, methodName, args))
+                {
+                    output.AppendLine("the button for " + methodName + " on '" + objectName + "' is off: nothing happens");
+                    return;
+                }
                 object result = method.Invoke(c, args);
                 if (result is System.Collections.IEnumerator routine && c is MonoBehaviour m)
                 {
@@ -222,6 +229,14 @@ public static class Host
             }
         }
         throw new ArgumentException("no component of '" + objectName + "' has a method " + methodName + " taking " + argCount + " argument" + (argCount == 1 ? "" : "s"));
+    }
+
+    // False when the scene wires buttons to this call and none of them can be clicked now (on, on an active object).
+    static bool Clickable(Component c, string method, object[] args)
+    {
+        List<Wired> wires = UnityEngine.Engine.Objects.SelectMany(g => g.GetComponents<Wired>())
+            .Where(w => w.target == c && w.method == method && Equals(w.arg, args?[0])).ToList();
+        return wires.Count == 0 || wires.Any(w => w.GetComponent<Button>().interactable && w.GetComponent<Button>().isActiveAndEnabled);
     }
 
     static MethodInfo FindMethod(System.Type type, string name, int argCount)

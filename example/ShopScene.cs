@@ -219,6 +219,39 @@ public static partial class Scenes
         mc.OverallText = Label("OverallText", overall.transform, "");
         mc.OverallButton = Label("OverallButton", Button("OverallButton_frame", overall.transform, mc.CloseOverallUI), "");
         End();
+
+        // the buttons that the game turns on and off, wired to what they call: the menu, the owner's skills,
+        // the adventure lanes, the craft window's upgrade and staff detail, a mission's deliver
+        string[] menu = { "ButtonStuff", "ButtonEnemy", "ButtonShop", "ButtonMission", "GotoAdvanture" };
+        for (int i = 2; i <= 6; i++)
+        {
+            Wire(us.MyGameobjects[i].GetComponent<Button>(), us, menu[i - 2]);
+        }
+        Wire(us.button_move.GetComponent<Button>(), us, "DragModeStart");
+        Shop_Boss_skills sbs = shopUpgrade.GetComponent<ShopUpgradeUI>().Frames[1].GetComponent<Shop_Boss_skills>();
+        int[] skills = { 4, 0, 1, 2, 3, 5, 6 };
+        for (int i = 0; i < skills.Length; i++)
+        {
+            Wire(sbs.Price[i].transform.parent.GetComponent<Button>(), sbs, "Purchase", skills[i]);
+        }
+        for (int i = 0; i < 4; i++)
+        {
+            Wire(ua.Button_text[i].GetComponentInParent<Button>(true), ua, "CallAdvantureResult", i);
+        }
+        CraftUIControl cuc = craft.GetComponent<CraftUIControl>();
+        Wire(cuc.UpgradeButton.transform.parent.GetComponent<Button>(), cuc, "ShowShopItemUpgradeUI");
+        Wire(cuc.StuffDetail.GetComponentInParent<Button>(true), cuc, "Button_StuffDetail");
+        Mission order = mission.GetComponent<MissionDisplay>().prefab.GetComponent<Mission>();
+        Wire(order.deliver, order, "Deliver");
+    }
+
+    // A button wired in the scene file to METHOD of target (with arg, if any).
+    static void Wire(Button button, Component target, string method, object arg = null)
+    {
+        Wired w = button.gameObject.AddComponent<Wired>();
+        w.target = target;
+        w.method = method;
+        w.arg = arg;
     }
 
     static void Sizes()

@@ -57,6 +57,8 @@ public class MainControlTests
             u.Mission[182] = 1;
             u.ShopItem[0] = Row((5, "1"));
             u.storage = 10;
+            // enemy 7 met in a fight (which writes both rows) and beaten once by staff 2
+            u.EnemyAvailable[7] = new List<string> { "0", "0", "0", "0" };
             u.StuffEnemy[7] = new List<string>(new string[58]);
             for (int i = 0; i < 58; i++)
             {

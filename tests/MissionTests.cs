@@ -66,6 +66,10 @@ public class MissionTests
         Game.Play("press UI_shop ButtonMission", "press Mission_UI Reset 1");
         Assert.Contains("Value: 4/5", Game.Play("look"));
         Assert.False(Shown(2).deliver.interactable);
+        // its deliver button is off: the press is refused, nothing taken or paid
+        Assert.Contains("is off", Game.Play("press Mission(Clone)#2 Deliver"));
+        Assert.Equal(4, AF.User.user.Material[4]);
+        Assert.Equal(1, AF.User.user.Mission[3]);
     }
 
     [Fact]
