@@ -387,8 +387,11 @@ public static partial class Scenes
         {
             GameObject frame = Blank.Object("CraftingFrame[" + i + "]", things);
             frame.AddComponent<BoxCollider2D>();
-            CraftingGearOnclick cg = frame.AddComponent<CraftingGearOnclick>();
-            cg.MyID = i;
+            if (i > 0)
+            {
+                // the first frame shows the item in work, which the game gives nothing to take out
+                frame.AddComponent<CraftingGearOnclick>().MyID = i;
+            }
             cuc.CraftingFrame.Add(frame);
             GameObject g = Child("CraftingGear[" + i + "]", frame.transform);
             cuc.CraftingGear.Add(g.AddComponent<SpriteRenderer>());
