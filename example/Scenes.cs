@@ -36,6 +36,10 @@ public static partial class Scenes
         GameObject canvas = Root("Canvas");
         canvas.AddComponent<RectTransform>();
         Label("Title", canvas.transform, "Weapon Shop Fantasy");
+        // a new game, or the saved one
+        Loading loading = Child("Loading", canvas.transform).AddComponent<Loading>();
+        Label("Label", Button("NewGame", canvas.transform, () => loading.Onload("NewGame")), "New game");
+        Label("Label", Button("Continue", canvas.transform, () => loading.Onload("AF")), "Continue");
         End();
     }
 

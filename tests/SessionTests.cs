@@ -54,7 +54,7 @@ public class SessionTests
 
         Play(Sell);
         Assert.Contains("SaveText: Saved!", Play("press UI_shop ButtonPurse|press Purse_UI Save|wait 1|look"));
-        Assert.Contains("money: 1040", Play("scene Start|scene AF|look"));
+        Assert.Contains("money: 1040", Play("scene Start|press Continue Press|wait 1|look"));
     }
 
     [Fact]

@@ -7,7 +7,7 @@ public class StartTests
     public void TheNewGamePageShowsItsTexts()
     {
         Game.Begin();
-        string shown = Game.Play("scene NewGame", "look");
+        string shown = Game.Play("press NewGame Press", "wait 1", "look");
         Assert.Contains("texts[0]: Enter your name", shown);
         Assert.Contains("texts[3]: OK", shown);
     }
