@@ -134,6 +134,7 @@ public static partial class Scenes
         GameObject shopUpgrade = ShopUpgradePanel(ui);
         GameObject purse = Panel("Purse_UI", ui);
         GameObject setting = Panel("UI_setting", ui);
+        Label("Label", Button("Close", setting.transform, () => setting.SetActive(false)), "Close");
         GameObject material = Panel("UI_material", ui);
         DisplayAllMaterial dam = material.AddComponent<DisplayAllMaterial>();
         dam.prefab = Prefab("MaterialPrefab");

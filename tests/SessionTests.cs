@@ -248,5 +248,9 @@ public class SessionTests
         Assert.True(Shown("Purse_UI"));
         Assert.Equal(0, Time.timeScale);
         Assert.True(string.IsNullOrEmpty(AF.MC.NPC.Line.text));
+        // closed, the settings let Esc resume
+        Play("press UI_setting/Close Press|key Escape");
+        Assert.False(Shown("Purse_UI"));
+        Assert.Equal(1, Time.timeScale);
     }
 }
