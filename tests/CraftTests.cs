@@ -171,7 +171,7 @@ public class CraftTests
         string top = Game.Play("press ShopItemButtons[0] click", "look");
         Assert.Contains("text_title: Lucky Furnace", top);
         Assert.Contains("UpgradeButton: Max level", top);
-        Game.Play("press Craft_UI ShowShopItemUpgradeUI");
+        Assert.Contains("is off", Game.Play("press Craft_UI ShowShopItemUpgradeUI"));
         Assert.Contains("no active object", Host.Execute("press Buttons[2] click"));
         User u = SavedNow();
         Assert.Equal("4", u.ShopItem[0][0]);
