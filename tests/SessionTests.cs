@@ -55,7 +55,7 @@ public class SessionTests
 
         Play(Sell);
         Assert.Contains("SaveText: Saved!", Play("press UI_shop ButtonPurse|press Purse_UI Save|wait 1|look"));
-        Assert.Contains("money: 1040", Play("scene Start|scene AF|look"));
+        Assert.Contains("money: 1040", Play("scene Start|press Continue Press|wait 1|look"));
     }
 
     [Fact]
@@ -267,5 +267,9 @@ public class SessionTests
         Assert.True(Shown("Purse_UI"));
         Assert.Equal(0, Time.timeScale);
         Assert.True(string.IsNullOrEmpty(AF.MC.NPC.Line.text));
+        // closed, the settings let Esc resume
+        Play("press UI_setting/Close Press|key Escape");
+        Assert.False(Shown("Purse_UI"));
+        Assert.Equal(1, Time.timeScale);
     }
 }
