@@ -28,7 +28,7 @@ public class MainControl : MonoBehaviour
     const float TutorStep = 4;
 
     //per tutorial step 0..11: the menu (UI_shop.tutorial) and the page that the step showed when it was reached
-    static readonly int[] TutorMenus = { 0, 0, 1, 2, 2, 0, 4, 1, 1, 5, 3, 2 };
+    static readonly int[] TutorMenus = { 0, 0, 1, 2, 2, 0, 4, 1, 1, 5, 3, 8 };
     static readonly int[] TutorPages = { 0, 2, 3, 5, 7, 12, 13, 15, 20, 23, 32, 33 };
 
     private List<string> infos = new List<string>();
@@ -423,7 +423,7 @@ public class MainControl : MonoBehaviour
             }
         }
 
-        //tutorial: first mission opens the shop, the second one the selling
+        //tutorial: first mission opens the shop, the second one the selling, with every menu open as the guide ends
         if (AF.User.user.tutorial == 4)
         {
             AF.User.user.tutorial = 5;
@@ -433,7 +433,7 @@ public class MainControl : MonoBehaviour
         else if (AF.User.user.tutorial == 10)
         {
             AF.User.user.tutorial = 11;
-            AF.UI_s.tutorial(2);
+            AF.UI_s.tutorial(8);
             SetTutorUI(33);
         }
     }
