@@ -239,7 +239,7 @@ public static class Host
         return wires.Count == 0 || wires.Any(w => w.GetComponent<Button>().interactable && w.GetComponent<Button>().isActiveAndEnabled);
     }
 
-    static MethodInfo FindMethod(System.Type type, string name, int argCount)
+    public static MethodInfo FindMethod(System.Type type, string name, int argCount)
     {
         for (System.Type t = type; t != null && t != typeof(object); t = t.BaseType)
         {

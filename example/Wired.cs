@@ -11,6 +11,6 @@ public class Wired : MonoBehaviour
 
     void Awake()
     {
-        GetComponent<Button>().onClick.AddListener(() => target.GetType().GetMethod(method).Invoke(target, arg == null ? null : new[] { arg }));
+        GetComponent<Button>().onClick.AddListener(() => Host.FindMethod(target.GetType(), method, arg == null ? 0 : 1).Invoke(target, arg == null ? null : new[] { arg }));
     }
 }
