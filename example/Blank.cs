@@ -90,7 +90,7 @@ public static class Blank
             }
             for (int i = 0; i < array.Length; i++)
             {
-                if (array.GetValue(i) == null || IsDeadObject(array.GetValue(i)))
+                if ((array.GetValue(i) == null || IsDeadObject(array.GetValue(i))) && Fillable(e))
                 {
                     array.SetValue(Make(e, owner, f.Name + "[" + i + "]"), i);
                 }

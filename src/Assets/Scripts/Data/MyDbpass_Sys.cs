@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-//The game's data tables (AF.Sys). Each table is a file data/<Table>.txt under
-//Application.streamingAssetsPath: a line per row, tab-separated, the row's ID first, then its cells.
+//The game's data tables (AF.Sys). Each table is a file <Table>.txt in
+//Application.streamingAssetsPath (the data/ folder beside the build): a line per row, tab-separated, the row's ID first, then its cells.
 //A table is an array of rows indexed by ID (no row = null); an empty cell reads as null.
 public class MyDbpass_Sys
 {
