@@ -76,6 +76,7 @@ public class CraftTableAnimator : MonoBehaviour
                 yield return new WaitForSeconds(1.5f);
             }
         }
+        yield return null;
         StartCoroutine(work());
     }
 }

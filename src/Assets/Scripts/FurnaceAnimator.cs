@@ -66,6 +66,7 @@ public class FurnaceAnimator : MonoBehaviour
 
             }
         }
+        yield return null;
         StartCoroutine(work());
 
         
