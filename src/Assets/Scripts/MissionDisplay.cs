@@ -111,7 +111,7 @@ public class MissionDisplay : MonoBehaviour
         foreach (MissionClass a in MissionLocked)
         {
             if(a.RequiredNumber == "!")
-            { return; }
+            { continue; }
             GameObject goo = Instantiate(prefab, Vector3.zero, Quaternion.identity);
             goo.transform.SetParent(gameObject.transform);
             GOs.Add(goo);
