@@ -97,7 +97,7 @@ public class Purse : MonoBehaviour
 		SaveText.text = AF.MC.GetString(330);
 		save.SetActive(true);
 		AF.User.SaveAll();
-		if(AF.User.saving)
+		while(AF.User.saving)
 		{
 			yield return null;
 		}
