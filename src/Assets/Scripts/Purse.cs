@@ -92,6 +92,7 @@ public class Purse : MonoBehaviour
 		{
 			yield break;
 		}
+		saving = true;
 		Time.timeScale = 1;
 		SaveCom.SetActive(true);
 		SaveText.text = AF.MC.GetString(330);
@@ -106,5 +107,6 @@ public class Purse : MonoBehaviour
 		SaveText.text = AF.MC.GetString(331);
 		save.SetActive(false);
 		Time.timeScale = 0;
+		saving = false;
 	}
 }
