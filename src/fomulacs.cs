@@ -250,7 +250,7 @@ public class fomula : MonoBehaviour
         }
 
         
-        if(dice <= Luk / (5.5 + bossskillModify1))
+        if(dice <= Luk / 5.5 + bossskillModify1)
         {
             LukRate = UnityEngine.Random.Range(1.7f, 2f);
         }
@@ -461,7 +461,7 @@ public class fomula : MonoBehaviour
 
         int Matk = int.Parse(AF.Sys.Gear()[gearID][10]);
         
-        float fixMagic = (Stuffsum6/500) * (enchantModify1 + enchantModify2) * LUKrate + 1f * LUKrate;
+        float fixMagic = (Stuffsum6/500f) * (enchantModify1 + enchantModify2) * LUKrate + 1f * LUKrate;
         atkmax = (int)(Matk * fixMagic * cc.csi.EnchanterAdd);
     }
 

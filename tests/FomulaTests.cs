@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -24,5 +25,48 @@ public class FomulaTests
         Assert.Equal(3000, f.Exp(5000));
         Assert.Equal(0, f.JP(10, 0));
         Assert.Equal(90, f.JP(10, 3));
+    }
+
+    // Top rolls (1.7-2x) in 2000 craft luck rolls of the first staff.
+    static int TopRolls()
+    {
+        int top = 0;
+        for (int i = 0; i < 2000; i++)
+        {
+            if (AF.fomula.LukRateCalculate(User.FirstStaff) >= 1.7f)
+            {
+                top++;
+            }
+        }
+        return top;
+    }
+
+    [Fact]
+    public void TheLuckBossSkillMakesTopCraftRollsMoreLikely()
+    {
+        Game.InShop(u => u.tutorial = 100);
+        int plain = TopRolls();
+        AF.User.user.bossskills[2] = 3;
+        Assert.True(TopRolls() > 2 * plain + 10);
+    }
+
+    [Fact]
+    public void AnEnchantersMagicUnder500RaisesARingsMagic()
+    {
+        // a magic table with the first staff at work
+        Game.InShop(u =>
+        {
+            u.tutorial = 100;
+            u.ShopItem[0] = new List<string> { "0", "0", "0", "1", "0", "0", "0", "0", "0", "2", "0", "0", "0" };
+        });
+        CraftControl cc = GameObject.FindGameObjectsWithTag("CraftItem")[0].GetComponent<CraftControl>();
+        int min = 0, none = 0, some = 0;
+        AF.User.user.Stuff[User.FirstStaff][7] = "0";
+        AF.fomula.RingSecondCalculate(654, User.FirstStaff, 3, 1f, ref min, ref none, 1, cc);
+        AF.User.user.Stuff[User.FirstStaff][7] = "400";
+        AF.fomula.RingSecondCalculate(654, User.FirstStaff, 3, 1f, ref min, ref some, 1, cc);
+        // the Elder Ring's magic 8, times 1 + 400/500 at the top level
+        Assert.Equal(8, none);
+        Assert.Equal(14, some);
     }
 }
