@@ -689,6 +689,8 @@ public class UI_shop : MonoBehaviour {
                 int weaponID = int.Parse(AF.User.user.Onuse[stuffID * 5][0]);
                 if (string.IsNullOrEmpty(AF.Sys.Gear()[weaponID][16]))
                 {
+                    AF.User.user.Stuff[stuffID][13 + SkillPosition] = 999.ToString();
+                    AF.MC.ResetCraftTables();
                     return true;
                 }
                 if (int.Parse(AF.Sys.Gear()[weaponID][16]) == 2)
