@@ -222,7 +222,7 @@ public class UI_StuffDetail : MonoBehaviour {
     }
 
     public void NextStuff() {
-        for (int i = staffID + 1; i < AF.User.user.Stuff.Length; i++) {
+        for (int i = (staffID + 1) % AF.User.user.Stuff.Length; i < AF.User.user.Stuff.Length; i++) {
             if (AF.User.user.Stuff[i] != null) {
                 staffID = i;
                 break;
@@ -236,7 +236,7 @@ public class UI_StuffDetail : MonoBehaviour {
     }
 
     public void LastStuff() {
-        for (int i = staffID - 1; i >= 0; i--) {
+        for (int i = (staffID + AF.User.user.Stuff.Length - 1) % AF.User.user.Stuff.Length; i >= 0; i--) {
             if (AF.User.user.Stuff[i] != null) {
                 staffID = i;
                 break;
