@@ -69,6 +69,9 @@ public class Shop_Boss_skills : MonoBehaviour
 			Price[5].text = AF.Sys.BossSkill()[20][8];
 			Price[5].transform.parent.GetComponent<Button>().interactable = true;
 		}
+		if(AF.User.user.tutorial < 50) {
+			Price[5].transform.parent.GetComponent<Button>().interactable = false;
+		}
 		
 		MaxLevel = true;
 		if(AF.User.user.CraftList[10][12] == 0.ToString()) {
