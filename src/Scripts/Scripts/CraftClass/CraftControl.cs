@@ -391,7 +391,7 @@ public class CraftControl : MonoBehaviour
             }
 
         } else if (gearnum < AF.GearCode[(int)AF.GearType.Accessory] && gearnum >= AF.GearCode[(int)AF.GearType.Shield]) {
-            LukRate *= csi.BodyAdd;
+            LukRate *= csi.GearAdd;
             if (gearnum < AF.GearCode[(int)AF.GearType.Head] && gearnum >= AF.GearCode[(int)AF.GearType.Shield]) {
                 LukRate *= csi.SheldAdd;
             } else if (gearnum < AF.GearCode[(int)AF.GearType.Body] && gearnum >= AF.GearCode[(int)AF.GearType.Head]) {
