@@ -185,7 +185,7 @@ public class ShopItemGenerator : MonoBehaviour
 
     public void CreateStuffInShop(int itemID,int ItemCode)
     {
-        GameObject Faratherboard = new GameObject();
+        GameObject Faratherboard = null;
         if(ItemCode == 4)
         {
             //hay
