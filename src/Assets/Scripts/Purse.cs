@@ -92,12 +92,13 @@ public class Purse : MonoBehaviour
 		{
 			yield break;
 		}
+		saving = true;
 		Time.timeScale = 1;
 		SaveCom.SetActive(true);
 		SaveText.text = AF.MC.GetString(330);
 		save.SetActive(true);
 		AF.User.SaveAll();
-		if(AF.User.saving)
+		while(AF.User.saving)
 		{
 			yield return null;
 		}
@@ -106,5 +107,6 @@ public class Purse : MonoBehaviour
 		SaveText.text = AF.MC.GetString(331);
 		save.SetActive(false);
 		Time.timeScale = 0;
+		saving = false;
 	}
 }
