@@ -39,6 +39,7 @@ public class TutorUI : MonoBehaviour
             if (s[i] == '<' && s[i+1] != '/')
             {
                 start = true;
+                setup = false;
                 color = null;
                 color += s[i].ToString();
                 back = null;
@@ -80,6 +81,11 @@ public class TutorUI : MonoBehaviour
                 {
                     color += s[i].ToString();
                     back += s[i].ToString();
+                    if (s[i] == '>')
+                    {
+                        start = false;
+                        sc = true;
+                    }
                 }
             }
             else if (s[i] != '@')
