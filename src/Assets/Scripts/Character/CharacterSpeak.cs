@@ -99,6 +99,11 @@ public class CharacterSpeak : MonoBehaviour
 
                 rich0 += c[i].ToString();
                 rich1 += c[i].ToString();
+                if (c[i] == '>')
+                {
+                    WriteRich = false;
+                    displayrich = true;
+                }
                 continue;
             }
 
@@ -225,6 +230,11 @@ public class CharacterSpeak : MonoBehaviour
 
                     rich0 += c[i].ToString();
                     rich1 += c[i].ToString();
+                    if (c[i] == '>')
+                    {
+                        WriteRich = false;
+                        displayrich = true;
+                    }
                     continue;
                 }
                 if (c[i] != '@')
