@@ -26,6 +26,7 @@ public class CharacterSpeak : MonoBehaviour
     {
         if (g != null)
             Destroy(g);
+        StopAllCoroutines();
         
         count = 0;
 
