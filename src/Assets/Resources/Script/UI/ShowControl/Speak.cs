@@ -52,6 +52,7 @@ public class Speak : MonoBehaviour
             if (c[n] == '<' && c[n + 1] != '/')
             {
                 WriteRich = true;
+                WriteRichMiddle = false;
                 rich0 = null;
                 rich0 += c[n];
                 rich1 = null;
@@ -94,6 +95,11 @@ public class Speak : MonoBehaviour
                     {
                         rich0 += c[n];
                         rich1 += c[n];
+                        if (c[n] == '>')
+                        {
+                            WriteRich = false;
+                            displayrich = true;
+                        }
                     }
                 }
 
