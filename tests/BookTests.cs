@@ -93,6 +93,28 @@ public class BookTests
     }
 
     [Fact]
+    public void AnAchievementQueuedBehindAnotherShowsItsFullTimeAfterIt()
+    {
+        Game.InShop(u =>
+        {
+            u.tutorial = 100;
+            u.money = 9800;
+        }, 2);
+        PlayerPrefs.SetInt("AchPetMoney", 99);
+        // 10,000 gold, and two seconds later the pet's coin makes 100 from the pet: that popup waits its turn
+        Game.Play("press UI_shop ButtonMission", "press Mission(Clone) Deliver", "wait 2", "press UI_shop PetOnClick");
+        Assert.Equal(100, PlayerPrefs.GetInt("AchPetMoney"));
+        Assert.Contains("text_name: Small Business", Game.Play("look"));
+        Assert.Contains("text_name: Lucky Pet I", Game.Play("wait 2.5", "look"));
+        Assert.True(AF.ach.GetComponent<Animator>().GetBool("Show"));
+        // its three seconds are its own
+        Game.Play("wait 2");
+        Assert.True(AF.ach.GetComponent<Animator>().GetBool("Show"));
+        Game.Play("wait 1.5");
+        Assert.False(AF.ach.GetComponent<Animator>().GetBool("Show"));
+    }
+
+    [Fact]
     public void AnAchievementAlreadyHeldShowsNoPopupAgain()
     {
         Game.InShop(u =>

@@ -30,7 +30,10 @@ public class Achievement : MonoBehaviour
 
             ShowAchievement(ID);
 
-            StartCoroutine(AchievementWait());
+            if (!Waiting.Contains(ID))
+            {
+                StartCoroutine(AchievementWait());
+            }
         }
         //如果是集齐四大神器的成就
 
@@ -125,7 +128,10 @@ public class Achievement : MonoBehaviour
             yield return new WaitForSeconds(1);
             ShowAchievement(i);
 
-            StartCoroutine(AchievementWait());
+            if (!Waiting.Contains(i))
+            {
+                StartCoroutine(AchievementWait());
+            }
             break;
         }
     }
