@@ -172,6 +172,7 @@ public class CharacterSpeak : MonoBehaviour
         AF.MC.PlayAudio(t.GetComponent<AudioSource>());
         t = g.GetComponent<LineLocator>().Text.GetComponent<Text>();
         t.text = null;
+        count = 0;
         string[] LineLine = Regex.Split(Line, "@");
         for (int j = 0; j < LineLine.Length; j++)
         {
@@ -266,7 +267,7 @@ public class CharacterSpeak : MonoBehaviour
                 }
             }
         }
-        g.GetComponent<RectTransform>().sizeDelta.Set(t.gameObject.GetComponent<RectTransform>().sizeDelta.x, 20);
+        g.GetComponent<RectTransform>().sizeDelta = new Vector2(t.gameObject.GetComponent<RectTransform>().sizeDelta.x, 20);
         TextAdd(" ");
         g.transform.Find("End").gameObject.SetActive(true);
         speakover = true;

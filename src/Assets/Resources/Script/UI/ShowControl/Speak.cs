@@ -155,7 +155,7 @@ public class Speak : MonoBehaviour
         {
             t.text += Lines[n];
         }
-        g.GetComponent<RectTransform>().sizeDelta.Set(t.gameObject.GetComponent<RectTransform>().sizeDelta.x, 20f);
+        g.GetComponent<RectTransform>().sizeDelta = new Vector2(t.gameObject.GetComponent<RectTransform>().sizeDelta.x, 20f);
         t.text += " ";
         g.transform.Find("End").gameObject.SetActive(true);
         speakover = true;
