@@ -433,6 +433,7 @@ public class ShowControl : MonoBehaviour
     private void SetMapMove()
     {
         OldPosition = map.transform.position;
+        NewPosition = OldPosition;
         while (NewPosition == OldPosition)
         {
             switch (UnityEngine.Random.Range(0, 4))
