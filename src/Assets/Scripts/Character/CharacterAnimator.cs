@@ -439,7 +439,8 @@ public class CharacterAnimator : MonoBehaviour
         }
         else if (Rand == 3)
         {
-            for (int i = 0; i < Random.Range(10, 15); i++)
+            int times = Random.Range(10, 15);
+            for (int i = 0; i < times; i++)
             {
                 SR.sprite = Sprite_left[0];
                 yield return new WaitForSeconds(speed * RegulatSpeed);
@@ -449,7 +450,8 @@ public class CharacterAnimator : MonoBehaviour
         }
         else if (Rand == 4)
         {
-            for (int i = 0; i < Random.Range(10, 15); i++)
+            int times = Random.Range(10, 15);
+            for (int i = 0; i < times; i++)
             {
                 SR.sprite = Sprite_right[0];
                 yield return new WaitForSeconds(speed * RegulatSpeed);
@@ -459,7 +461,8 @@ public class CharacterAnimator : MonoBehaviour
         }
         else if (Rand == 5)
         {
-            for (int i = 0; i < Random.Range(10, 15); i++)
+            int times = Random.Range(10, 15);
+            for (int i = 0; i < times; i++)
             {
                 SR.sprite = Sprite_back[0];
                 yield return new WaitForSeconds(speed * RegulatSpeed * 0.5f);
