@@ -286,6 +286,7 @@ public class PlatFormSwitch : MonoBehaviour
         Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
+        Destroy(tex);
     }
 
 
@@ -647,7 +648,7 @@ public partial class WeGame
         //max is 0, add it normally by 1, and do nothing after unlock
         //max ! = 0, according to the progress, if the progress has reached the max, unlocked
         RailResult result;
-        if (max != 0)
+        if (max == 0)
         {
             result = player_achievement_.AsyncTriggerAchievementProgress(name, current);
         }
