@@ -21,7 +21,7 @@ public class BWTest : MonoBehaviour
 
         yield return www;
 
-        if (!www.Equals("") && !www.Equals(null))
+        if (string.IsNullOrEmpty(www.error))
         {
             SentiWords = www.text.Split('、', ',', '\n');
         }

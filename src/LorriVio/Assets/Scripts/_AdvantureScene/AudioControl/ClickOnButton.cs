@@ -8,6 +8,7 @@ public class ClickOnButton : MonoBehaviour
         try
         {
 
+            transform.GetComponent<UnityEngine.UI.Button>().onClick.RemoveListener(ButtonClicked);
             transform.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(ButtonClicked);
         }
         catch
