@@ -768,8 +768,8 @@ public class fomula : MonoBehaviour
             omagic = magic - 1;
         }
         //magstaff defence calculate
-        List <int> TMDEKmin = EC.MDEFmin;
-        List <int> TMDEKmax = EC.MDEFmax;
+        List <int> TMDEKmin = new List<int>(EC.MDEFmin);
+        List <int> TMDEKmax = new List<int>(EC.MDEFmax);
         if(EC.Staff)
         {
             for(int i = 0; i < 6; i ++)
@@ -848,7 +848,7 @@ public class fomula : MonoBehaviour
                     {
                         x = 0;
                     }
-                    magicDamage += (int)(x * ((float)EC.MDEFmin[i] / (float)OMDEK_min));
+                    magicDamage += (int)(x * ((float)TMDEKmin[i] / (float)OMDEK_min));
                 }
             }
         }
@@ -1036,8 +1036,8 @@ public class fomula : MonoBehaviour
             omagic = magic - 1;
         }
         //magstaff defence calculate
-        List <int> TMDEKmin = EC.MDEFmin;
-        List <int> TMDEKmax = EC.MDEFmax;
+        List <int> TMDEKmin = new List<int>(EC.MDEFmin);
+        List <int> TMDEKmax = new List<int>(EC.MDEFmax);
         if(EC.Staff)
         {
             for(int i = 0; i < 6; i ++)
@@ -1116,7 +1116,7 @@ public class fomula : MonoBehaviour
                     {
                         x = 0;
                     }
-                    magicDamage += (int)(x * ((float)EC.MDEFmin[i] / (float)OMDEK_min));
+                    magicDamage += (int)(x * ((float)TMDEKmin[i] / (float)OMDEK_min));
                 }
             }
         }

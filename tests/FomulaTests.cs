@@ -25,4 +25,34 @@ public class FomulaTests
         Assert.Equal(0, f.JP(10, 0));
         Assert.Equal(90, f.JP(10, 3));
     }
+
+    [Fact]
+    public void MagicHitsLeaveTheTargetsMagicDefenceAsItWas()
+    {
+        fomula f = new GameObject("fomula").AddComponent<fomula>();
+        StaffClass hero = new StaffClass();
+        hero.magic0 = 1;
+        hero.MATKmin0 = 100;
+        hero.MATKmax0 = 100;
+        // a staff (his magic defence halved) and an enemy under Magic Guard (doubled), fire defence 40
+        StaffClass staff = new StaffClass();
+        staff.Staff = true;
+        StaffClass guarded = new StaffClass();
+        guarded.Status[21] = 3;
+        foreach (StaffClass target in new[] { staff, guarded })
+        {
+            target.MDEFmin[1] = 40;
+            target.MDEFmax[1] = 40;
+        }
+        Assert.Equal(160, f.MagicDamageCalculat(hero, staff, 1, 100));
+        Assert.Equal(160, f.MagicDamageCalculat(hero, staff, 1, 100));
+        Assert.Equal(40, f.MagicDamageCalculat(hero, guarded, 1, 100));
+        Assert.Equal(40, f.MagicDamageCalculat(hero, guarded, 1, 100));
+        Assert.Equal(f.DamageCalculate(hero, guarded, false, true), f.DamageCalculate(hero, guarded, false, true));
+        foreach (StaffClass target in new[] { staff, guarded })
+        {
+            Assert.Equal(40, target.MDEFmin[1]);
+            Assert.Equal(40, target.MDEFmax[1]);
+        }
+    }
 }
