@@ -85,6 +85,27 @@ public class StaffTests
     }
 
     [Fact]
+    public void EmilAnselAndFayeShowTheirOwnGearBonus()
+    {
+        // Emil (37) strikes 10% harder with a two-handed weapon, Ansel (57) with a one-handed one; Faye (38)
+        // guards with a tenth more of her shield's defence
+        Shop(4, new int[0], u =>
+        {
+            foreach (int id in new[] { 37, 38, 57 })
+            {
+                u.Stuff[id] = new List<string> { "Hired", "120", "0", "10", "0", "10", "0", "10", "0", "10", "0", "10", "0", "999", "999", "999", "999", "999", "2" };
+            }
+            u.Onuse[37 * 5] = new List<string> { "381", "1", "99", "10", "20", "0", "0", "0", "2", "30" };
+            u.Onuse[57 * 5] = new List<string> { "301", "1", "99", "10", "20", "0", "0", "0", "2", "30" };
+            u.Onuse[38 * 5] = new List<string> { "501", "1", "99", "50", "60", "0", "0", "0", "2", "30" };
+        });
+        Game.Play("press UI_shop ButtonStuff", "press StuffBrief(Clone)#0 ShowStuffDetail", "press Stuff_detail NextStuff");
+        Assert.Contains("ElementValue[12]: 11 - 22", Game.Play("press Stuff_detail NextStuff", "press Stuff_detail ElementDetailDisplay", "look"));
+        Assert.Contains("ElementValue[13]: 55 - 66", Game.Play("press Stuff_detail NextStuff", "press Stuff_detail ElementDetailDisplay", "look"));
+        Assert.Contains("ElementValue[12]: 11 - 22", Game.Play("press Stuff_detail NextStuff", "press Stuff_detail ElementDetailDisplay", "look"));
+    }
+
+    [Fact]
     public void TwoHandsPushTheShieldOffAndAFullChestKeepsGearOn()
     {
         // a shield on, then the two-handed Bronze Axe: the shield goes back into the chest

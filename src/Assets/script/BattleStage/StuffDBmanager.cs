@@ -25,6 +25,7 @@ public class StuffDBmanager : MonoBehaviour
         }
 
         Staff.skills = StaffSkills (staffID);
+        Staff.Staff = true;
 
         CalculateATKDEF (ref Staff);
         GetRingAttribute (ref Staff);
@@ -36,7 +37,6 @@ public class StuffDBmanager : MonoBehaviour
         }
 
         Staff.skill269 = false;
-        Staff.Staff = true;
         CheckShield (ref Staff);
 
         Staff.steal = false;
@@ -101,10 +101,10 @@ public class StuffDBmanager : MonoBehaviour
         {
             Enemy.Status[i] = 0;
         }
+        Enemy.Staff = false;
         GetSkillAttribute (ref Enemy);
 
         Enemy.skill269 = false;
-        Enemy.Staff = false;
         Enemy.LeftShield = false;
         Enemy.RightShield = false;
         Enemy.steal = false;
