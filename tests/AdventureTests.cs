@@ -205,4 +205,20 @@ public class AdventureTests
         Game.Play("press Advanture_result close", "key F5");
         Assert.NotNull(Game.Saved().Advanture[33]);
     }
+
+    [Fact]
+    public void AShieldInTheRightHandStrikesBack()
+    {
+        // no weapon, a shield in the right hand and its strike-back skill (256): the shield is all he hits with
+        Game.InShop(u =>
+        {
+            Stable(u);
+            u.Stuff[User.FirstStaff][13] = "256";
+            u.Onuse[User.FirstStaff * 5] = null;
+            u.Onuse[User.FirstStaff * 5 + 1] = new List<string> { "501", "0", "99", "5", "8", "0", "0", "0", "2", "24" };
+        }, 3);
+        string shown = Game.Play(Table, Area, Go) + Watch(300);
+        Assert.Contains("Blackwater</color> strikes back with a shield!", shown);
+        Assert.Matches("<color=#ff0000ff>Meadow [A-Za-z]*</color> takes", shown);
+    }
 }

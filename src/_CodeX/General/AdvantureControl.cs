@@ -715,9 +715,9 @@ public partial class AdvantureControl : MonoBehaviour
             if (Provider.LeftShield) //判斷是否使用左手攻擊
             {
                 useRight = true;
-                if (Provider.RightShield) //判斷是否使用右手攻擊
-                    useLeft = true;
             }
+            if (Provider.RightShield) //判斷是否使用右手攻擊
+                useLeft = true;
         }
         else
         {
