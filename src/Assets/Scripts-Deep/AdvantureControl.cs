@@ -408,12 +408,12 @@ public partial class AdvantureControl : MonoBehaviour
             //elf
             if (SC.skills.Contains(236))
             {
-                SC.Attribute[1] = (int)((float)SC.Attribute[1] / ((1 + 3 * hpratebefore)) * (1 + 3 * hprateafter));
+                SC.Attribute[1] = (int)((int)((float)SC.Attribute[1] / ((1 + 3 * hpratebefore)) + 0.5f) * (1 + 3 * hprateafter) + 0.5f);
             }
             //phoenix
             if (SC.skills.Contains(237))
             {
-                SC.Attribute[4] = (int)((float)SC.Attribute[4] / (1 + 1 * hpratebefore) * (1 + 1 * hprateafter));
+                SC.Attribute[4] = (int)((int)((float)SC.Attribute[4] / (1 + 1 * hpratebefore) + 0.5f) * (1 + 1 * hprateafter) + 0.5f);
             }
         }
         if (SC.HP + HP <= 0)
