@@ -798,6 +798,10 @@ public class CraftUIControl : MonoBehaviour
                     {
                         Advanture_enemy[i].sprite = AF.item.Enemys[EnemyCode - 100];
                     }
+                    else if (EnemyCode == 178)
+                    {
+                        Advanture_enemy[i].sprite = AF.item.Enemys[79];
+                    }
                     else
                     {
                         Advanture_enemy[i].sprite = AF.item.Enemys[EnemyCode];
