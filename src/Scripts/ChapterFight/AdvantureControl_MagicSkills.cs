@@ -274,7 +274,7 @@ public partial class AdvantureControl
                         if (i != staffvalue - 1)
                         {
                             Provider.MDEFmin[staffvalue - 1] += Provider.MDEFmin[i];
-                            Provider.MDEFmax[staffvalue - 1] += Provider.MDEFmin[i];
+                            Provider.MDEFmax[staffvalue - 1] += Provider.MDEFmax[i];
                         }
 
                     }
