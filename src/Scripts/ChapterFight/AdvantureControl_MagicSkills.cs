@@ -252,7 +252,7 @@ public partial class AdvantureControl
                 }
                 else if (skillID == 121)
                 {
-                    for (int i = 0; i < 2; i++)
+                    for (int i = 0; i < 1; i++)
                     {
                         if (Provider.magic0 != 0) Provider.magic0 = num;
                         if (Provider.magic1 != 0) Provider.magic1 = num;
