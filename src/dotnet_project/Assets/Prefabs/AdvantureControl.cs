@@ -178,7 +178,7 @@ public partial class AdvantureControl : MonoBehaviour
                     }
                     if(Provider.HP<=0 && Provider.skills.Contains(269))
                     {
-                        yield return StartCoroutine(CheckSkill269(CurrentStaff,Staff));
+                        yield return StartCoroutine(CheckSkill269(Provider,ProvGO));
                     }
                     if(Provider.HP<=0)
                     {
