@@ -427,7 +427,7 @@ public partial class AdvantureControl : MonoBehaviour
                     {
                         if(test!=0)
                         {
-                            InstanPartical(AF.item.Partical_Advanture[test],ReceGO.transform.position+new Vector3(0,15,0));
+                            InstanPartical(AF.item.Partical_Advanture[new int[] { 0, 1, 4, 2, 3, 6, 5 }[test]],ReceGO.transform.position+new Vector3(0,15,0));
                         }
                     }
                     else
