@@ -93,7 +93,7 @@ public class AudioControl : MonoBehaviour
             }
             else if(line>0)
             {
-                if (AdvAudioChoice == 4)
+                if (AdvAudioChoice == 2)
                     return;
                 //只要发现有boss，就调回普通战斗音乐
                 SetAudio("AdvBoss");
