@@ -129,7 +129,7 @@ public class StuffDBmanager : MonoBehaviour
         n.StaffID = o.StaffID;
         n.Name = o.Name;
         n.HP = o.HP;
-        n.Attribute = o.Attribute;
+        n.Attribute = (int[]) o.Attribute.Clone ();
         n.Attribute_o = o.Attribute_o;
         n.skills = o.skills;
         n.ATKmax0 = o.ATKmax0;
