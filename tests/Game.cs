@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -52,6 +53,21 @@ public static class Game
             all += output + "\n";
         }
         return all;
+    }
+
+    // Plays with the English text of a table's row worded otherwise, as a translation may word it.
+    public static void Worded(List<string> row, string text, Action play)
+    {
+        string old = row[0];
+        row[0] = text;
+        try
+        {
+            play();
+        }
+        finally
+        {
+            row[0] = old;
+        }
     }
 
     public static User Saved()

@@ -54,21 +54,14 @@ public class NewGameTests
     public void TagsInAnIntroLineWrapEachOfItsLetters()
     {
         // the owner's first line in the intro, worded with tags as a translation may word it
-        System.Collections.Generic.List<string> row = MyDbpass_Sys.instance.NewGameLines()[12];
-        string old = row[0];
-        row[0] = "<b>Hi</b>, <color=#ffff00ff>Aria</color> and <color=#00ff00ff>Bo</color>!";
-        try
+        Game.Worded(MyDbpass_Sys.instance.NewGameLines()[12], "<b>Hi</b>, <color=#ffff00ff>Aria</color> and <color=#00ff00ff>Bo</color>!", () =>
         {
             Game.Begin();
             Game.Play("scene NewGame", "type inputfield Aria", "press OK Press", "press Start Press");
             string said = Game.Play("wait 40", "look");
             Assert.Contains("<b>H</b><b>i</b>, <color=#ffff00ff>A</color>", said);
             Assert.Contains("<color=#00ff00ff>B</color><color=#00ff00ff>o</color>!", said);
-        }
-        finally
-        {
-            row[0] = old;
-        }
+        });
     }
 
     [Fact]

@@ -43,21 +43,6 @@ public class SessionTests
         return Game.Play(lines.Split('|'));
     }
 
-    // Plays with the English text of a table's row worded otherwise, as a translation may word it.
-    static void Worded(List<string> row, string text, System.Action play)
-    {
-        string old = row[0];
-        row[0] = text;
-        try
-        {
-            play();
-        }
-        finally
-        {
-            row[0] = old;
-        }
-    }
-
     [Fact]
     public void F5_and_the_pause_menu_save_the_game_and_a_new_start_continues_from_it()
     {
@@ -212,7 +197,7 @@ public class SessionTests
     [Fact]
     public void Tags_in_a_tutorial_page_and_in_the_pets_bark_wrap_each_letter_and_a_second_bark_starts_clean()
     {
-        Worded(MyDbpass_Sys.instance.Tutorial()[0], "Press <b>F5</b>, the <color=#ffff00ff>Shop</color> or <color=#00ff00ff>Go</color>!", () =>
+        Game.Worded(MyDbpass_Sys.instance.Tutorial()[0], "Press <b>F5</b>, the <color=#ffff00ff>Shop</color> or <color=#00ff00ff>Go</color>!", () =>
         {
             Game.InShop(u => { });
             string page = Play("look");
@@ -220,7 +205,7 @@ public class SessionTests
             Assert.Contains("<color=#ffff00ff>p</color> or", page);
             Assert.Contains("<color=#00ff00ff>G</color><color=#00ff00ff>o</color>!", page);
         });
-        Worded(MyDbpass_Sys.instance.Language()[279], "<b>Woof</b>, woof, woof!", () =>
+        Game.Worded(MyDbpass_Sys.instance.Language()[279], "<b>Woof</b>, woof, woof!", () =>
         {
             // two barks, no coin: the second click comes while the first bark is still typed
             Game.InShop(Shop, 1);
