@@ -6,7 +6,7 @@ using Random = UnityEngine.Random;
 
 public partial class AdvantureControl : MonoBehaviour
 {
-    System.Collections.IEnumerator DestroyEnemy()
+    IEnumerator DestroyEnemy()
     {
         int enemyID = GOs[position].GetComponent<EnemyAnimator>().EnemyID;
         //update Availibility Got/New
@@ -109,7 +109,7 @@ public partial class AdvantureControl : MonoBehaviour
         }
     }
 
-    System.Collections.IEnumerator ShowHits(GameObject receiver, bool critical)
+    IEnumerator ShowHits(GameObject receiver, bool critical)
     {
         int hits = 2;
         if (critical)
@@ -124,7 +124,7 @@ public partial class AdvantureControl : MonoBehaviour
             yield return new WaitForSeconds(0.2f);
         }
     }
-    System.Collections.IEnumerator ShowSkill(int skillID, StaffClass User, GameObject UserGO)
+    IEnumerator ShowSkill(int skillID, StaffClass User, GameObject UserGO)
     {
         string sk = "<color=#ffa500ff>" + AF.Sys.Skill()[skillID][AF.LanguageSetting] + "</color>";
         var showskill = Instantiate(AF.item.Status_prefab, UserGO.transform.position + new Vector3(0, 15, 0), Quaternion.identity);
@@ -147,7 +147,7 @@ public partial class AdvantureControl : MonoBehaviour
         yield return StartCoroutine(ShowText(User.Name + AF.MC.GetString(126) + sk));
     }
 
-    System.Collections.IEnumerator ShowMiss(GameObject receiver, string RecvName)
+    IEnumerator ShowMiss(GameObject receiver, string RecvName)
     {
         yield return new WaitForSeconds(0.5f);
         var miss = Instantiate(AF.item.Miss, receiver.transform.position + new Vector3(0, 15, 0), Quaternion.identity);
@@ -157,7 +157,7 @@ public partial class AdvantureControl : MonoBehaviour
         yield return StartCoroutine(ShowText(RecvName + AF.MC.GetString(Random.Range(134, 138))));
         receiver.GetComponent<Self_shaking>().act(0.5f, 1);
     }
-    System.Collections.IEnumerator ShowGetHurt(GameObject receiver, StaffClass ProvSC, StaffClass ReceSC, bool critical, int damage, bool reversed)
+    IEnumerator ShowGetHurt(GameObject receiver, StaffClass ProvSC, StaffClass ReceSC, bool critical, int damage, bool reversed)
     {
         if(ReceSC.Status[34] > 0 && !reversed)
         {
@@ -266,7 +266,7 @@ public partial class AdvantureControl : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
     }
 
-    System.Collections.IEnumerator InstantKill(GameObject receiver, StaffClass ProvSC, StaffClass ReceSC, bool critical, int damage)
+    IEnumerator InstantKill(GameObject receiver, StaffClass ProvSC, StaffClass ReceSC, bool critical, int damage)
     {
         var damagegt = Instantiate(AF.item.Damage, receiver.transform.position + new Vector3(0, 25, 0), Quaternion.identity);
         Prefabs.Add(damagegt);
@@ -345,7 +345,7 @@ public partial class AdvantureControl : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
     }
 
-    System.Collections.IEnumerator ShowGetHeal(GameObject receiver, StaffClass ReceSC, int heal, bool reversed)
+    IEnumerator ShowGetHeal(GameObject receiver, StaffClass ReceSC, int heal, bool reversed)
     {
         if(ReceSC.Status[34] > 0 && !reversed)
         {
@@ -380,12 +380,12 @@ public partial class AdvantureControl : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
     }
 
-    System.Collections.IEnumerator PutStatusIntoSC(StaffClass SC, int statusCode, int Last)
+    IEnumerator PutStatusIntoSC(StaffClass SC, int statusCode, int Last)
     {
         AF.RS.PutStatusIntoStuffClass(ref SC, statusCode, Last);
         yield return StartCoroutine(ShowText(SC.Name + AF.MC.GetString(141) + AF.Sys.Status()[statusCode][AF.LanguageSetting] + AF.MC.GetString(142)));
     }
-    System.Collections.IEnumerator ChangeSCHP(StaffClass SC, int HP, GameObject SCGO)
+    IEnumerator ChangeSCHP(StaffClass SC, int HP, GameObject SCGO)
     {
         //Wood
         if (SC.skills.Contains(236) || SC.skills.Contains(237))
@@ -444,7 +444,7 @@ public partial class AdvantureControl : MonoBehaviour
         }
     }
 
-    System.Collections.IEnumerator HPbar1delay()
+    IEnumerator HPbar1delay()
     {
         UA.HPbar1[itemID].transform.localScale = new Vector3(0, 1, 1);
         yield return new WaitForSeconds(0.5f);
