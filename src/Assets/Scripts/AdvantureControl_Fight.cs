@@ -599,12 +599,12 @@ public partial class AdvantureControl : MonoBehaviour
 
         if (IsStaff)
         {
-            if (AF.User.user.Onuse[staffID * 5] != null && int.Parse(AF.User.user.Onuse[staffID * 5][0]) < AF.GearCode[7])
+            if (AF.User.user.Onuse[staffID * 5] != null && int.Parse(AF.User.user.Onuse[staffID * 5][0]) < AF.GearCode[(int)AF.GearType.Shield])
             {
                 useRight = true;
             }
 
-            if (AF.User.user.Onuse[staffID * 5 + 1] != null && int.Parse(AF.User.user.Onuse[staffID * 5 + 1][0]) < AF.GearCode[7])
+            if (AF.User.user.Onuse[staffID * 5 + 1] != null && int.Parse(AF.User.user.Onuse[staffID * 5 + 1][0]) < AF.GearCode[(int)AF.GearType.Shield])
             {
                 useLeft = true;
             }

@@ -581,7 +581,7 @@ public partial class AdvantureControl
 				Staff.GetComponent<CharacterAnimator>().LeftHandWeapon.GetComponentInChildren<SpriteOutline>().color = AF.MagicColor[int.Parse(AF.User.user.Onuse[staffID * 5][5]) - 1] / 255;
 			}
 
-			if (temp < AF.GearCode[7])
+			if (temp < AF.GearCode[(int)AF.GearType.Shield])
 			{
 				Staff.GetComponent<CharacterAnimator>().LeftHandWeapon.GetComponent<Weaponwave>().shield = false;
 			}
@@ -607,7 +607,7 @@ public partial class AdvantureControl
 				Staff.GetComponent<CharacterAnimator>().RightHandWeapon.GetComponentInChildren<SpriteOutline>().color = AF.MagicColor[int.Parse(AF.User.user.Onuse[staffID * 5 + 1][5]) - 1] / 255;
 			}
 
-			if (temp < AF.GearCode[7])
+			if (temp < AF.GearCode[(int)AF.GearType.Shield])
 			{
 				Staff.GetComponent<CharacterAnimator>().RightHandWeapon.GetComponent<Weaponwave>().shield = false;
 			}

@@ -193,7 +193,7 @@ public class StuffDBmanager : MonoBehaviour
         {
             List<string> Item = AF.User.user.Onuse[(Stuff * 5)];
             Gearno = int.Parse (Item[0]);
-            if (Gearno >= AF.GearCode[3] && Gearno < AF.GearCode[7])
+            if (Gearno >= AF.GearCode[(int)AF.GearType.staff] && Gearno < AF.GearCode[(int)AF.GearType.Shield])
             {
                 Staff.ATKmin0 = int.Parse (Item[3]);
                 Staff.ATKmax0 = int.Parse (Item[4]);
@@ -221,7 +221,7 @@ public class StuffDBmanager : MonoBehaviour
         {
             List<string> Item = AF.User.user.Onuse[(Stuff * 5 + 1)];
             Gearno = int.Parse (Item[0]);
-            if (Gearno >= AF.GearCode[3] && Gearno < AF.GearCode[7])
+            if (Gearno >= AF.GearCode[(int)AF.GearType.staff] && Gearno < AF.GearCode[(int)AF.GearType.Shield])
             {
                 Staff.ATKmin1 = int.Parse (Item[3]);
                 Staff.ATKmax1 = int.Parse (Item[4]);
@@ -347,7 +347,7 @@ public class StuffDBmanager : MonoBehaviour
         )
         {
             int GearNo = int.Parse (AF.User.user.Onuse[(Stuff.StaffID * 5)][0]);
-            if (GearNo < AF.GearCode[7])
+            if (GearNo < AF.GearCode[(int)AF.GearType.Shield])
             {
                 if ((int.Parse (AF.Sys.Gear()[GearNo][16]) == 1) && (AF.User.user.Onuse[(Stuff.StaffID * 5 + 1)] == null))
                 {
@@ -551,7 +551,7 @@ public class StuffDBmanager : MonoBehaviour
                 if (AF.User.user.Onuse[(Stuff.StaffID * 5 + i)] != null)
                 {
                     List<string> Item = AF.User.user.Onuse[(Stuff.StaffID * 5 + i)];
-                    if (int.Parse (Item[0]) >= AF.GearCode[7])
+                    if (int.Parse (Item[0]) >= AF.GearCode[(int)AF.GearType.Shield])
                     {
                         Stuff.DEFmin += (int) (float.Parse (Item[3]) * passiveBoost);
                         Stuff.DEFmax += (int) (float.Parse (Item[4]) * passiveBoost);
@@ -576,7 +576,7 @@ public class StuffDBmanager : MonoBehaviour
                 if (AF.User.user.Onuse[(Stuff.StaffID * 5 + i)] != null)
                 {
                     List<string> Item = AF.User.user.Onuse[(Stuff.StaffID * 5 + i)];
-                    if (int.Parse (Item[0]) >= AF.GearCode[7])
+                    if (int.Parse (Item[0]) >= AF.GearCode[(int)AF.GearType.Shield])
                     {
                         Stuff.DEFmin += (int) (float.Parse (Item[3]) * passiveBoost);
                         Stuff.DEFmax += (int) (float.Parse (Item[4]) * passiveBoost);
@@ -601,7 +601,7 @@ public class StuffDBmanager : MonoBehaviour
                 if (AF.User.user.Onuse[(Stuff.StaffID * 5 + i)] != null)
                 {
                     List<string> Item = AF.User.user.Onuse[(Stuff.StaffID * 5 + i)];
-                    if (int.Parse (Item[0]) >= AF.GearCode[7])
+                    if (int.Parse (Item[0]) >= AF.GearCode[(int)AF.GearType.Shield])
                     {
                         Stuff.DEFmin += (int) (float.Parse (Item[3]) * passiveBoost);
                         Stuff.DEFmax += (int) (float.Parse (Item[4]) * passiveBoost);
@@ -626,7 +626,7 @@ public class StuffDBmanager : MonoBehaviour
                 if (AF.User.user.Onuse[(Stuff.StaffID * 5 + i)] != null)
                 {
                     List<string> Item = AF.User.user.Onuse[(Stuff.StaffID * 5 + i)];
-                    if (int.Parse (Item[0]) >= AF.GearCode[7])
+                    if (int.Parse (Item[0]) >= AF.GearCode[(int)AF.GearType.Shield])
                     {
                         Stuff.DEFmin += (int) (float.Parse (Item[3]) * passiveBoost);
                         Stuff.DEFmax += (int) (float.Parse (Item[4]) * passiveBoost);
@@ -771,7 +771,7 @@ public class StuffDBmanager : MonoBehaviour
         if (AF.User.user.Onuse[(Stuff.StaffID * 5 + 1)] != null)
         {
             List<string> Item = AF.User.user.Onuse[(Stuff.StaffID * 5 + 1)];
-            if (int.Parse (Item[0]) >= AF.GearCode[7])
+            if (int.Parse (Item[0]) >= AF.GearCode[(int)AF.GearType.Shield])
             {
                 Stuff.RightShield = true;
                 Stuff.magic1 = int.Parse (Item[5]);
@@ -780,7 +780,7 @@ public class StuffDBmanager : MonoBehaviour
         if (AF.User.user.Onuse[(Stuff.StaffID * 5 + 0)] != null)
         {
             List<string> Item = AF.User.user.Onuse[(Stuff.StaffID * 5 + 0)];
-            if (int.Parse (Item[0]) >= AF.GearCode[7])
+            if (int.Parse (Item[0]) >= AF.GearCode[(int)AF.GearType.Shield])
             {
                 Stuff.LeftShield = true;
                 Stuff.magic0 = int.Parse (Item[5]);
