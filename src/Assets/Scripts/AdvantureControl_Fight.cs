@@ -395,7 +395,7 @@ public partial class AdvantureControl : MonoBehaviour
                 yield return StartCoroutine(ShowText(CurrentStaff.Name + AF.MC.GetString(126) + AF.Sys.Gear()[assistItem][1 + AF.LanguageSetting]));
                 InstanPartical(AF.item.Partical_Advanture[0], Staff.transform.position + new Vector3(0, 15f, 0)); //生成治療軌道
                 characterAnimator.Animate_start(1f, "right_still");
-                yield return StartCoroutine(ShowGetHeal(Staff, CurrentStaff, (int)(CurrentStaff.Attribute[0]), false));
+                yield return StartCoroutine(ShowGetHeal(Staff, CurrentStaff, CurrentStaff.Attribute[0], false));
                 assistItem = -1; //小隊員用畢
                 RenewStaffWeapon();
             }

@@ -176,7 +176,7 @@ public partial class AdvantureControl
                 if (skillID == 108) damage = 50;
                 else if (skillID == 109) damage = 200;
                 else if (skillID == 110) damage = 600;
-                else if (skillID == 111) damage = (int)((float)((float)Provider.Attribute[0] * 0.5f) + 0.5f);
+                else if (skillID == 111) damage = (int)(Provider.Attribute[0] * 0.5f + 0.5f);
                 else damage = Provider.Attribute[0];
                 yield return new WaitForSeconds(0.5f);
                 yield return StartCoroutine(MagicAttackHitResult(ProvGO, ProvGO, Provider, Provider, damage, skillID, ReflectNum));

@@ -311,7 +311,7 @@ public partial class AdvantureControl
             }
             if (i < 20)
             {
-                int damage = (int)(Receiver.HP);
+                int damage = Receiver.HP;
                 yield return StartCoroutine(InstantKill(ReceGO, Provider, Receiver, false, damage));
             }
             else

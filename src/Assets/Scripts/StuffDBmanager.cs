@@ -20,7 +20,7 @@ public class StuffDBmanager : MonoBehaviour
         Staff.HP = int.Parse (Datum[1]);
         for (int i = 0; i <= 5; i++)
         {
-            Staff.Attribute[i] = int.Parse (Datum[1 + i * 2].ToString ());
+            Staff.Attribute[i] = int.Parse (Datum[1 + i * 2]);
             Staff.Attribute_o[i] = Staff.Attribute[i];
         }
 
@@ -545,7 +545,7 @@ public class StuffDBmanager : MonoBehaviour
         // 38 : Fire Knight 
         if ((Stuff.StaffID == 38) && (Stuff.Staff == true))
         {
-            float passiveBoost = (float) (0.1f);
+            float passiveBoost = 0.1f;
             for (int i = 0; i <= 1; i++)
             {
                 if (AF.User.user.Onuse[(Stuff.StaffID * 5 + i)] != null)
@@ -570,7 +570,7 @@ public class StuffDBmanager : MonoBehaviour
         // 252 : Increase of Effectiveness to 50%
         if (Stuff.skills.Contains (252))
         {
-            float passiveBoost = (float) (0.5f);
+            float passiveBoost = 0.5f;
             for (int i = 0; i <= 1; i++)
             {
                 if (AF.User.user.Onuse[(Stuff.StaffID * 5 + i)] != null)
@@ -595,7 +595,7 @@ public class StuffDBmanager : MonoBehaviour
         // 253 : Increase of Effectiveness to 75%
         if (Stuff.skills.Contains (253))
         {
-            float passiveBoost = (float) (0.75f);
+            float passiveBoost = 0.75f;
             for (int i = 0; i <= 1; i++)
             {
                 if (AF.User.user.Onuse[(Stuff.StaffID * 5 + i)] != null)
@@ -620,7 +620,7 @@ public class StuffDBmanager : MonoBehaviour
         // 254 : Increase of Effectiveness to 100%
         if (Stuff.skills.Contains (254))
         {
-            float passiveBoost = (float) (1f);
+            float passiveBoost = 1f;
             for (int i = 0; i <= 1; i++)
             {
                 if (AF.User.user.Onuse[(Stuff.StaffID * 5 + i)] != null)
