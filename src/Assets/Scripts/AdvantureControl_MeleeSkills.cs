@@ -376,7 +376,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             for(int i = begin;i<=end;i++)
             {
-                int heal = 0;
+                int damage = 0;
                 MeleeSkillsAnimator(IsStaff,i,1.0f);
                 if(!Hit(tempSC,Receiver,skillID))
                 {
@@ -384,16 +384,16 @@ public partial class AdvantureControl : MonoBehaviour
                 }
                 else
                 {
-                    int test = 0;
+                    int handMagic = 0;
                     if(i==0)
                     {
-                        test = tempSC.magic0;
-                        heal+=AF.fomula.DamageCalculate(tempSC,Receiver,critical,true);
+                        handMagic = tempSC.magic0;
+                        damage+=AF.fomula.DamageCalculate(tempSC,Receiver,critical,true);
                     }
                     else
                     {
-                        test = tempSC.magic1;
-                        heal+=AF.fomula.DamageCalculate(tempSC,Receiver,critical,false);
+                        handMagic = tempSC.magic1;
+                        damage+=AF.fomula.DamageCalculate(tempSC,Receiver,critical,false);
                     }
                     if(skillID == 8)
                     {
@@ -425,9 +425,9 @@ public partial class AdvantureControl : MonoBehaviour
                     }
                     else if(skillID == 15)
                     {
-                        if(test!=0)
+                        if(handMagic!=0)
                         {
-                            InstanPartical(AF.item.Partical_Advanture[new int[] { 0, 1, 4, 2, 3, 6, 5 }[test]],ReceGO.transform.position+new Vector3(0,15,0));
+                            InstanPartical(AF.item.Partical_Advanture[new int[] { 0, 1, 4, 2, 3, 6, 5 }[handMagic]],ReceGO.transform.position+new Vector3(0,15,0));
                         }
                     }
                     else
@@ -436,7 +436,7 @@ public partial class AdvantureControl : MonoBehaviour
                     }
                     yield return new WaitForSeconds(0.5f);
                     yield return StartCoroutine(ShowHits(ReceGO,critical));
-                    yield return StartCoroutine(MeleeAttackHitResult(IsStaff,hitself,heal,critical,conter));
+                    yield return StartCoroutine(MeleeAttackHitResult(IsStaff,hitself,damage,critical,conter));
                 }
             }
             if(IsStaff)
@@ -456,14 +456,14 @@ public partial class AdvantureControl : MonoBehaviour
                 }
                 else
                 {
-                    int heal = 0;
+                    int damage = 0;
                     if(i==0)
                     {
-                        heal+=AF.fomula.DamageCalculate(Provider,Receiver,critical,true);
+                        damage+=AF.fomula.DamageCalculate(Provider,Receiver,critical,true);
                     }
                     else
                     {
-                        heal+=AF.fomula.DamageCalculate(Provider,Receiver,critical,false);
+                        damage+=AF.fomula.DamageCalculate(Provider,Receiver,critical,false);
                     }
                     yield return new WaitForSeconds(0.5f);
                     yield return StartCoroutine(ShowHits(ReceGO,critical));
@@ -515,7 +515,7 @@ public partial class AdvantureControl : MonoBehaviour
                             AF.RS.PutStatusIntoStuffClass(ref Receiver,6,1);
                         }
                     }
-                    yield return StartCoroutine(MeleeAttackHitResult(IsStaff,hitself,heal,critical,conter));
+                    yield return StartCoroutine(MeleeAttackHitResult(IsStaff,hitself,damage,critical,conter));
                 }
             }
         }
@@ -530,25 +530,25 @@ public partial class AdvantureControl : MonoBehaviour
                 }
                 else
                 {
-                    int heal = 0;
+                    int damage = 0;
                     if(skillID == 21)
                     {
-                        heal = (int)((float)Provider.HP*0.25f);
+                        damage = (int)((float)Provider.HP*0.25f);
                     }
                     else if(skillID == 22)
                     {
-                        heal = (int)((float)Provider.HP*0.5f);
+                        damage = (int)((float)Provider.HP*0.5f);
                     }
                     else if(skillID == 23)
                     {
-                        heal = Provider.HP-1;
+                        damage = Provider.HP-1;
                     }
                     InstanPartical(AF.item.Partical_Advanture[15],ProvGO.transform.position+new Vector3(0,15,0));
                     yield return new WaitForSeconds(0.5f);
                     yield return StartCoroutine(ShowHits(ReceGO,critical));
-                    yield return StartCoroutine(ShowGetHurt(ProvGO,Provider,Provider,false,heal,false));
+                    yield return StartCoroutine(ShowGetHurt(ProvGO,Provider,Provider,false,damage,false));
                     yield return new WaitForSeconds(0.5f);
-                    yield return StartCoroutine(MeleeAttackHitResult(IsStaff,hitself,heal,critical,conter));
+                    yield return StartCoroutine(MeleeAttackHitResult(IsStaff,hitself,damage,critical,conter));
                 }
             }
         }
@@ -578,19 +578,19 @@ public partial class AdvantureControl : MonoBehaviour
                     {
                         InstanPartical(AF.item.Partical_Advanture[16],ProvGO.transform.position+new Vector3(0,15,0));
                     }
-                    int heal = 0;
+                    int damage = 0;
 
                     if(i==0)
                     {
-                        heal+=AF.fomula.DamageCalculate(Provider,Receiver,critical,true);
+                        damage+=AF.fomula.DamageCalculate(Provider,Receiver,critical,true);
                     }
                     else
                     {
-                        heal+=AF.fomula.DamageCalculate(Provider,Receiver,critical,false);
+                        damage+=AF.fomula.DamageCalculate(Provider,Receiver,critical,false);
                     }
                     yield return new WaitForSeconds(0.5f);
                     yield return StartCoroutine(ShowHits(ReceGO,critical));
-                    yield return StartCoroutine(MeleeAttackHitResult(IsStaff,hitself,heal,critical,conter));
+                    yield return StartCoroutine(MeleeAttackHitResult(IsStaff,hitself,damage,critical,conter));
                 }
             }
         }
