@@ -222,7 +222,7 @@ public partial class AdvantureControl : MonoBehaviour
         int rand = UnityEngine.Random.Range(0, 100);
         int treerandrate = int.Parse(AdvantureData[26]);
         int chestrandrate = int.Parse(AdvantureData[27]);
-        int bossrate = int.Parse(AdvantureData[24]);
+        int bossID = int.Parse(AdvantureData[24]);
         int chestboss = int.Parse(AdvantureData[25]);
 
         //检验技能
@@ -253,14 +253,14 @@ public partial class AdvantureControl : MonoBehaviour
         {
             if (assistItem == 701)
             {
-                if (bossrate == 7 || bossrate == 8 || bossrate == 107 || bossrate == 108)
+                if (bossID == 7 || bossID == 8 || bossID == 107 || bossID == 108)
                 {
                     AdvObjects.Add(UnityEngine.Random.Range(5, 7));
                 }
             }
             else if (assistItem == 702)
             {
-                if (bossrate == 18 || bossrate == 118)
+                if (bossID == 18 || bossID == 118)
                 {
                     AdvObjects.Add(5);
                 }
@@ -271,7 +271,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 703)
             {
-                if (bossrate == 25 || bossrate == 125)
+                if (bossID == 25 || bossID == 125)
                 {
                     AdvObjects.Add(5);
                 }
@@ -282,7 +282,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 704)
             {
-                if (bossrate == 42 || bossrate == 142)
+                if (bossID == 42 || bossID == 142)
                 {
                     AdvObjects.Add(5);
                 }
@@ -293,7 +293,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 705)
             {
-                if (bossrate == 28 || bossrate == 128)
+                if (bossID == 28 || bossID == 128)
                 {
                     AdvObjects.Add(5);
                 }
@@ -304,7 +304,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem >= 706 && assistItem <= 709)
             {
-                if (bossrate == assistItem - 663 || bossrate == assistItem - 663 + 100 || bossrate == assistItem - 652 || bossrate == assistItem - 652 + 100)
+                if (bossID == assistItem - 663 || bossID == assistItem - 663 + 100 || bossID == assistItem - 652 || bossID == assistItem - 652 + 100)
                 {
                     AdvObjects.Add(5);
                 }
@@ -315,7 +315,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 710)
             {
-                if (bossrate == 60 || bossrate == 160)
+                if (bossID == 60 || bossID == 160)
                 {
                     AdvObjects.Add(5);
                 }
@@ -326,7 +326,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 711)
             {
-                if (bossrate == 59 || bossrate == 159)
+                if (bossID == 59 || bossID == 159)
                 {
                     AdvObjects.Add(5);
                 }
@@ -337,7 +337,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 712)
             {
-                if (bossrate == 65 || bossrate == 165)
+                if (bossID == 65 || bossID == 165)
                 {
                     AdvObjects.Add(5);
                 }
@@ -348,7 +348,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 713)
             {
-                if (bossrate == 66 || bossrate == 166)
+                if (bossID == 66 || bossID == 166)
                 {
                     AdvObjects.Add(5);
                 }
@@ -359,7 +359,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 714)
             {
-                if (bossrate == 71 || bossrate == 171)
+                if (bossID == 71 || bossID == 171)
                 {
                     AdvObjects.Add(5);
                 }
@@ -370,7 +370,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 715)
             {
-                if (bossrate == 77 || bossrate == 177)
+                if (bossID == 77 || bossID == 177)
                 {
                     AdvObjects.Add(5);
                 }
@@ -381,7 +381,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 716)
             {
-                if (bossrate == 178)
+                if (bossID == 178)
                 {
                     AdvObjects.Add(5);
                 }
@@ -392,7 +392,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 717)
             {
-                if (bossrate == 13 || bossrate == 113)
+                if (bossID == 13 || bossID == 113)
                 {
                     AdvObjects.Add(5);
                 }
@@ -403,7 +403,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 718)
             {
-                if (bossrate == 14 || bossrate == 114)
+                if (bossID == 14 || bossID == 114)
                 {
                     AdvObjects.Add(5);
                 }
@@ -414,7 +414,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 719)
             {
-                if (bossrate == 21 || bossrate == 121)
+                if (bossID == 21 || bossID == 121)
                 {
                     AdvObjects.Add(5);
                 }
@@ -425,7 +425,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 720)
             {
-                if (bossrate == 39 || bossrate == 139)
+                if (bossID == 39 || bossID == 139)
                 {
                     AdvObjects.Add(5);
                 }
@@ -436,7 +436,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 721)
             {
-                if (bossrate == 35 || bossrate == 135)
+                if (bossID == 35 || bossID == 135)
                 {
                     AdvObjects.Add(5);
                 }
@@ -447,7 +447,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 722)
             {
-                if (bossrate == 52 || bossrate == 152)
+                if (bossID == 52 || bossID == 152)
                 {
                     AdvObjects.Add(5);
                 }
@@ -458,7 +458,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 723)
             {
-                if (bossrate == 53 || bossrate == 153)
+                if (bossID == 53 || bossID == 153)
                 {
                     AdvObjects.Add(5);
                 }
@@ -469,7 +469,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 724)
             {
-                if (bossrate == 72 || bossrate == 172)
+                if (bossID == 72 || bossID == 172)
                 {
                     AdvObjects.Add(5);
                 }
@@ -480,7 +480,7 @@ public partial class AdvantureControl : MonoBehaviour
             }
             else if (assistItem == 725)
             {
-                if (bossrate == 78)
+                if (bossID == 78)
                 {
                     AdvObjects.Add(5);
                 }
