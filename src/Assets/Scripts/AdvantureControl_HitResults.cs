@@ -514,12 +514,12 @@ public partial class AdvantureControl
 			}
 		}
 
-		float WIN = 0;
+		float totalRate = 0;
 
-		WIN += stuffC.AttackRate;
-		WIN += stuffC.SkillRate * skillRate.Count;
+		totalRate += stuffC.AttackRate;
+		totalRate += stuffC.SkillRate * skillRate.Count;
 
-		float randomResult = UnityEngine.Random.Range(0, WIN);
+		float randomResult = UnityEngine.Random.Range(0, totalRate);
 
 		if (randomResult <= stuffC.AttackRate)
 		{
@@ -573,15 +573,15 @@ public partial class AdvantureControl
 		if (AF.User.user.Onuse[staffID * 5] != null)
 		{
 			Staff.GetComponent<CharacterAnimator>().LeftHandWeapon.GetComponentInChildren<SpriteOutline>().enabled = false;
-			int temp = int.Parse(AF.User.user.Onuse[staffID * 5][0]);
-			Staff.GetComponent<CharacterAnimator>().LeftHandWeapon.GetComponentInChildren<SpriteRenderer>().sprite = AF.item.GearList[temp];
+			int gearID = int.Parse(AF.User.user.Onuse[staffID * 5][0]);
+			Staff.GetComponent<CharacterAnimator>().LeftHandWeapon.GetComponentInChildren<SpriteRenderer>().sprite = AF.item.GearList[gearID];
 			if (int.Parse(AF.User.user.Onuse[staffID * 5][5]) > 0)
 			{
 				Staff.GetComponent<CharacterAnimator>().LeftHandWeapon.GetComponentInChildren<SpriteOutline>().enabled = true;
 				Staff.GetComponent<CharacterAnimator>().LeftHandWeapon.GetComponentInChildren<SpriteOutline>().color = AF.MagicColor[int.Parse(AF.User.user.Onuse[staffID * 5][5]) - 1] / 255;
 			}
 
-			if (temp < AF.GearCode[(int)AF.GearType.Shield])
+			if (gearID < AF.GearCode[(int)AF.GearType.Shield])
 			{
 				Staff.GetComponent<CharacterAnimator>().LeftHandWeapon.GetComponent<Weaponwave>().shield = false;
 			}
@@ -599,15 +599,15 @@ public partial class AdvantureControl
 		if (AF.User.user.Onuse[staffID * 5 + 1] != null)
 		{
 			Staff.GetComponent<CharacterAnimator>().RightHandWeapon.GetComponentInChildren<SpriteOutline>().enabled = false;
-			int temp = int.Parse(AF.User.user.Onuse[staffID * 5 + 1][0]);
-			Staff.GetComponent<CharacterAnimator>().RightHandWeapon.GetComponentInChildren<SpriteRenderer>().sprite = AF.item.GearList[temp];
+			int gearID = int.Parse(AF.User.user.Onuse[staffID * 5 + 1][0]);
+			Staff.GetComponent<CharacterAnimator>().RightHandWeapon.GetComponentInChildren<SpriteRenderer>().sprite = AF.item.GearList[gearID];
 			if (int.Parse(AF.User.user.Onuse[staffID * 5 + 1][5]) > 0)
 			{
 				Staff.GetComponent<CharacterAnimator>().RightHandWeapon.GetComponentInChildren<SpriteOutline>().enabled = true;
 				Staff.GetComponent<CharacterAnimator>().RightHandWeapon.GetComponentInChildren<SpriteOutline>().color = AF.MagicColor[int.Parse(AF.User.user.Onuse[staffID * 5 + 1][5]) - 1] / 255;
 			}
 
-			if (temp < AF.GearCode[(int)AF.GearType.Shield])
+			if (gearID < AF.GearCode[(int)AF.GearType.Shield])
 			{
 				Staff.GetComponent<CharacterAnimator>().RightHandWeapon.GetComponent<Weaponwave>().shield = false;
 			}
