@@ -171,15 +171,15 @@ public partial class AdvantureControl : MonoBehaviour
         {
             Vector3 offset = new Vector3(16 * Inventory.Count, 0, 0);
             Inventory.Add(id);
-            GameObject ID = Instantiate(Item_prefab, UA.ItemLocator[itemID].transform.position + offset + new Vector3(100, 0, 0), Quaternion.identity);
-            ID.transform.parent = UA.AdvantureBase[itemID].transform;
-            ID.GetComponent<SpriteRenderer>().sprite = AF.item.GearList[id];
+            GameObject icon = Instantiate(Item_prefab, UA.ItemLocator[itemID].transform.position + offset + new Vector3(100, 0, 0), Quaternion.identity);
+            icon.transform.parent = UA.AdvantureBase[itemID].transform;
+            icon.GetComponent<SpriteRenderer>().sprite = AF.item.GearList[id];
 
-            Vector3 posi = ID.transform.localPosition;
+            Vector3 posi = icon.transform.localPosition;
 
-            ID.GetComponent<Self_localLerp>().act(posi, posi - new Vector3(100, 0, 0), 1);
+            icon.GetComponent<Self_localLerp>().act(posi, posi - new Vector3(100, 0, 0), 1);
 
-            ItemDisplay.Add(ID);
+            ItemDisplay.Add(icon);
 
             text += AF.Sys.Gear()[id][1 + AF.LanguageSetting] + " ";
         }
