@@ -292,41 +292,41 @@ public class StuffDBmanager : MonoBehaviour
             }
             if (int.Parse (Item[5]) > 0)
             {
-                int DoNo = int.Parse (Item[5]);
-                int Upp = int.Parse (Item[6]); int aAmount = int.Parse (Item[7]);
-                switch (Upp)
+                int element = int.Parse (Item[5]);
+                int bonusType = int.Parse (Item[6]); int aAmount = int.Parse (Item[7]);
+                switch (bonusType)
                 {
                     case 0: // ATK
-                        if (Stuff.magic0 == DoNo)
+                        if (Stuff.magic0 == element)
                         {
                             Stuff.MATKmin0 += aAmount;
                             Stuff.MATKmax0 += aAmount;
                         }
-                        if (Stuff.magic1 == DoNo)
+                        if (Stuff.magic1 == element)
                         {
                             Stuff.MATKmin1 += aAmount;
                             Stuff.MATKmax1 += aAmount;
                         }
                         break;
                     case 1: // ATK +%
-                        if (Stuff.magic0 == DoNo)
+                        if (Stuff.magic0 == element)
                         {
                             Stuff.MATKmin0 = (int) (Stuff.MATKmin0 * (1.0f + aAmount / 100.0f));
                             Stuff.MATKmax0 = (int) (Stuff.MATKmax0 * (1.0f + aAmount / 100.0f));
                         }
-                        if (Stuff.magic1 == DoNo)
+                        if (Stuff.magic1 == element)
                         {
                             Stuff.MATKmin1 = (int) (Stuff.MATKmin1 * (1.0f + aAmount / 100.0f));
                             Stuff.MATKmax1 = (int) (Stuff.MATKmax1 * (1.0f + aAmount / 100.0f));
                         }
                         break;
                     case 2: // DEF
-                        Stuff.MDEFmin[DoNo - 1] += aAmount;
-                        Stuff.MDEFmax[DoNo - 1] += aAmount;
+                        Stuff.MDEFmin[element - 1] += aAmount;
+                        Stuff.MDEFmax[element - 1] += aAmount;
                         break;
                     case 3: // DEF +%
-                        Stuff.MDEFmin[DoNo - 1] = (int) (Stuff.MDEFmin[DoNo - 1] * (1.0f + aAmount / 100.0f));
-                        Stuff.MDEFmax[DoNo - 1] = (int) (Stuff.MDEFmax[DoNo - 1] * (1.0f + aAmount / 100.0f));
+                        Stuff.MDEFmin[element - 1] = (int) (Stuff.MDEFmin[element - 1] * (1.0f + aAmount / 100.0f));
+                        Stuff.MDEFmax[element - 1] = (int) (Stuff.MDEFmax[element - 1] * (1.0f + aAmount / 100.0f));
                         break;
                 }
             }
