@@ -269,8 +269,7 @@ public partial class AdvantureControl : MonoBehaviour
             {
                 yield return new WaitForSeconds(0.5f);
                 yield return StartCoroutine(ShowText(AF.MC.GetString(122) + thisSC.Name + "!"));
-                int hp = thisSC.HP;
-                yield return StartCoroutine(InstantKill(thisGO, thisSC, thisSC, false, hp));
+                yield return StartCoroutine(InstantKill(thisGO, thisSC, thisSC, false, thisSC.HP));
                 act = false; //HP=0不用行動
                 yield break;
             }
