@@ -269,8 +269,7 @@ public partial class AdvantureControl : MonoBehaviour
             {
                 yield return new WaitForSeconds(0.5f);
                 yield return StartCoroutine(ShowText(AF.MC.GetString(122) + thisSC.Name + "!"));
-                int hp = thisSC.HP;
-                yield return StartCoroutine(InstantKill(thisGO, thisSC, thisSC, false, hp));
+                yield return StartCoroutine(InstantKill(thisGO, thisSC, thisSC, false, thisSC.HP));
                 act = false; //HP=0不用行動
                 yield break;
             }
@@ -395,7 +394,7 @@ public partial class AdvantureControl : MonoBehaviour
                 yield return StartCoroutine(ShowText(CurrentStaff.Name + AF.MC.GetString(126) + AF.Sys.Gear()[assistItem][1 + AF.LanguageSetting]));
                 InstanPartical(AF.item.Partical_Advanture[0], Staff.transform.position + new Vector3(0, 15f, 0)); //生成治療軌道
                 characterAnimator.Animate_start(1f, "right_still");
-                yield return StartCoroutine(ShowGetHeal(Staff, CurrentStaff, (int)(CurrentStaff.Attribute[0]), false));
+                yield return StartCoroutine(ShowGetHeal(Staff, CurrentStaff, CurrentStaff.Attribute[0], false));
                 assistItem = -1; //小隊員用畢
                 RenewStaffWeapon();
             }
@@ -599,12 +598,12 @@ public partial class AdvantureControl : MonoBehaviour
 
         if (IsStaff)
         {
-            if (AF.User.user.Onuse[staffID * 5] != null && int.Parse(AF.User.user.Onuse[staffID * 5][0]) < AF.GearCode[7])
+            if (AF.User.user.Onuse[staffID * 5] != null && int.Parse(AF.User.user.Onuse[staffID * 5][0]) < AF.GearCode[(int)AF.GearType.Shield])
             {
                 useRight = true;
             }
 
-            if (AF.User.user.Onuse[staffID * 5 + 1] != null && int.Parse(AF.User.user.Onuse[staffID * 5 + 1][0]) < AF.GearCode[7])
+            if (AF.User.user.Onuse[staffID * 5 + 1] != null && int.Parse(AF.User.user.Onuse[staffID * 5 + 1][0]) < AF.GearCode[(int)AF.GearType.Shield])
             {
                 useLeft = true;
             }

@@ -20,7 +20,7 @@ public class StuffDBmanager : MonoBehaviour
         Staff.HP = int.Parse (Datum[1]);
         for (int i = 0; i <= 5; i++)
         {
-            Staff.Attribute[i] = int.Parse (Datum[1 + i * 2].ToString ());
+            Staff.Attribute[i] = int.Parse (Datum[1 + i * 2]);
             Staff.Attribute_o[i] = Staff.Attribute[i];
         }
 
@@ -193,7 +193,7 @@ public class StuffDBmanager : MonoBehaviour
         {
             List<string> Item = AF.User.user.Onuse[(Stuff * 5)];
             Gearno = int.Parse (Item[0]);
-            if (Gearno >= AF.GearCode[3] && Gearno < AF.GearCode[7])
+            if (Gearno >= AF.GearCode[(int)AF.GearType.staff] && Gearno < AF.GearCode[(int)AF.GearType.Shield])
             {
                 Staff.ATKmin0 = int.Parse (Item[3]);
                 Staff.ATKmax0 = int.Parse (Item[4]);
@@ -221,7 +221,7 @@ public class StuffDBmanager : MonoBehaviour
         {
             List<string> Item = AF.User.user.Onuse[(Stuff * 5 + 1)];
             Gearno = int.Parse (Item[0]);
-            if (Gearno >= AF.GearCode[3] && Gearno < AF.GearCode[7])
+            if (Gearno >= AF.GearCode[(int)AF.GearType.staff] && Gearno < AF.GearCode[(int)AF.GearType.Shield])
             {
                 Staff.ATKmin1 = int.Parse (Item[3]);
                 Staff.ATKmax1 = int.Parse (Item[4]);
@@ -292,41 +292,41 @@ public class StuffDBmanager : MonoBehaviour
             }
             if (int.Parse (Item[5]) > 0)
             {
-                int DoNo = int.Parse (Item[5]);
-                int Upp = int.Parse (Item[6]); int aAmount = int.Parse (Item[7]);
-                switch (Upp)
+                int element = int.Parse (Item[5]);
+                int bonusType = int.Parse (Item[6]); int aAmount = int.Parse (Item[7]);
+                switch (bonusType)
                 {
                     case 0: // ATK
-                        if (Stuff.magic0 == DoNo)
+                        if (Stuff.magic0 == element)
                         {
                             Stuff.MATKmin0 += aAmount;
                             Stuff.MATKmax0 += aAmount;
                         }
-                        if (Stuff.magic1 == DoNo)
+                        if (Stuff.magic1 == element)
                         {
                             Stuff.MATKmin1 += aAmount;
                             Stuff.MATKmax1 += aAmount;
                         }
                         break;
                     case 1: // ATK +%
-                        if (Stuff.magic0 == DoNo)
+                        if (Stuff.magic0 == element)
                         {
                             Stuff.MATKmin0 = (int) (Stuff.MATKmin0 * (1.0f + aAmount / 100.0f));
                             Stuff.MATKmax0 = (int) (Stuff.MATKmax0 * (1.0f + aAmount / 100.0f));
                         }
-                        if (Stuff.magic1 == DoNo)
+                        if (Stuff.magic1 == element)
                         {
                             Stuff.MATKmin1 = (int) (Stuff.MATKmin1 * (1.0f + aAmount / 100.0f));
                             Stuff.MATKmax1 = (int) (Stuff.MATKmax1 * (1.0f + aAmount / 100.0f));
                         }
                         break;
                     case 2: // DEF
-                        Stuff.MDEFmin[DoNo - 1] += aAmount;
-                        Stuff.MDEFmax[DoNo - 1] += aAmount;
+                        Stuff.MDEFmin[element - 1] += aAmount;
+                        Stuff.MDEFmax[element - 1] += aAmount;
                         break;
                     case 3: // DEF +%
-                        Stuff.MDEFmin[DoNo - 1] = (int) (Stuff.MDEFmin[DoNo - 1] * (1.0f + aAmount / 100.0f));
-                        Stuff.MDEFmax[DoNo - 1] = (int) (Stuff.MDEFmax[DoNo - 1] * (1.0f + aAmount / 100.0f));
+                        Stuff.MDEFmin[element - 1] = (int) (Stuff.MDEFmin[element - 1] * (1.0f + aAmount / 100.0f));
+                        Stuff.MDEFmax[element - 1] = (int) (Stuff.MDEFmax[element - 1] * (1.0f + aAmount / 100.0f));
                         break;
                 }
             }
@@ -347,7 +347,7 @@ public class StuffDBmanager : MonoBehaviour
         )
         {
             int GearNo = int.Parse (AF.User.user.Onuse[(Stuff.StaffID * 5)][0]);
-            if (GearNo < AF.GearCode[7])
+            if (GearNo < AF.GearCode[(int)AF.GearType.Shield])
             {
                 if ((int.Parse (AF.Sys.Gear()[GearNo][16]) == 1) && (AF.User.user.Onuse[(Stuff.StaffID * 5 + 1)] == null))
                 {
@@ -545,13 +545,13 @@ public class StuffDBmanager : MonoBehaviour
         // 38 : Fire Knight 
         if ((Stuff.StaffID == 38) && (Stuff.Staff == true))
         {
-            float passiveBoost = (float) (0.1f);
+            float passiveBoost = 0.1f;
             for (int i = 0; i <= 1; i++)
             {
                 if (AF.User.user.Onuse[(Stuff.StaffID * 5 + i)] != null)
                 {
                     List<string> Item = AF.User.user.Onuse[(Stuff.StaffID * 5 + i)];
-                    if (int.Parse (Item[0]) >= AF.GearCode[7])
+                    if (int.Parse (Item[0]) >= AF.GearCode[(int)AF.GearType.Shield])
                     {
                         Stuff.DEFmin += (int) (float.Parse (Item[3]) * passiveBoost);
                         Stuff.DEFmax += (int) (float.Parse (Item[4]) * passiveBoost);
@@ -570,13 +570,13 @@ public class StuffDBmanager : MonoBehaviour
         // 252 : Increase of Effectiveness to 50%
         if (Stuff.skills.Contains (252))
         {
-            float passiveBoost = (float) (0.5f);
+            float passiveBoost = 0.5f;
             for (int i = 0; i <= 1; i++)
             {
                 if (AF.User.user.Onuse[(Stuff.StaffID * 5 + i)] != null)
                 {
                     List<string> Item = AF.User.user.Onuse[(Stuff.StaffID * 5 + i)];
-                    if (int.Parse (Item[0]) >= AF.GearCode[7])
+                    if (int.Parse (Item[0]) >= AF.GearCode[(int)AF.GearType.Shield])
                     {
                         Stuff.DEFmin += (int) (float.Parse (Item[3]) * passiveBoost);
                         Stuff.DEFmax += (int) (float.Parse (Item[4]) * passiveBoost);
@@ -595,13 +595,13 @@ public class StuffDBmanager : MonoBehaviour
         // 253 : Increase of Effectiveness to 75%
         if (Stuff.skills.Contains (253))
         {
-            float passiveBoost = (float) (0.75f);
+            float passiveBoost = 0.75f;
             for (int i = 0; i <= 1; i++)
             {
                 if (AF.User.user.Onuse[(Stuff.StaffID * 5 + i)] != null)
                 {
                     List<string> Item = AF.User.user.Onuse[(Stuff.StaffID * 5 + i)];
-                    if (int.Parse (Item[0]) >= AF.GearCode[7])
+                    if (int.Parse (Item[0]) >= AF.GearCode[(int)AF.GearType.Shield])
                     {
                         Stuff.DEFmin += (int) (float.Parse (Item[3]) * passiveBoost);
                         Stuff.DEFmax += (int) (float.Parse (Item[4]) * passiveBoost);
@@ -620,13 +620,13 @@ public class StuffDBmanager : MonoBehaviour
         // 254 : Increase of Effectiveness to 100%
         if (Stuff.skills.Contains (254))
         {
-            float passiveBoost = (float) (1f);
+            float passiveBoost = 1f;
             for (int i = 0; i <= 1; i++)
             {
                 if (AF.User.user.Onuse[(Stuff.StaffID * 5 + i)] != null)
                 {
                     List<string> Item = AF.User.user.Onuse[(Stuff.StaffID * 5 + i)];
-                    if (int.Parse (Item[0]) >= AF.GearCode[7])
+                    if (int.Parse (Item[0]) >= AF.GearCode[(int)AF.GearType.Shield])
                     {
                         Stuff.DEFmin += (int) (float.Parse (Item[3]) * passiveBoost);
                         Stuff.DEFmax += (int) (float.Parse (Item[4]) * passiveBoost);
@@ -771,7 +771,7 @@ public class StuffDBmanager : MonoBehaviour
         if (AF.User.user.Onuse[(Stuff.StaffID * 5 + 1)] != null)
         {
             List<string> Item = AF.User.user.Onuse[(Stuff.StaffID * 5 + 1)];
-            if (int.Parse (Item[0]) >= AF.GearCode[7])
+            if (int.Parse (Item[0]) >= AF.GearCode[(int)AF.GearType.Shield])
             {
                 Stuff.RightShield = true;
                 Stuff.magic1 = int.Parse (Item[5]);
@@ -780,7 +780,7 @@ public class StuffDBmanager : MonoBehaviour
         if (AF.User.user.Onuse[(Stuff.StaffID * 5 + 0)] != null)
         {
             List<string> Item = AF.User.user.Onuse[(Stuff.StaffID * 5 + 0)];
-            if (int.Parse (Item[0]) >= AF.GearCode[7])
+            if (int.Parse (Item[0]) >= AF.GearCode[(int)AF.GearType.Shield])
             {
                 Stuff.LeftShield = true;
                 Stuff.magic0 = int.Parse (Item[5]);
