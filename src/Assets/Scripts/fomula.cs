@@ -11,7 +11,7 @@ public class fomula : MonoBehaviour
     public void GearNameSetter(ref GearClass gear)
     {
         int weaponlevel;
-        if((gear.gearID < AF.GearCode[11] && gear.gearID >= AF.GearCode[10]) || (gear.gearID >= 801 && gear.gearID < 850))
+        if((gear.gearID < AF.GearCode[(int)AF.GearType.ItemStart] && gear.gearID >= AF.GearCode[(int)AF.GearType.Accessory]) || (gear.gearID >= 801 && gear.gearID < 850))
         {
             int minRoll = gear.ATKmin;
             int maxRoll = gear.ATKmax;
@@ -189,7 +189,7 @@ public class fomula : MonoBehaviour
             magicName = AF.Sys.Title()[gear.MATKname][AF.LanguageSetting + 4];
             NameQuality += ((gear.MATKname - gear.magic + 1)/6 + 1);
         }
-        if((gear.gearID < AF.GearCode[11] && gear.gearID >= AF.GearCode[10]) || (gear.gearID >= 801 && gear.gearID < 850))
+        if((gear.gearID < AF.GearCode[(int)AF.GearType.ItemStart] && gear.gearID >= AF.GearCode[(int)AF.GearType.Accessory]) || (gear.gearID >= 801 && gear.gearID < 850))
         {
             int minRoll = gear.ATKmin;
             if(gear.ATKname != 9)
@@ -319,12 +319,12 @@ public class fomula : MonoBehaviour
         }
 
         
-        if(cc.ItemCode == 1)
+        if(cc.ItemCode == (int)AF.CraftItemType.forge)
         {
             atkmin = (int)(atkmin * cc.csi.ForgeAdd);
             atkmax = (int)(atkmax * cc.csi.ForgeAdd);
         }
-        else if(cc.ItemCode == 2)
+        else if(cc.ItemCode == (int)AF.CraftItemType.handwork)
         {
             atkmin = (int)(atkmin * cc.csi.CraftTableAdd);
             atkmax = (int)(atkmax * cc.csi.CraftTableAdd);
@@ -420,11 +420,11 @@ public class fomula : MonoBehaviour
 
         atkmax = (int)(Luk * LUKrate) + Fluk;
 
-        if(cc.ItemCode == 1)
+        if(cc.ItemCode == (int)AF.CraftItemType.forge)
         {
             atkmax = (int)(atkmax * cc.csi.ForgeAdd);
         }
-        else if(cc.ItemCode == 2)
+        else if(cc.ItemCode == (int)AF.CraftItemType.handwork)
         {
             atkmax = (int)(atkmax * cc.csi.CraftTableAdd);
         }
@@ -467,7 +467,7 @@ public class fomula : MonoBehaviour
 
     public void PriceCalculate(ref GearClass gear)
     {
-        if(gear.gearID < AF.GearCode[11] && gear.gearID >= AF.GearCode[10])
+        if(gear.gearID < AF.GearCode[(int)AF.GearType.ItemStart] && gear.gearID >= AF.GearCode[(int)AF.GearType.Accessory])
         {
             gear.price = int.Parse(AF.Sys.Gear()[gear.gearID][14]);
             gear.price += (gear.ATKmax - int.Parse(AF.Sys.Gear()[gear.gearID][9])) * 4;
@@ -559,7 +559,7 @@ public class fomula : MonoBehaviour
             return 0;
         }
         int cost = 0;
-        if(gearID != 0 && (gearID < AF.GearCode[3] || (gearID >= AF.GearCode[11] && gearID < AF.GearCode[12])))
+        if(gearID != 0 && (gearID < AF.GearCode[(int)AF.GearType.staff] || (gearID >= AF.GearCode[(int)AF.GearType.ItemStart] && gearID < AF.GearCode[12])))
         {
             cost = 5 * int.Parse(AF.Sys.Gear()[gearID][9]);
         }
