@@ -238,7 +238,7 @@ public class fomula : MonoBehaviour
         float LukRate = 0f;
         int Luk = int.Parse(AF.User.user.Stuff[stuffID][11]);
         
-        float dice = (float)UnityEngine.Random.Range(0, 2000);
+        float dice = UnityEngine.Random.Range(0, 2000);
         int bossskillModify1 = 20;
         int bossskillModify2 = 200;
         int bossskillModify3 = 1800;
@@ -664,7 +664,7 @@ public class fomula : MonoBehaviour
 
         if(EC.Status[20] > 0)
         {
-            DFK = (int)(DFK * 2);
+            DFK *= 2;
         }
         else if(EC.Status[18] > 0)
         {
@@ -774,8 +774,8 @@ public class fomula : MonoBehaviour
         {
             for(int i = 0; i < 6; i ++)
             {
-                TMDEKmin[i] = (int)(TMDEKmin[i]/2);
-                TMDEKmax[i] = (int)(TMDEKmax[i]/2);
+                TMDEKmin[i] = TMDEKmin[i]/2;
+                TMDEKmax[i] = TMDEKmax[i]/2;
             }
         }
         if(EC.Status[21] > 0)
@@ -817,8 +817,7 @@ public class fomula : MonoBehaviour
         }
         if(OMDEK_min == 0)
         {
-            int x = 0;
-            x = MATK + SC.Attribute[3] - EC.Attribute[3];
+            int x = MATK + SC.Attribute[3] - EC.Attribute[3];
             if(x < 0)
             {
                 x = 0;
@@ -1042,8 +1041,8 @@ public class fomula : MonoBehaviour
         {
             for(int i = 0; i < 6; i ++)
             {
-                TMDEKmin[i] = (int)(TMDEKmin[i]/2);
-                TMDEKmax[i] = (int)(TMDEKmax[i]/2);
+                TMDEKmin[i] = TMDEKmin[i]/2;
+                TMDEKmax[i] = TMDEKmax[i]/2;
             }
         }
         if(EC.Status[21] > 0)
@@ -1085,8 +1084,7 @@ public class fomula : MonoBehaviour
         }
         if(OMDEK_min == 0)
         {
-            int x = 0;
-            x = MATK + SC.Attribute[3] - EC.Attribute[3];
+            int x = MATK + SC.Attribute[3] - EC.Attribute[3];
             if(x < 0)
             {
                 x = 0;
@@ -1292,7 +1290,7 @@ public class fomula : MonoBehaviour
 
     public bool CriticalCauculate(StaffClass SC, StaffClass EC)
     {
-        float a = (float)UnityEngine.Random.Range(0,100);
+        float a = UnityEngine.Random.Range(0,100);
         if(SC.Staff)
         {
             //精密
@@ -1302,7 +1300,7 @@ public class fomula : MonoBehaviour
             }
         }
         
-        if(a < ((float)SC.Attribute[5] - (float)EC.Attribute[5] * .5f) / 11f)
+        if(a < (SC.Attribute[5] - EC.Attribute[5] * .5f) / 11f)
         {
             return true;
         }
@@ -1320,8 +1318,8 @@ public class fomula : MonoBehaviour
                 rate = (int)(rate * .9f);
             }
         }
-        float proprate = (float)provider.Attribute[2] + (float)provider.Attribute[5] * .25f;
-        float resrate = (float)receiver.Attribute[2] * .5f;
+        float proprate = provider.Attribute[2] + provider.Attribute[5] * .25f;
+        float resrate = receiver.Attribute[2] * .5f;
         float missrate = proprate / resrate * rate / 100;
         if(UnityEngine.Random.Range(0f,1f) <= missrate)
         {
@@ -1360,7 +1358,7 @@ public class fomula : MonoBehaviour
     public int HPEXP(int level)
     {
         int amount = (int)(level * (level / 1000f) + 0.5f);
-        amount = (int)(amount / 5);
+        amount = amount / 5;
         if(amount < 1)
         {
             amount = 1;
@@ -1378,8 +1376,7 @@ public class fomula : MonoBehaviour
         {
             return 0;
         }
-        int result = JP * (growLv * growLv);
-        return result;
+        return JP * (growLv * growLv);
     }
 
     public int GearCode(int gearID)
