@@ -70,12 +70,12 @@ public class UI_advanture : MonoBehaviour
         }
     }
 
-    public void CallAdvantureResult(int AC)
+    public void CallAdvantureResult(int itemID)
     {
-        Button_text[AC].GetComponentInParent<Button>().interactable = false;
+        Button_text[itemID].GetComponentInParent<Button>().interactable = false;
 
-        ACs[AC].MoveBack = true;
-        act[AC] = true;
+        ACs[itemID].MoveBack = true;
+        act[itemID] = true;
     }
 
     void OnEnable()
@@ -266,7 +266,7 @@ public class UI_advanture : MonoBehaviour
 
 
         List<int> statusSkill = AF.StaffDB.StaffSkills(stuffID);
-        string temp = null;
+        string skillMessage = null;
         foreach (int i in statusSkill)
         {
 
@@ -278,11 +278,11 @@ public class UI_advanture : MonoBehaviour
                 if (currentlevel >= levelup)
                 {
                     CheckSkillAchievement(i);
-                    if (temp != null)
+                    if (skillMessage != null)
                     {
-                        temp += "\n";
+                        skillMessage += "\n";
                     }
-                    temp += AF.User.user.Stuff[stuffID][0] + AF.MC.GetString(76) + AF.Sys.Skill()[i][AF.LanguageSetting] + "!";
+                    skillMessage += AF.User.user.Stuff[stuffID][0] + AF.MC.GetString(76) + AF.Sys.Skill()[i][AF.LanguageSetting] + "!";
                     AF.User.user.StuffSkill[i][stuffID] = 999 + "";
                 }
                 else
@@ -291,9 +291,9 @@ public class UI_advanture : MonoBehaviour
                 }
             }
         }
-        if (temp != null)
+        if (skillMessage != null)
         {
-            AF.MC.ShowOverallUI(AF.MC.GetString(77), temp, AF.MC.GetString(18));
+            AF.MC.ShowOverallUI(AF.MC.GetString(77), skillMessage, AF.MC.GetString(18));
         }
         AC.GetComponent<CraftControl>().SetWorkingAnimate(false);
         AC.GetComponent<CraftControl>().crafting = false;
@@ -302,13 +302,13 @@ public class UI_advanture : MonoBehaviour
 
         if (AC.AdvID >= 32 && AC.AdvID <= 38)
         {
-            int next = int.Parse(AF.Sys.Adv()[AC.AdvID][23]);
-            if (AF.User.user.StuffEnemy[next] != null && int.Parse(AF.User.user.StuffEnemy[next][stuffID]) > 0 && AF.User.user.Advanture[AC.AdvID + 1] == null)
+            int enemyCode = int.Parse(AF.Sys.Adv()[AC.AdvID][23]);
+            if (AF.User.user.StuffEnemy[enemyCode] != null && int.Parse(AF.User.user.StuffEnemy[enemyCode][stuffID]) > 0 && AF.User.user.Advanture[AC.AdvID + 1] == null)
             {
                 AF.MC.UnlockAdvanture(AC.AdvID + 1);
-                string s = "<color=#00ff00ff>[" + AF.MC.GetString(350) + "]</color>";
-                string ss = AF.MC.GetString(182) + "<color=#00ff00ff>" + AF.Sys.Adv()[AC.AdvID + 1][AF.LanguageSetting] + "</color>" + s;
-                AF.MC.ShowOverallUI(AF.MC.GetString(179), ss, AF.MC.GetString(74));
+                string hidden = "<color=#00ff00ff>[" + AF.MC.GetString(350) + "]</color>";
+                string message = AF.MC.GetString(182) + "<color=#00ff00ff>" + AF.Sys.Adv()[AC.AdvID + 1][AF.LanguageSetting] + "</color>" + hidden;
+                AF.MC.ShowOverallUI(AF.MC.GetString(179), message, AF.MC.GetString(74));
             }
         }
 
@@ -324,14 +324,14 @@ public class UI_advanture : MonoBehaviour
             return;
         }
         CraftControl CC = AC.GetComponent<CraftControl>();
-        int c = AF.fomula.CostCalculate(CC.StaffID, 0);
-        if (AF.MC.getmoney() < c)
+        int cost = AF.fomula.CostCalculate(CC.StaffID, 0);
+        if (AF.MC.getmoney() < cost)
         {
             AF.MC.ShowOverallUI(AF.MC.GetString(45), AF.MC.GetString(174), AF.MC.GetString(18));
             AutoCode[itemID] = -1; //the loop stops: a Go! to this area runs once again
             return;
         }
-        AF.MC.setmoney(AF.MC.getmoney() - c);
+        AF.MC.setmoney(AF.MC.getmoney() - cost);
 
         if (AF.User.user.ShopItem[itemID][11] == 0 + "" && AF.User.user.ShopItem[itemID][12] != 0 + "")
         {
