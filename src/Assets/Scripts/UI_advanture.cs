@@ -159,15 +159,15 @@ public class UI_advanture : MonoBehaviour
 
             if (stuffID == 4 && i == 0) // zero skill
             {
-                addEXP = (int)((float)addEXP * 1.1f + 0.5f);
+                addEXP = (int)(addEXP * 1.1f + 0.5f);
             }
             else if (stuffID == 6 && i == 1) // robot skill
             {
-                addEXP = (int)((float)addEXP * 1.1f + 0.5f);
+                addEXP = (int)(addEXP * 1.1f + 0.5f);
             }
             else if (stuffID == 8 && i == 2) // stone skill
             {
-                addEXP = (int)((float)addEXP * 1.1f + 0.5f);
+                addEXP = (int)(addEXP * 1.1f + 0.5f);
             }
             int targetEXP = addEXP + originalEXP;
             plusLevel[i] = 0;
@@ -444,8 +444,7 @@ public class UI_advanture : MonoBehaviour
 
         if (AF.User.user.CraftList[10] != null)
         {
-            GameObject[] g = GameObject.FindGameObjectsWithTag("CraftItem");
-            foreach (GameObject go in g)
+            foreach (GameObject go in GameObject.FindGameObjectsWithTag("CraftItem"))
             {
                 if (!go.GetComponent<CraftControl>().crafting) go.GetComponent<CraftControl>().StartWorking();
             }
