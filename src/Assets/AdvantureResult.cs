@@ -87,53 +87,53 @@ public class AdvantureResult : MonoBehaviour
                 int GearID = int.Parse(AF.User.user.Onuse[5 * stuffID + i][0]);
                 {
                     int attriNum = int.Parse(AF.Sys.Gear()[GearID][12]);
-                    int num1 = int.Parse(AF.Sys.Gear()[GearID][11]);
-                    TotalAdd[attriNum] = TotalAdd[attriNum] + AF.fomula.JP(JP, num1);
+                    int basicPoint = int.Parse(AF.Sys.Gear()[GearID][11]);
+                    TotalAdd[attriNum] = TotalAdd[attriNum] + AF.fomula.JP(JP, basicPoint);
                 }
             }
         }
         for (int j = 0; j < 6; j++)
         {
-            int num1 = int.Parse(staff[1 + 2 * j]);
-            int num2 = int.Parse(staff[2 + 2 * j]) ;
+            int level = int.Parse(staff[1 + 2 * j]);
+            int exp = int.Parse(staff[2 + 2 * j]) ;
             int totalAdd = TotalAdd[j];
 
             if (stuffID == 4 && j == 0) { totalAdd = (int)(totalAdd * 1.1f + 0.5f); }
             if (stuffID == 6 && j == 1) { totalAdd = (int)(totalAdd * 1.1f + 0.5f); }
             if (stuffID == 8 && j == 2) { totalAdd = (int)(totalAdd * 1.1f + 0.5f); }
-            int add = totalAdd + num2;
+            int add = totalAdd + exp;
 
             Rolls[j] = 0;
             Attribute[j].color = Color.white;
-            Attribute[j].text = num1.ToString();
+            Attribute[j].text = level.ToString();
             List<int> skill = AF.StaffDB.StaffSkills(stuffID);
             if (j == 0)
             {
-                if (num1 >= 9999)
+                if (level >= 9999)
                 { AttributeExp[j].fillAmount = 0; }
                 else if (skill.Contains(356))
                 { AttributeExp[j].fillAmount = 0; }
                 else
                 {
-                    AttributeExp[j].fillAmount = (float)num2 / (float)AF.fomula.HPEXP(num1);
-                    while (add >= AF.fomula.HPEXP(num1))
+                    AttributeExp[j].fillAmount = (float)exp / (float)AF.fomula.HPEXP(level);
+                    while (add >= AF.fomula.HPEXP(level))
                     {
-                        add -= AF.fomula.HPEXP(num1);
-                        num1++;
-                        if (num1 >= 9999)
+                        add -= AF.fomula.HPEXP(level);
+                        level++;
+                        if (level >= 9999)
                         {
-                            num1 = 9999;
+                            level = 9999;
                             add = 0;
                         }
                         Rolls[j]++;
                     }
 
-                    AF.User.user.Stuff[stuffID][1 + j * 2] = num1.ToString();
+                    AF.User.user.Stuff[stuffID][1 + j * 2] = level.ToString();
                     AF.User.user.Stuff[stuffID][2 + j * 2] = add.ToString();
-                    ExpValue[j] = (float)add / (float)AF.fomula.HPEXP(num1);
+                    ExpValue[j] = (float)add / (float)AF.fomula.HPEXP(level);
                 }
             }
-            else if (num1 >= 999)
+            else if (level >= 999)
             {
                 CheckStaffAchievementAllAttribute(stuffID);
                 AttributeExp[j].fillAmount = 0;
@@ -148,22 +148,22 @@ public class AdvantureResult : MonoBehaviour
             }
             else
             {
-				AttributeExp[j].fillAmount = (float)num2 / (float)AF.fomula.Exp(num1);
-				while (add >= AF.fomula.Exp(num1))
+				AttributeExp[j].fillAmount = (float)exp / (float)AF.fomula.Exp(level);
+				while (add >= AF.fomula.Exp(level))
 				{
-					add -= AF.fomula.Exp(num1);
-					num1++;
-					if (num1 >= 999)
+					add -= AF.fomula.Exp(level);
+					level++;
+					if (level >= 999)
 					{
-						num1 = 999;
+						level = 999;
 						add = 0;
 					}
 					Rolls[j]++;
 				}
-				CheckStaffAchievement(num1);
-				AF.User.user.Stuff[stuffID][1 + j * 2] = num1.ToString();
+				CheckStaffAchievement(level);
+				AF.User.user.Stuff[stuffID][1 + j * 2] = level.ToString();
 				AF.User.user.Stuff[stuffID][2 + j * 2] = add.ToString();
-				ExpValue[j] = (float)add / (float)AF.fomula.Exp(num1);
+				ExpValue[j] = (float)add / (float)AF.fomula.Exp(level);
             }
         }
         TriggerEvent = false;
@@ -201,9 +201,9 @@ public class AdvantureResult : MonoBehaviour
             if (j != 999 && int.Parse(AF.User.user.StuffSkill[j][stuffID]) != 999)
             {
                 int skillexp = int.Parse(AF.User.user.StuffSkill[j][stuffID]);
-                int GrantSlot = int.Parse(AF.Sys.Skill()[j][8]);
+                int masterJP = int.Parse(AF.Sys.Skill()[j][8]);
                 skillexp = skillexp + JP;
-                if (skillexp >= GrantSlot)
+                if (skillexp >= masterJP)
                 {
                     CheckSkillAchievement(j);
                     if (skillMessage != null)
