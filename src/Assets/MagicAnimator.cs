@@ -150,8 +150,7 @@ public class MagicAnimator : MonoBehaviour
 
     Color RandomColor()
     {
-        int index = 0;
-        index = Random.Range(0, 6);
+        int index = Random.Range(0, 6);
         return AF.MagicColor[index] / 255f;
     }
 }
