@@ -21,7 +21,7 @@ public class CameraSizeAuto : MonoBehaviour
         else if (n < 1.5f)
         {
             float m = Screen.width / 480f;
-            size = (float)Screen.height / m / 2f;
+            size = Screen.height / m / 2f;
             Vector2 uiSize = new Vector2(480, Screen.height / m);
             foreach (GameObject u in UIs)
             {
