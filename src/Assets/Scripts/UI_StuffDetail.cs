@@ -86,23 +86,23 @@ public class UI_StuffDetail : MonoBehaviour {
         }
 
         for (int i = 0; i <= 5; i++) { //属性
-            int tmp1 = tmp.Attribute_o[i];
-            int tmp2 = tmp.Attribute[i];
-            if (tmp2 > tmp1) {
+            int baseValue = tmp.Attribute_o[i];
+            int fullValue = tmp.Attribute[i];
+            if (fullValue > baseValue) {
                 attribute_added[i].gameObject.SetActive(true);
-                attribute_added[i].text = "+" + (tmp2 - tmp1).ToString();
+                attribute_added[i].text = "+" + (fullValue - baseValue).ToString();
                 attribute_added[i].color = Color.green;
             } else {
                 attribute_added[i].gameObject.SetActive(false);
             }
-            attribute[i + 2].text = tmp1.ToString();
+            attribute[i + 2].text = baseValue.ToString();
             attribute[i + 2].color = Color.white;
             int exp = int.Parse(AF.User.user.Stuff[staffID][2 + i * 2]);
             int maxexp = 0;
             if (i == 0) {
-                maxexp = AF.fomula.HPEXP(tmp1);
+                maxexp = AF.fomula.HPEXP(baseValue);
             } else {
-                maxexp = AF.fomula.Exp(tmp1);
+                maxexp = AF.fomula.Exp(baseValue);
             }
             attribute_exp[i].fillAmount = (float) exp / maxexp;
             attribute_exp[i].color = Color.green;
@@ -122,8 +122,8 @@ public class UI_StuffDetail : MonoBehaviour {
                 AF.UI_s.PutOnuseToGear(staffID * 5 + i1, ref gear);
                 EquipText[i1].text = AF.fomula.GearNameGenerater(gear);
 
-                int hihi = int.Parse(AF.Sys.Gear()[int.Parse(AF.User.user.Onuse[staffID * 5 + i1][0])][12]);
-                attribute[hihi + 2].color = Color.green;
+                int growAttribute = int.Parse(AF.Sys.Gear()[int.Parse(AF.User.user.Onuse[staffID * 5 + i1][0])][12]);
+                attribute[growAttribute + 2].color = Color.green;
             } else {
                 EquipImage[i1].sprite = GearSigns[i1];
                 EquipText[i1].text = AF.MC.GetString(48);
@@ -181,21 +181,21 @@ public class UI_StuffDetail : MonoBehaviour {
             ElementDetail.SetActive(true);
             button_text.text = AF.MC.GetString(18);
             for (int i = 0; i < 6; i++) {
-                int a = 0;
-                int b = 0;
+                int min = 0;
+                int max = 0;
                 ElementText[i].text = AF.MC.GetString(5 + i) + AF.MC.GetString(320);
                 ElementText[i].color = AF.MagicColor[i] / 255;
                 if (tmp.magic0 == (i + 1)) {
-                    a += tmp.MATKmin0;
-                    b += tmp.MATKmax0;
+                    min += tmp.MATKmin0;
+                    max += tmp.MATKmax0;
                 }
 
                 if (tmp.magic1 == (i + 1)) {
-                    a += tmp.MATKmin1;
-                    b += tmp.MATKmax1;
+                    min += tmp.MATKmin1;
+                    max += tmp.MATKmax1;
                 }
 
-                ElementValue[i].text = a.ToString() + " - " + b.ToString();
+                ElementValue[i].text = min.ToString() + " - " + max.ToString();
             }
 
             for (int i = 6; i < 12; i++) {
