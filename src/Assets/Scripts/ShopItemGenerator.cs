@@ -65,8 +65,7 @@ public class ShopItemGenerator : MonoBehaviour
 
         for(int i = 0; i < AllItems.Count; i++)
         {
-            List<GameObject> aa = new List<GameObject>();
-            ExistItems.Add(aa);
+            ExistItems.Add(new List<GameObject>());
             CreateItem(i);
         }
         
@@ -143,11 +142,11 @@ public class ShopItemGenerator : MonoBehaviour
                 //先移走子角色
                 if (AF.User.user.ShopItem[itemID][ItemCode + 6] != 0.ToString())
                 {
-                    GameObject[] nocl = GameObject.FindGameObjectsWithTag("Player");
-                    int maxindex = int.Parse(AF.User.user.ShopItem[itemID][ItemCode + 6]);
-                    foreach (GameObject a0 in nocl)
+                    GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+                    int staffID = int.Parse(AF.User.user.ShopItem[itemID][ItemCode + 6]);
+                    foreach (GameObject a0 in players)
                     {
-                        if (a0.GetComponent<StuffDrag>().StuffID == maxindex)
+                        if (a0.GetComponent<StuffDrag>().StuffID == staffID)
                         {
                             a0.GetComponent<StuffDrag>().Onuse = go;
                             a0.GetComponent<StuffDrag>().LocateStaff(go);
@@ -161,11 +160,11 @@ public class ShopItemGenerator : MonoBehaviour
                 {
                     return;
                 }
-                int atk = int.Parse(AF.User.user.ShopItem[itemID][ItemCode + 6]);
-                GameObject go2 = Instantiate(AF.item.Char_prefab[atk], go.transform.position, Quaternion.identity);
-                go2.GetComponent<StuffDrag>().StuffID = atk;
-                go2.GetComponent<StuffDrag>().Onuse = go;
-                go2.GetComponent<StuffDrag>().LocateStaff(go);
+                int staffID = int.Parse(AF.User.user.ShopItem[itemID][ItemCode + 6]);
+                GameObject staff = Instantiate(AF.item.Char_prefab[staffID], go.transform.position, Quaternion.identity);
+                staff.GetComponent<StuffDrag>().StuffID = staffID;
+                staff.GetComponent<StuffDrag>().Onuse = go;
+                staff.GetComponent<StuffDrag>().LocateStaff(go);
             }
             
         }
@@ -178,8 +177,8 @@ public class ShopItemGenerator : MonoBehaviour
             Destroy(AF.MC.Boss);
         }
         int k = AF.User.user.BossID;
-        GameObject player2 = Instantiate(AF.item.Char_prefab[k], Others_position[0] + new Vector3(0, -18, 0), Quaternion.identity);
-        AF.MC.Boss = player2;
+        GameObject boss = Instantiate(AF.item.Char_prefab[k], Others_position[0] + new Vector3(0, -18, 0), Quaternion.identity);
+        AF.MC.Boss = boss;
         AF.MC.Boss.GetComponent<CharacterAnimator>().Animate_start(1, "idle");
     }
 
@@ -200,8 +199,8 @@ public class ShopItemGenerator : MonoBehaviour
         }
         else
         {
-            GameObject[] HayGO = GameObject.FindGameObjectsWithTag("CraftItem");
-            foreach (GameObject a in HayGO)
+            GameObject[] CraftItemGO = GameObject.FindGameObjectsWithTag("CraftItem");
+            foreach (GameObject a in CraftItemGO)
             {
                 if (a.GetComponent<CraftControl>().ItemID == itemID && a.GetComponent<CraftControl>().ItemCode == ItemCode)
                 {
@@ -210,11 +209,11 @@ public class ShopItemGenerator : MonoBehaviour
             }
         }
 
-        int atk = int.Parse(AF.User.user.ShopItem[itemID][ItemCode + 6]);
-        GameObject go2 = Instantiate(AF.item.Char_prefab[atk], Faratherboard.transform.position, Quaternion.identity);
-        go2.GetComponent<StuffDrag>().StuffID = atk;
-        go2.GetComponent<StuffDrag>().Onuse = Faratherboard;
-        go2.GetComponent<StuffDrag>().LocateStaff(Faratherboard);
+        int staffID = int.Parse(AF.User.user.ShopItem[itemID][ItemCode + 6]);
+        GameObject staff = Instantiate(AF.item.Char_prefab[staffID], Faratherboard.transform.position, Quaternion.identity);
+        staff.GetComponent<StuffDrag>().StuffID = staffID;
+        staff.GetComponent<StuffDrag>().Onuse = Faratherboard;
+        staff.GetComponent<StuffDrag>().LocateStaff(Faratherboard);
     }
     public void RedrewStuffFromShop(int stuffID, int itemID, int Itemcode)
     {
@@ -233,8 +232,8 @@ public class ShopItemGenerator : MonoBehaviour
         }
         else
         {
-            GameObject[] HayGO = GameObject.FindGameObjectsWithTag("CraftItem");
-            foreach (GameObject a in HayGO)
+            GameObject[] CraftItemGO = GameObject.FindGameObjectsWithTag("CraftItem");
+            foreach (GameObject a in CraftItemGO)
             {
                 if (a.GetComponent<CraftControl>().ItemID == itemID && a.GetComponent<CraftControl>().ItemCode == Itemcode)
                 {
