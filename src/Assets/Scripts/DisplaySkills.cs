@@ -44,15 +44,15 @@ public class DisplaySkills : MonoBehaviour
                                     x.enmeyID = int.Parse(AF.Sys.Adv()[i * 4 + SkillCode][23 + l - 20]);
                                     x.magic = int.Parse(AF.Sys.Enemy()[x.enmeyID][14]);
                                 }
-                                bool yes = false;
+                                bool listed = false;
                                 foreach (EnemyDisplayClass c in RawList)
                                 {
                                     if (c.enmeyID == x.enmeyID)
                                     {
-                                        yes = true;
+                                        listed = true;
                                     }
                                 }
-                                if (!yes)
+                                if (!listed)
                                 {
                                     RawList.Add(x);
                                 }
@@ -82,15 +82,15 @@ public class DisplaySkills : MonoBehaviour
                                     x.enmeyID = int.Parse(AF.Sys.Adv()[i + 32][23 + l - 20]);
                                     x.magic = int.Parse(AF.Sys.Enemy()[x.enmeyID][14]);
                                 }
-                                bool yes = false;
+                                bool listed = false;
                                 foreach (EnemyDisplayClass c in RawList)
                                 {
                                     if (c.enmeyID == x.enmeyID)
                                     {
-                                        yes = true;
+                                        listed = true;
                                     }
                                 }
-                                if (!yes)
+                                if (!listed)
                                 {
                                     RawList.Add(x);
                                 }
@@ -166,10 +166,10 @@ public class DisplaySkills : MonoBehaviour
         }
         else
         {
-            int A = AF.SkillCode[SkillCode];
-            int AA = AF.SkillCode[SkillCode + 1];
+            int startID = AF.SkillCode[SkillCode];
+            int endID = AF.SkillCode[SkillCode + 1];
             List<int> RawList = new List<int>();
-            for (int i = A; i < AA; i++)
+            for (int i = startID; i < endID; i++)
             {
                 if (AF.User.user.StuffSkill[i] != null && int.Parse(AF.User.user.StuffSkill[i][AF.UI_s.Skill_UI.GetComponent<UI_Skill>().StuffID]) == 999)
                 {
@@ -188,26 +188,26 @@ public class DisplaySkills : MonoBehaviour
                     }
                 }
             }
-            List<int> SE = AF.UI_s.StuffEquipmentSkill(AF.UI_s.Skill_UI.GetComponent<UI_Skill>().StuffID);
-            for (int i = 0; i < SE.Count; i++)
+            List<int> equipSkills = AF.UI_s.StuffEquipmentSkill(AF.UI_s.Skill_UI.GetComponent<UI_Skill>().StuffID);
+            for (int i = 0; i < equipSkills.Count; i++)
             {
-                if (SE[i] >= A && SE[i] < AA)
+                if (equipSkills[i] >= startID && equipSkills[i] < endID)
                 {
-                    if (AF.User.user.StuffSkill[SE[i]] != null && !RawList.Contains(SE[i]))
+                    if (AF.User.user.StuffSkill[equipSkills[i]] != null && !RawList.Contains(equipSkills[i]))
                     {
                         GameObject go = Instantiate(prefab, Vector3.zero, Quaternion.identity);
                         Buttons.Add(go);
                         go.transform.SetParent(this.gameObject.transform);
-                        go.GetComponent<DisplaySkillButton>().SkillName.text = AF.Sys.Skill()[SE[i]][AF.LanguageSetting];
-                        go.GetComponent<DisplaySkillButton>().SkillDisplay.sprite = AF.item.Skills[SE[i]];
-                        go.GetComponent<DisplaySkillButton>().SkillID = SE[i];
+                        go.GetComponent<DisplaySkillButton>().SkillName.text = AF.Sys.Skill()[equipSkills[i]][AF.LanguageSetting];
+                        go.GetComponent<DisplaySkillButton>().SkillDisplay.sprite = AF.item.Skills[equipSkills[i]];
+                        go.GetComponent<DisplaySkillButton>().SkillID = equipSkills[i];
                         RowLength += 1;
                         if (RowLength == 2)
                         {
                             RowLength = 0;
                             Row += 1;
                         }
-                        RawList.Add(SE[i]);
+                        RawList.Add(equipSkills[i]);
                     }
                 }
             }
