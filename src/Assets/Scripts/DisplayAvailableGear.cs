@@ -23,26 +23,26 @@ public class DisplayAvailableGear : MonoBehaviour
             int Row = 0;
             int RowLength = 0;
             {
-                List<int> TmpInt = new List<int>();
+                List<int> StorageIDs = new List<int>();
                 List<int> GearIDList = new List<int>();
                 for (int i = 0; i < AF.User.user.Storage.Count; i++)
                 {
                     {
                         if (int.Parse(AF.User.user.Storage[i][5]) == 0)
                         {
-                            TmpInt.Add(i);
+                            StorageIDs.Add(i);
                             GearIDList.Add(int.Parse(AF.User.user.Storage[i][0]));
                         }
                     }
                 }
-                for (int i = 0; i < TmpInt.Count; i++)
+                for (int i = 0; i < StorageIDs.Count; i++)
                 {
                     GameObject go = Instantiate(prefab, Vector3.zero, Quaternion.identity);
                     Buttons.Add(go);
                     go.transform.SetParent(this.gameObject.transform);
                     go.GetComponent<DisplayingGearButton>().Child.GetComponent<Image>().sprite = AF.item.GearList[GearIDList[i]];
-                    go.GetComponent<DisplayingGearButton>().GearID = TmpInt[i];
-                    (go.GetComponent<DisplayingGearButton>().Auto).gameObject.SetActive(false);
+                    go.GetComponent<DisplayingGearButton>().GearID = StorageIDs[i];
+                    go.GetComponent<DisplayingGearButton>().Auto.gameObject.SetActive(false);
                     RowLength += 1;
                     if (RowLength == 7)
                     {
@@ -70,12 +70,12 @@ public class DisplayAvailableGear : MonoBehaviour
             int Row = 0;
             int RowLength = 0;
             {
-                int A = 0;
-                int AA = 0;
+                int startID = 0;
+                int endID = 0;
                 {
-                    A = AF.GearCode[GearCode];
+                    startID = AF.GearCode[GearCode];
                     {
-                        AA = AF.GearCode[GearCode + 1];
+                        endID = AF.GearCode[GearCode + 1];
                         {
                             int ItemCode = AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().CC.ItemCode;
                             {
@@ -87,37 +87,37 @@ public class DisplayAvailableGear : MonoBehaviour
                                         OrignalGear = int.Parse(AF.User.user.CraftList[10][ItemCode * 4 + ItemID]);
                                     }
                                     {
-                                        List<int> TmpInt = new List<int>();
-                                        for (int i = A; i < AA; i++)
+                                        List<int> GearIDs = new List<int>();
+                                        for (int i = startID; i < endID; i++)
                                         {
                                             if (AF.User.user.CraftAvailable[i])
                                             {
-                                                TmpInt.Add(i);
+                                                GearIDs.Add(i);
                                             }
                                         }
-                                        bool[] CraftAv = AF.MC.CheckCraftAvailable(TmpInt);
-                                        for (int i = 0; i < TmpInt.Count; i++)
+                                        bool[] CraftAv = AF.MC.CheckCraftAvailable(GearIDs);
+                                        for (int i = 0; i < GearIDs.Count; i++)
                                         {
                                             try
                                             {
-                                                if (int.Parse(AF.Sys.Gear()[TmpInt[i]][0]) == AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ItemCode)
+                                                if (int.Parse(AF.Sys.Gear()[GearIDs[i]][0]) == AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ItemCode)
                                                 {
                                                     GameObject go = Instantiate(prefab, Vector3.zero, Quaternion.identity);
                                                     Buttons.Add(go);
                                                     go.transform.SetParent(this.transform);
-                                                    go.GetComponent<DisplayingGearButton>().Child.GetComponent<Image>().sprite = AF.item.GearList[TmpInt[i]];
-                                                    go.GetComponent<DisplayingGearButton>().GearID = TmpInt[i];
+                                                    go.GetComponent<DisplayingGearButton>().Child.GetComponent<Image>().sprite = AF.item.GearList[GearIDs[i]];
+                                                    go.GetComponent<DisplayingGearButton>().GearID = GearIDs[i];
                                                     if (!CraftAv[i])
                                                     {
                                                         go.GetComponent<Image>().color = new Color(0.7f, 0.7f, 0.7f, 1);
                                                     }
-                                                    if (TmpInt[i] == OrignalGear)
+                                                    if (GearIDs[i] == OrignalGear)
                                                     {
-                                                       (go.GetComponent<DisplayingGearButton>().Auto).gameObject.SetActive(true);
+                                                       go.GetComponent<DisplayingGearButton>().Auto.gameObject.SetActive(true);
                                                     }
                                                     else
                                                     {
-                                                        (go.GetComponent<DisplayingGearButton>().Auto).gameObject.SetActive(false);
+                                                        go.GetComponent<DisplayingGearButton>().Auto.gameObject.SetActive(false);
                                                     }
                                                     RowLength += 1;
                                                     if (RowLength == 7)
@@ -129,14 +129,14 @@ public class DisplayAvailableGear : MonoBehaviour
                                             }
                                             catch
                                             {
-                                                Debug.Log(TmpInt[i]);
+                                                Debug.Log(GearIDs[i]);
                                             }
 
                                         }
                                         if (GearCode == 10)
                                         {
-                                            A = 800;
-                                            AA = 900;
+                                            startID = 800;
+                                            endID = 900;
                                             ItemCode = AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().CC.ItemCode;
                                             ItemID = AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().CC.ItemID;
                                             OrignalGear = -999;
@@ -144,35 +144,35 @@ public class DisplayAvailableGear : MonoBehaviour
                                             {
                                                 OrignalGear = int.Parse(AF.User.user.CraftList[10][ItemCode * 4 + ItemID]);
                                             }
-                                            TmpInt = new List<int>();
-                                            for (int i = A; i < AA; i++)
+                                            GearIDs = new List<int>();
+                                            for (int i = startID; i < endID; i++)
                                             {
                                                 if (AF.User.user.CraftAvailable[i])
                                                 {
-                                                    TmpInt.Add(i);
+                                                    GearIDs.Add(i);
                                                 }
                                             }
-                                            CraftAv = AF.MC.CheckCraftAvailable(TmpInt);
-                                            for (int i = 0; i < TmpInt.Count; i++)
+                                            CraftAv = AF.MC.CheckCraftAvailable(GearIDs);
+                                            for (int i = 0; i < GearIDs.Count; i++)
                                             {
-                                                if (int.Parse(AF.Sys.Gear()[TmpInt[i]][0]) == AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ItemCode)
+                                                if (int.Parse(AF.Sys.Gear()[GearIDs[i]][0]) == AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ItemCode)
                                                 {
                                                     GameObject go = Instantiate(prefab, Vector3.zero, Quaternion.identity);
                                                     Buttons.Add(go);
                                                     go.transform.SetParent(this.transform);
-                                                    go.GetComponent<DisplayingGearButton>().Child.GetComponent<Image>().sprite = AF.item.GearList[TmpInt[i]];
-                                                    go.GetComponent<DisplayingGearButton>().GearID = TmpInt[i];
+                                                    go.GetComponent<DisplayingGearButton>().Child.GetComponent<Image>().sprite = AF.item.GearList[GearIDs[i]];
+                                                    go.GetComponent<DisplayingGearButton>().GearID = GearIDs[i];
                                                     if (!CraftAv[i])
                                                     {
                                                         go.GetComponent<Image>().color = new Color(0.7f, 0.7f, 0.7f, 1);
                                                     }
-                                                    if (TmpInt[i] == OrignalGear)
+                                                    if (GearIDs[i] == OrignalGear)
                                                     {
-                                                        (go.GetComponent<DisplayingGearButton>().Auto).gameObject.SetActive(true);
+                                                        go.GetComponent<DisplayingGearButton>().Auto.gameObject.SetActive(true);
                                                     }
                                                     else
                                                     {
-                                                        (go.GetComponent<DisplayingGearButton>().Auto).gameObject.SetActive(false);
+                                                        go.GetComponent<DisplayingGearButton>().Auto.gameObject.SetActive(false);
                                                     }
                                                     RowLength += 1;
                                                     if (RowLength == 7)
@@ -208,13 +208,12 @@ public class DisplayAvailableGear : MonoBehaviour
 
     public void ResetButtonsColor()
     {
-        List<int> TmpInt = new List<int>();
+        List<int> GearIDs = new List<int>();
         foreach(GameObject o in Buttons)
         {
-            int GearCode = o.GetComponent<DisplayingGearButton>().GearID;
-            TmpInt.Add(GearCode);
+            GearIDs.Add(o.GetComponent<DisplayingGearButton>().GearID);
         }
-        bool[] CraftAv = AF.MC.CheckCraftAvailable(TmpInt);
+        bool[] CraftAv = AF.MC.CheckCraftAvailable(GearIDs);
         for(int i=0;i<Buttons.Count;i++)
         {
             if (!CraftAv[i])
