@@ -38,10 +38,10 @@ public class UI_Skill : MonoBehaviour
             
     
 
-            List<bool> E = new List<bool>();
+            List<bool> tabUsed = new List<bool>();
             for (int i = 0; i < 5; i++)
             {
-                E.Add(false);
+                tabUsed.Add(false);
 
             }
 
@@ -54,23 +54,23 @@ public class UI_Skill : MonoBehaviour
             {
                 for (int i = 0; i < 8; i++)
                 {
-                    int c = 0;
+                    int advID = 0;
                     if (s == 4)
                     {
-                        c = i + 32;
+                        advID = i + 32;
                     }
                     else
                     {
-                        c = i * 4 + s;
+                        advID = i * 4 + s;
                     }
                 
-                    if (AF.User.user.Advanture[c] != null && !E[s])
+                    if (AF.User.user.Advanture[advID] != null && !tabUsed[s])
                     {
                         for (int a = 15; a <= 21; a++)
                         {
-                            if (int.Parse(AF.User.user.Advanture[c][a]) > 0)
+                            if (int.Parse(AF.User.user.Advanture[advID][a]) > 0)
                             {
-                                E[s] = true;
+                                tabUsed[s] = true;
                             }
                         }
 
@@ -81,7 +81,7 @@ public class UI_Skill : MonoBehaviour
             int b = 0;
             for (int s = 0; s < 5; s++)
             {
-                if (E[s])
+                if (tabUsed[s])
                 {
                     if (s == 4)
                     {
@@ -117,10 +117,10 @@ public class UI_Skill : MonoBehaviour
             skillDisplay.SetActive(true);
 
 
-            List<bool> E = new List<bool>();
+            List<bool> tabUsed = new List<bool>();
             for (int i = 0; i < 5; i++)
             {
-                E.Add(false);
+                tabUsed.Add(false);
 
             }
 
@@ -137,9 +137,9 @@ public class UI_Skill : MonoBehaviour
                     {
                         for (int s = 0; s < 5; s++)
                         {
-                            if (!E[s] && i >= AF.SkillCode[s] && i<AF.SkillCode[s+1])
+                            if (!tabUsed[s] && i >= AF.SkillCode[s] && i<AF.SkillCode[s+1])
                             {
-                                E[s] = true;
+                                tabUsed[s] = true;
 
                             }
                         }
@@ -157,7 +157,7 @@ public class UI_Skill : MonoBehaviour
                 {
                     if (a >= AF.SkillCode[s] && a < AF.SkillCode[s + 1])
                     {
-                        E[s] = true;
+                        tabUsed[s] = true;
 
                     }
                 }
@@ -166,7 +166,7 @@ public class UI_Skill : MonoBehaviour
             int b = 0;
             for (int s = 0; s < 5; s++)
             {
-                if (E[s])
+                if (tabUsed[s])
                 {
                     Buttons[b].SetActive(true);
                     if(s == 4)
@@ -185,7 +185,7 @@ public class UI_Skill : MonoBehaviour
                 }
 
             }
-            if (!E[0] && !E[1] && !E[2] && !E[3] && !E[4])
+            if (!tabUsed[0] && !tabUsed[1] && !tabUsed[2] && !tabUsed[3] && !tabUsed[4])
             {
                 AF.MC.ShowOverallUI(AF.MC.GetString(47), AF.MC.GetString(27), AF.MC.GetString(18));
                 Close();
