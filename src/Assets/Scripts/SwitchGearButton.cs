@@ -18,21 +18,21 @@ public class SwitchGearButton : MonoBehaviour
         }
         else
         {
-            List<int> gearID = new List<int>();
+            List<int> skills = new List<int>();
             for (int i = 0; i < 5; i++)
             {
                 if (AF.User.user.Stuff[id][13 + i] != 999.ToString())
                 {
-                    gearID.Add(int.Parse(AF.User.user.Stuff[id][13 + i]));
+                    skills.Add(int.Parse(AF.User.user.Stuff[id][13 + i]));
                 }
             }
             if (code == 0)
             {
-                if (gearID.Contains(203))
+                if (skills.Contains(203))
                 {
                     mod = 9;
                 }
-                else if (gearID.Contains(204))
+                else if (skills.Contains(204))
                 {
                     mod = 4;
                 }
@@ -43,9 +43,9 @@ public class SwitchGearButton : MonoBehaviour
             }
             else if (code == 1)
             {
-                if (gearID.Contains(201))
+                if (skills.Contains(201))
                 {
-                    if (gearID.Contains(202))
+                    if (skills.Contains(202))
                     {
                         mod = 4;
                     }
@@ -58,7 +58,7 @@ public class SwitchGearButton : MonoBehaviour
                 {
                     mod = 2;
                 }
-                if (gearID.Contains(203))
+                if (skills.Contains(203))
                 {
                     mod = 10;
                 }
