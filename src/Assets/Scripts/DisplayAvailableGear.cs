@@ -133,7 +133,7 @@ public class DisplayAvailableGear : MonoBehaviour
                                             }
 
                                         }
-                                        if (GearCode == 10)
+                                        if (GearCode == (int)AF.GearType.Accessory)
                                         {
                                             startID = 800;
                                             endID = 900;

@@ -62,7 +62,7 @@ public class DisplayStorage : MonoBehaviour
                 AutoForgeID = int.Parse(AF.User.user.ShopItem[AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ItemID][12]);
             }
             int count = 0;
-            for (int ID = AF.GearCode[11]; ID < AF.GearCode[12]; ID++)
+            for (int ID = AF.GearCode[(int)AF.GearType.ItemStart]; ID < AF.GearCode[12]; ID++)
             {
                 if (AF.User.user.Material[ID] <= 0)
                 {
@@ -282,7 +282,7 @@ public class DisplayStorage : MonoBehaviour
                 isRight = true;
                 break;
             case 1:
-                if (gearID < AF.GearCode[7] && gearID >= AF.GearCode[3])
+                if (gearID < AF.GearCode[(int)AF.GearType.Shield] && gearID >= AF.GearCode[(int)AF.GearType.staff])
                 {
                     isRight = true;
                 }
@@ -292,7 +292,7 @@ public class DisplayStorage : MonoBehaviour
                 }
                 break;
             case 2:
-                if (gearID < AF.GearCode[8] && gearID >= AF.GearCode[7])
+                if (gearID < AF.GearCode[(int)AF.GearType.Head] && gearID >= AF.GearCode[(int)AF.GearType.Shield])
                 {
                     isRight = true;
                 }
@@ -302,7 +302,7 @@ public class DisplayStorage : MonoBehaviour
                 }
                 break;
             case 3:
-                if ((gearID < AF.GearCode[8] && gearID >= AF.GearCode[7]) || (gearID < AF.GearCode[7] && gearID >= AF.GearCode[3] && int.Parse(AF.Sys.Gear()[gearID][16]) == 1))
+                if ((gearID < AF.GearCode[(int)AF.GearType.Head] && gearID >= AF.GearCode[(int)AF.GearType.Shield]) || (gearID < AF.GearCode[(int)AF.GearType.Shield] && gearID >= AF.GearCode[(int)AF.GearType.staff] && int.Parse(AF.Sys.Gear()[gearID][16]) == 1))
                 {
                     isRight = true;
                 }
@@ -312,7 +312,7 @@ public class DisplayStorage : MonoBehaviour
                 }
                 break;
             case 4:
-                if (gearID < AF.GearCode[8] && gearID >= AF.GearCode[3])
+                if (gearID < AF.GearCode[(int)AF.GearType.Head] && gearID >= AF.GearCode[(int)AF.GearType.staff])
                 {
                     isRight = true;
                 }
@@ -322,7 +322,7 @@ public class DisplayStorage : MonoBehaviour
                 }
                 break;
             case 7:
-                if ((gearID < AF.GearCode[11] && gearID >= AF.GearCode[10]) || (gearID >= 801 && gearID < 850))
+                if ((gearID < AF.GearCode[(int)AF.GearType.ItemStart] && gearID >= AF.GearCode[(int)AF.GearType.Accessory]) || (gearID >= 801 && gearID < 850))
                 {
                     isRight = true;
                 }
@@ -332,7 +332,7 @@ public class DisplayStorage : MonoBehaviour
                 }
                 break;
             case 9:
-                if (gearID < AF.GearCode[7] && gearID >= AF.GearCode[3] && int.Parse(AF.Sys.Gear()[gearID][16]) == 1)
+                if (gearID < AF.GearCode[(int)AF.GearType.Shield] && gearID >= AF.GearCode[(int)AF.GearType.staff] && int.Parse(AF.Sys.Gear()[gearID][16]) == 1)
                 {
                     isRight = true;
                 }

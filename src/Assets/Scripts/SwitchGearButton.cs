@@ -109,7 +109,7 @@ public class SwitchGearButton : MonoBehaviour
         int gearcode = int.Parse(AF.User.user.Onuse[id * 5 + code][0]);
         AF.UI_s.Gear_result.GetComponentInChildren<CraftResult>().gearID = gearcode;
         CR.Display.sprite = AF.item.GearList[gearcode];
-        if (gearcode < AF.GearCode[7])
+        if (gearcode < AF.GearCode[(int)AF.GearType.Shield])
         {
             int hand = int.Parse(AF.Sys.Gear()[gearcode][16]);
             switch (hand)
@@ -131,11 +131,11 @@ public class SwitchGearButton : MonoBehaviour
         GearClass NG = new GearClass();
         AF.UI_s.PutOnuseToGear(id * 5 + code, ref NG);
         CR.GearName.text = AF.fomula.GearNameGenerater(NG);
-        if ((gearcode >= AF.GearCode[10] && gearcode < AF.GearCode[11]) || (gearcode >= 801 && gearcode < 850))
+        if ((gearcode >= AF.GearCode[(int)AF.GearType.Accessory] && gearcode < AF.GearCode[(int)AF.GearType.ItemStart]) || (gearcode >= 801 && gearcode < 850))
         {
             CR.GearATK.text = AF.MC.GetString(314 + NG.ATKmin) + " + " + NG.ATKmax;
         }
-        else if (gearcode < AF.GearCode[7])
+        else if (gearcode < AF.GearCode[(int)AF.GearType.Shield])
         {
             CR.GearATK.text = AF.MC.GetString(324) + " " + NG.ATKmin + "-" + NG.ATKmax;
         }
@@ -150,7 +150,7 @@ public class SwitchGearButton : MonoBehaviour
         }
         else
         {
-            if ((gearcode >= AF.GearCode[10] && gearcode < AF.GearCode[11]) || (gearcode >= 801 && gearcode < 850))
+            if ((gearcode >= AF.GearCode[(int)AF.GearType.Accessory] && gearcode < AF.GearCode[(int)AF.GearType.ItemStart]) || (gearcode >= 801 && gearcode < 850))
             {
                 switch (NG.mATK_min)
                 {
@@ -168,7 +168,7 @@ public class SwitchGearButton : MonoBehaviour
                         break;
                 }
             }
-            else if (gearcode < AF.GearCode[7])
+            else if (gearcode < AF.GearCode[(int)AF.GearType.Shield])
             {
                 CR.GearMATK.text = AF.MC.GetString(NG.magic + 4) + " " + AF.MC.GetString(324) + " " + NG.mATK_min + "-" + NG.mATK_max;
             }

@@ -343,7 +343,7 @@ public class UI_Skill : MonoBehaviour
             if(AF.User.user.Onuse[StuffID * 5] != null)
             {
                 int id = int.Parse(AF.User.user.Onuse[StuffID * 5][0]);
-                if(id >= AF.GearCode[7])
+                if(id >= AF.GearCode[(int)AF.GearType.Shield])
                 {
                     if (AF.UI_s.UnEquipGear(StuffID, 0) == false)
                     {

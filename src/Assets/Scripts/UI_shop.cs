@@ -520,7 +520,7 @@ public class UI_shop : MonoBehaviour {
             DeleteGearInStorage(storageID);
             //武器脱双持
             int weaponID = int.Parse(AF.User.user.Onuse[stuffID * 5 + position][0]);
-            if (weaponID < AF.GearCode[7] && int.Parse(AF.Sys.Gear()[weaponID][16]) == 2)
+            if (weaponID < AF.GearCode[(int)AF.GearType.Shield] && int.Parse(AF.Sys.Gear()[weaponID][16]) == 2)
             { //如果equip武器且单手
                 if (AF.User.user.Onuse[stuffID * 5 + 1] != null)
                 { //如果副手有
@@ -559,7 +559,7 @@ public class UI_shop : MonoBehaviour {
             if (AF.User.user.Onuse[stuffID * 5] != null)
             { //武器有
                 int weaponID = int.Parse(AF.User.user.Onuse[stuffID * 5][0]);
-                if (weaponID < AF.GearCode[7] && int.Parse(AF.Sys.Gear()[weaponID][16]) == 2)
+                if (weaponID < AF.GearCode[(int)AF.GearType.Shield] && int.Parse(AF.Sys.Gear()[weaponID][16]) == 2)
                 { //是单手武器
                   //检查是否有副手技能
                     List<int> skills = new List<int>();
@@ -673,7 +673,7 @@ public class UI_shop : MonoBehaviour {
         if (skillID == 201)
         {
             //副手道具t脱
-            if (AF.User.user.Onuse[stuffID * 5 + 1] != null && int.Parse(AF.User.user.Onuse[stuffID * 5 + 1][0]) < AF.GearCode[7])
+            if (AF.User.user.Onuse[stuffID * 5 + 1] != null && int.Parse(AF.User.user.Onuse[stuffID * 5 + 1][0]) < AF.GearCode[(int)AF.GearType.Shield])
             { //副本有道具
                 if (!UnEquipGear(stuffID, 1))
                 { //没脱成功
@@ -725,7 +725,7 @@ public class UI_shop : MonoBehaviour {
         else if (skillID == 204)
         {
             //远程脱 并检查远程有无
-            if (AF.User.user.Onuse[stuffID * 5] != null && int.Parse(AF.User.user.Onuse[stuffID * 5][0]) >= AF.GearCode[7])
+            if (AF.User.user.Onuse[stuffID * 5] != null && int.Parse(AF.User.user.Onuse[stuffID * 5][0]) >= AF.GearCode[(int)AF.GearType.Shield])
             {
                 if (!UnEquipGear(stuffID, 0))
                 {
