@@ -13,7 +13,7 @@ public class DisplayAvailableGear : MonoBehaviour
 
     public void Display(int GearCode)
     {
-        if (AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ItemCode == 3)
+        if (AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ItemCode == (int)AF.CraftItemType.magic)
         {
             foreach (GameObject o in Buttons)
             {

@@ -18,7 +18,7 @@ public class DisplayingGearButton : MonoBehaviour
             button.GetComponent<DisplayingGearButton>().Highlight.gameObject.SetActive(false);
         }
         Highlight.gameObject.SetActive(true);
-        if (CUC.DisplayingGearID == GearID && CUC.ItemCode != 3)
+        if (CUC.DisplayingGearID == GearID && CUC.ItemCode != (int)AF.CraftItemType.magic)
         {
             CUC.PutThingIntoCraftList();
         }

@@ -135,7 +135,7 @@ public class ShopItemGenerator : MonoBehaviour
         {
             AF.MC.CheckChestIsFull();
         }
-        if (ItemCode <= 4)
+        if (ItemCode <= (int)AF.CraftItemType.advanture)
         {
             if (Upgrade)
             {
@@ -185,7 +185,7 @@ public class ShopItemGenerator : MonoBehaviour
     public void CreateStuffInShop(int itemID,int ItemCode)
     {
         GameObject Faratherboard = null;
-        if(ItemCode == 4)
+        if(ItemCode == (int)AF.CraftItemType.advanture)
         {
             //hay
             GameObject[] HayGO = GameObject.FindGameObjectsWithTag("hay");
@@ -217,7 +217,7 @@ public class ShopItemGenerator : MonoBehaviour
     }
     public void RedrewStuffFromShop(int stuffID, int itemID, int Itemcode)
     {
-        if (Itemcode == 4)
+        if (Itemcode == (int)AF.CraftItemType.advanture)
         {
             //hay
             GameObject[] HayGO = GameObject.FindGameObjectsWithTag("hay");

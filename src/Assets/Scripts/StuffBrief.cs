@@ -52,10 +52,10 @@ public class StuffBrief : MonoBehaviour
 			}
 			StuffDetail[6].text = AF.MC.GetString(188);
 			switch(itemCode) {
-				case 0:
+				case (int)AF.CraftItemType.furnace:
 					StuffDetail[4].color = Color.green;
 					break;
-				case 4:	//ANY
+				case (int)AF.CraftItemType.advanture:	//ANY
 					for(int i = 1; i <= 4; ++i) {
 						StuffDetail[i].color = Color.yellow;
 					}
@@ -80,7 +80,7 @@ public class StuffBrief : MonoBehaviour
 			}
 		}
 		if(working) {
-			if(itemCode == 4) {
+			if(itemCode == (int)AF.CraftItemType.advanture) {
 				//ANY
                 foreach(GameObject CheckCraft in GameObject.FindGameObjectsWithTag("hay")) {
                     if(CheckCraft.GetComponent<CraftControl>().crafting && CheckCraft.GetComponent<CraftControl>().StaffID == StuffID) {

@@ -336,7 +336,7 @@ public class UI_shop : MonoBehaviour {
 
         }
 
-        if (AF.UI_s.Craft_UI.activeSelf && AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ItemCode == 3)
+        if (AF.UI_s.Craft_UI.activeSelf && AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ItemCode == (int)AF.CraftItemType.magic)
         {
             AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ResetGearTab();
         }

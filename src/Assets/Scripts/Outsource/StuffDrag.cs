@@ -164,7 +164,7 @@ public class StuffDrag : MonoBehaviour
 		}
 		if (newItem.GetComponent<CraftControl>().staff != null)
 		{
-			if (newItem.GetComponent<CraftControl> ().ItemCode == 4 && newItem.GetComponent<CraftControl> ().crafting)
+			if (newItem.GetComponent<CraftControl> ().ItemCode == (int)AF.CraftItemType.advanture && newItem.GetComponent<CraftControl> ().crafting)
 			{
 				transform.position = oldItem.GetComponent<CraftControl>().LP.transform.position;
 				LocateStaff(oldItem);
