@@ -17,7 +17,7 @@ public class SwitchSkillButton : MonoBehaviour
     public void TakeOffSkill()
     {
         int id = AF.UI_s.Stuff_detail.GetComponent<UI_StuffDetail>().staffID;
-        AF.UI_s.GetComponent<UI_shop>().UnEquipSkill(SkillPosition, id);
+        AF.UI_s.UnEquipSkill(SkillPosition, id);
         AF.UI_s.Stuff_detail.GetComponent<UI_StuffDetail>().Reset();
     }
 

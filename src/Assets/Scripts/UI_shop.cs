@@ -824,7 +824,7 @@ public class UI_shop : MonoBehaviour {
     {
         if (!AF.OnAdvanturePage)
         { return; }
-        Advanture.transform.position = new Vector3(0, (float)Screen.height, 0);
+        Advanture.transform.position = new Vector3(0, Screen.height, 0);
         AF.OnAdvanturePage = false;
         foreach (AdvantureControl item in Adv_UI.GetComponent<UI_advanture>().ACs)
         {

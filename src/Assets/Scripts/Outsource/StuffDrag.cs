@@ -130,7 +130,7 @@ public class StuffDrag : MonoBehaviour
 		{
 			OnDrag = true;
 			CurrentItem = oldItem;
-			GameObject item = UnityEngine.Object.Instantiate(AF.item.Shock, transform.position + new Vector3(0.0f, 35f, 0.0f), Quaternion.identity);
+			GameObject item = Instantiate(AF.item.Shock, transform.position + new Vector3(0.0f, 35f, 0.0f), Quaternion.identity);
 			GetComponent <SpriteRenderer> ().sortingOrder = 5;
 			AF.MC.PlayAudio(item.GetComponent<AudioSource>());
 			item.transform.parent = gameObject.transform;
@@ -171,8 +171,7 @@ public class StuffDrag : MonoBehaviour
 				return;
 			}
 
-			GameObject temp = newItem.GetComponent<CraftControl>().staff;
-			locateTwostuff(newItem, oldItem, temp);
+			locateTwostuff(newItem, oldItem, newItem.GetComponent<CraftControl>().staff);
 		}
 		else
 		{
