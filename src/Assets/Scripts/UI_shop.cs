@@ -401,15 +401,13 @@ public class UI_shop : MonoBehaviour {
     public void PutTempInStorageMagic(int TempID)
     {
 
-        int number = TempID;
-
         GearClass gear = new GearClass();
 
-        PutTempInGear(ref gear, number);
+        PutTempInGear(ref gear, TempID);
 
         PutGearInStorage(gear);
 
-        deleteGearInTemp(number);
+        deleteGearInTemp(TempID);
     }
 
     public void PutStorageInTempForMagic(int storage, int elementID, ref int tempID)
