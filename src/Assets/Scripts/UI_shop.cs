@@ -336,7 +336,7 @@ public class UI_shop : MonoBehaviour {
 
         }
 
-        if (AF.UI_s.Craft_UI.activeSelf && AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ItemCode == 3)
+        if (AF.UI_s.Craft_UI.activeSelf && AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ItemCode == (int)AF.CraftItemType.magic)
         {
             AF.UI_s.Craft_UI.GetComponent<CraftUIControl>().ResetGearTab();
         }
@@ -401,15 +401,13 @@ public class UI_shop : MonoBehaviour {
     public void PutTempInStorageMagic(int TempID)
     {
 
-        int number = TempID;
-
         GearClass gear = new GearClass();
 
-        PutTempInGear(ref gear, number);
+        PutTempInGear(ref gear, TempID);
 
         PutGearInStorage(gear);
 
-        deleteGearInTemp(number);
+        deleteGearInTemp(TempID);
     }
 
     public void PutStorageInTempForMagic(int storage, int elementID, ref int tempID)
@@ -520,7 +518,7 @@ public class UI_shop : MonoBehaviour {
             DeleteGearInStorage(storageID);
             //武器脱双持
             int weaponID = int.Parse(AF.User.user.Onuse[stuffID * 5 + position][0]);
-            if (weaponID < AF.GearCode[7] && int.Parse(AF.Sys.Gear()[weaponID][16]) == 2)
+            if (weaponID < AF.GearCode[(int)AF.GearType.Shield] && int.Parse(AF.Sys.Gear()[weaponID][16]) == 2)
             { //如果equip武器且单手
                 if (AF.User.user.Onuse[stuffID * 5 + 1] != null)
                 { //如果副手有
@@ -559,7 +557,7 @@ public class UI_shop : MonoBehaviour {
             if (AF.User.user.Onuse[stuffID * 5] != null)
             { //武器有
                 int weaponID = int.Parse(AF.User.user.Onuse[stuffID * 5][0]);
-                if (weaponID < AF.GearCode[7] && int.Parse(AF.Sys.Gear()[weaponID][16]) == 2)
+                if (weaponID < AF.GearCode[(int)AF.GearType.Shield] && int.Parse(AF.Sys.Gear()[weaponID][16]) == 2)
                 { //是单手武器
                   //检查是否有副手技能
                     List<int> skills = new List<int>();
@@ -673,7 +671,7 @@ public class UI_shop : MonoBehaviour {
         if (skillID == 201)
         {
             //副手道具t脱
-            if (AF.User.user.Onuse[stuffID * 5 + 1] != null && int.Parse(AF.User.user.Onuse[stuffID * 5 + 1][0]) < AF.GearCode[7])
+            if (AF.User.user.Onuse[stuffID * 5 + 1] != null && int.Parse(AF.User.user.Onuse[stuffID * 5 + 1][0]) < AF.GearCode[(int)AF.GearType.Shield])
             { //副本有道具
                 if (!UnEquipGear(stuffID, 1))
                 { //没脱成功
@@ -725,7 +723,7 @@ public class UI_shop : MonoBehaviour {
         else if (skillID == 204)
         {
             //远程脱 并检查远程有无
-            if (AF.User.user.Onuse[stuffID * 5] != null && int.Parse(AF.User.user.Onuse[stuffID * 5][0]) >= AF.GearCode[7])
+            if (AF.User.user.Onuse[stuffID * 5] != null && int.Parse(AF.User.user.Onuse[stuffID * 5][0]) >= AF.GearCode[(int)AF.GearType.Shield])
             {
                 if (!UnEquipGear(stuffID, 0))
                 {
@@ -824,7 +822,7 @@ public class UI_shop : MonoBehaviour {
     {
         if (!AF.OnAdvanturePage)
         { return; }
-        Advanture.transform.position = new Vector3(0, (float)Screen.height, 0);
+        Advanture.transform.position = new Vector3(0, Screen.height, 0);
         AF.OnAdvanturePage = false;
         foreach (AdvantureControl item in Adv_UI.GetComponent<UI_advanture>().ACs)
         {

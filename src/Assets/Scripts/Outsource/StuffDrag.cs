@@ -130,7 +130,7 @@ public class StuffDrag : MonoBehaviour
 		{
 			OnDrag = true;
 			CurrentItem = oldItem;
-			GameObject item = UnityEngine.Object.Instantiate(AF.item.Shock, transform.position + new Vector3(0.0f, 35f, 0.0f), Quaternion.identity);
+			GameObject item = Instantiate(AF.item.Shock, transform.position + new Vector3(0.0f, 35f, 0.0f), Quaternion.identity);
 			GetComponent <SpriteRenderer> ().sortingOrder = 5;
 			AF.MC.PlayAudio(item.GetComponent<AudioSource>());
 			item.transform.parent = gameObject.transform;
@@ -164,15 +164,14 @@ public class StuffDrag : MonoBehaviour
 		}
 		if (newItem.GetComponent<CraftControl>().staff != null)
 		{
-			if (newItem.GetComponent<CraftControl> ().ItemCode == 4 && newItem.GetComponent<CraftControl> ().crafting)
+			if (newItem.GetComponent<CraftControl> ().ItemCode == (int)AF.CraftItemType.advanture && newItem.GetComponent<CraftControl> ().crafting)
 			{
 				transform.position = oldItem.GetComponent<CraftControl>().LP.transform.position;
 				LocateStaff(oldItem);
 				return;
 			}
 
-			GameObject temp = newItem.GetComponent<CraftControl>().staff;
-			locateTwostuff(newItem, oldItem, temp);
+			locateTwostuff(newItem, oldItem, newItem.GetComponent<CraftControl>().staff);
 		}
 		else
 		{
