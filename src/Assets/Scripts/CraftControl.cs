@@ -37,7 +37,7 @@ public class CraftControl : MonoBehaviour
 
     public void CheckAuto()
     {
-        if (AF.User.user.CraftList[10][ItemCode * 4 + ItemID] != 0.ToString() && ItemCode != 3) {
+        if (AF.User.user.CraftList[10][ItemCode * 4 + ItemID] != 0.ToString() && ItemCode != (int)AF.CraftItemType.magic) {
             Auto = int.Parse(AF.User.user.CraftList[10][ItemCode * 4 + ItemID]);
         } else
             Auto = -1;
@@ -48,7 +48,7 @@ public class CraftControl : MonoBehaviour
 
     public void Click()
     {
-        if (ItemCode == 4 && crafting)
+        if (ItemCode == (int)AF.CraftItemType.advanture && crafting)
         {
             if (gameObject.GetComponent<CraftControl>().craft_rate < 1)
                 AF.UI_s.GotoAdvanture();
@@ -65,7 +65,7 @@ public class CraftControl : MonoBehaviour
 
     public void StartWorking()
     {
-        if (ItemCode == 4) //Adventure
+        if (ItemCode == (int)AF.CraftItemType.advanture) //Adventure
         {
             staff.GetComponent<CharacterAnimator>().Animate_start(1, "idle");
             GetComponentInChildren<HorseAnimator>().Horse_act("idle");
@@ -76,7 +76,7 @@ public class CraftControl : MonoBehaviour
 
     public void StopWorking()
     {
-        if (ItemCode == 4) //Adventure
+        if (ItemCode == (int)AF.CraftItemType.advanture) //Adventure
         {
             
         }
@@ -96,7 +96,7 @@ public class CraftControl : MonoBehaviour
     //Every second is a time unit!
     void Update()
     {
-        if (craft_rate >= 1 && crafting == true && ItemCode != 4)
+        if (craft_rate >= 1 && crafting == true && ItemCode != (int)AF.CraftItemType.advanture)
         {
             crafting = false;
             craft_rate = 1;
@@ -113,7 +113,7 @@ public class CraftControl : MonoBehaviour
         if (!AF.shop_running)
             return;
 
-        if (ItemCode != 4)
+        if (ItemCode != (int)AF.CraftItemType.advanture)
         {
             if (crafting == true)
             {
@@ -127,7 +127,7 @@ public class CraftControl : MonoBehaviour
     {
         CheckCraftList();//getting the first item.
 
-        if (ItemCode != 0 && AF.UI_s.CheckGearInTemp(ItemID, ItemCode)) {//Evening items
+        if (ItemCode != (int)AF.CraftItemType.furnace && AF.UI_s.CheckGearInTemp(ItemID, ItemCode)) {//Evening items
             Base.SetActive(true);
             craft_rate = 1;
             bar_rate.transform.localScale = new Vector3(1, 1);
@@ -244,7 +244,7 @@ public class CraftControl : MonoBehaviour
                 Base.SetActive(true);
                 StaffID = int.Parse(AF.User.user.ShopItem[ItemID][ItemCode + 6]);
                 CreateOnDisplay(GearID);
-                if (ItemCode == 0)
+                if (ItemCode == (int)AF.CraftItemType.furnace)
                     StaffPoint = int.Parse(AF.User.user.Stuff[StaffID][9]);
                 else
                     StaffPoint = int.Parse(AF.User.user.Stuff[StaffID][ItemCode * 2 + 1]);
@@ -353,11 +353,11 @@ public class CraftControl : MonoBehaviour
         //craft skill!
         if (StaffID == 5 && ItemCode == (int)AF.CraftItemType.forge)//Skilled in armor.
             LukRate *= 1.15f;
-        else if (StaffID == 11 && (ItemCode == (int)AF.CraftItemType.forge || ItemCode == 2) && gearnum >= AF.GearCode[(int)AF.GearType.Head] && gearnum < AF.GearCode[(int)AF.GearType.Body])//Mr. Armor, allways makes armor good.
+        else if (StaffID == 11 && (ItemCode == (int)AF.CraftItemType.forge || ItemCode == (int)AF.CraftItemType.handwork) && gearnum >= AF.GearCode[(int)AF.GearType.Head] && gearnum < AF.GearCode[(int)AF.GearType.Body])//Mr. Armor, allways makes armor good.
             LukRate *= 1.2f;
         else if(StaffID == 12 && ItemCode == (int)AF.CraftItemType.magic)//MS, make astor!
             LukRate *= 1.1f;
-        else if (StaffID == 14 && ItemCode == 2)//RED
+        else if (StaffID == 14 && ItemCode == (int)AF.CraftItemType.handwork)//RED
             LukRate *= 1.15f;
         else if (StaffID == 48)
             LukRate *= 1.1f;
@@ -601,7 +601,7 @@ public class CraftControl : MonoBehaviour
             return;
 
         int CraftListNum = 0;
-        if (ItemCode == 3) {
+        if (ItemCode == (int)AF.CraftItemType.magic) {
             //Move to InTemp first.
             int tempID = 0;
             AF.UI_s.PutStorageInTempForMagic(gearID, elementID, ref tempID);
@@ -619,7 +619,7 @@ public class CraftControl : MonoBehaviour
     //When finding out there is an extra space in the Storage (when doesn't have enough space)
     public void TryPutTempInStorage()
     {
-        if (ItemCode == 0)
+        if (ItemCode == (int)AF.CraftItemType.furnace)
             return;
 
         if (!AF.UI_s.CheckGearInTemp(ItemID, ItemCode))
@@ -636,7 +636,7 @@ public class CraftControl : MonoBehaviour
     }
 
     public void TryFindSpaceInstorage() {
-        if (ItemCode == 0 || ItemCode >= (int)AF.CraftItemType.advanture)
+        if (ItemCode == (int)AF.CraftItemType.furnace || ItemCode >= (int)AF.CraftItemType.advanture)
             return;
         if(AF.UI_s.CheckGearInTemp(ItemID, ItemCode))
             TryPutTempInStorage();
@@ -726,16 +726,16 @@ public class CraftControl : MonoBehaviour
         int AtrributeID = 0;
         switch (ItemCode)//these attributes follow the {id} in lang. files. 
         {
-            case 0://Furnace
+            case (int)AF.CraftItemType.furnace://Furnace
                 AtrributeID = 4;//charisma
                 break;
-            case 1://Forge
+            case (int)AF.CraftItemType.forge://Forge
                 AtrributeID = 1;//dexterity
                 break;
-            case 2:
+            case (int)AF.CraftItemType.handwork:
                 AtrributeID = 2;//intelligence
                 break;
-            case 3:
+            case (int)AF.CraftItemType.magic:
                 AtrributeID = 3;//confidence.
                 break;
         }
@@ -792,19 +792,19 @@ public class CraftControl : MonoBehaviour
         {
             switch (ItemCode)
             {
-                case 0:
+                case (int)AF.CraftItemType.furnace:
                     GetComponent<FurnaceAnimator>().reset();
                     break;
-                case 1:
+                case (int)AF.CraftItemType.forge:
                     GetComponent<ForgeAnimator>().reset();
                     break;
-                case 2:
+                case (int)AF.CraftItemType.handwork:
                     GetComponent<CraftTableAnimator>().reset();
                     break;
-                case 3:
+                case (int)AF.CraftItemType.magic:
                     GetComponent<MagicAnimator>().reset();
                     break;
-                case 4:
+                case (int)AF.CraftItemType.advanture:
                     GetComponent<HayAnimator>().reset();
                     break;
             }
@@ -813,19 +813,19 @@ public class CraftControl : MonoBehaviour
         {
             switch (ItemCode)
             {
-                case 0:
+                case (int)AF.CraftItemType.furnace:
                     GetComponent<FurnaceAnimator>().close();
                     break;
-                case 1:
+                case (int)AF.CraftItemType.forge:
                     GetComponent<ForgeAnimator>().close();
                     break;
-                case 2:
+                case (int)AF.CraftItemType.handwork:
                     GetComponent<CraftTableAnimator>().close();
                     break;
-                case 3:
+                case (int)AF.CraftItemType.magic:
                     GetComponent<MagicAnimator>().close();
                     break;
-                case 4:
+                case (int)AF.CraftItemType.advanture:
                     GetComponent<HayAnimator>().close();
                     break;
             }

@@ -79,7 +79,7 @@ public class CraftResult : MonoBehaviour
             StorageID = GearID;
             gearID = int.Parse(AF.User.user.Storage[GearID][0]);
             Display.sprite = AF.item.GearList[gearID];
-            if (gearID >= AF.GearCode[7])
+            if (gearID >= AF.GearCode[(int)AF.GearType.Shield])
             {
                 hand.text = " ";
             }
@@ -96,10 +96,10 @@ public class CraftResult : MonoBehaviour
             GearClass newGear = new GearClass();
             AF.UI_s.PutStorageToGear(GearID, ref newGear);
             GearName.text = AF.fomula.GearNameGenerater(newGear); //名子
-            if (gearID >= AF.GearCode[10] && gearID < AF.GearCode[11]
+            if (gearID >= AF.GearCode[(int)AF.GearType.Accessory] && gearID < AF.GearCode[(int)AF.GearType.ItemStart]
                 || gearID >= 801 && gearID < 850)     //槍
                 GearATK.text =  AF.MC.GetString(314 + newGear.ATKmin) + " + " +  newGear.ATKmax;
-            else if (gearID >= AF.GearCode[7])   //弓箭
+            else if (gearID >= AF.GearCode[(int)AF.GearType.Shield])   //弓箭
                 GearATK.text =  AF.MC.GetString(323) + " " + newGear.ATKmin + "-" + newGear.ATKmax;
             else
                 GearATK.text =  AF.MC.GetString(324) + " " + newGear.ATKmin + "-" + newGear.ATKmax; //ATK
@@ -111,7 +111,7 @@ public class CraftResult : MonoBehaviour
             }
             else
             {
-                if (gearID >= AF.GearCode[10] && gearID < AF.GearCode[11]
+                if (gearID >= AF.GearCode[(int)AF.GearType.Accessory] && gearID < AF.GearCode[(int)AF.GearType.ItemStart]
                     || gearID >= 801 && gearID < 850)     //槍
                     switch (newGear.mATK_min)
                     {
@@ -130,7 +130,7 @@ public class CraftResult : MonoBehaviour
                         default:
                             break;
                     }
-                else if (gearID >= AF.GearCode[7])   //弓箭
+                else if (gearID >= AF.GearCode[(int)AF.GearType.Shield])   //弓箭
                     GearMATK.text = AF.MC.GetString(newGear.magic + 4) + " " + AF.MC.GetString(323) + " " + newGear.mATK_min + "-" + newGear.mATK_max;
                 else
                     GearMATK.text = AF.MC.GetString(newGear.magic + 4) + " " + AF.MC.GetString(324) + " " + newGear.mATK_min + "-" + newGear.mATK_max; //MATK

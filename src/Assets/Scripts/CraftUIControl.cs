@@ -58,7 +58,7 @@ public class CraftUIControl : MonoBehaviour
     public void Reset()
     {
         DisplayingGearID = -1;
-        if (ItemCode == 4)
+        if (ItemCode == (int)AF.CraftItemType.advanture)
         {
             waitingBar.SetActive(false);
             CraftUIthings.SetActive(false);
@@ -139,7 +139,7 @@ public class CraftUIControl : MonoBehaviour
         GearName.text = AF.MC.GetString(23);
         for (int i = 0; i <= 8; i++)
         {
-            if (ItemCode == 3)
+            if (ItemCode == (int)AF.CraftItemType.magic)
             {
                 int Magiccode = 0;
                 int TempID = 0;
@@ -259,7 +259,7 @@ public class CraftUIControl : MonoBehaviour
             {
                 Attribute[j].gameObject.SetActive(true);
                 Attribute[j].text = AF.MC.GetString(315 + j) + " " + int.Parse(stuff[3 + j * 2]);
-                if (ItemCode > 0 && ItemCode < 4)
+                if (ItemCode > (int)AF.CraftItemType.furnace && ItemCode < (int)AF.CraftItemType.advanture)
                 {
                     if (j == ItemCode - 1)
                     {
@@ -273,7 +273,7 @@ public class CraftUIControl : MonoBehaviour
                     Raise.sprite = AF.item.Raise[ItemCode - 1];
                     StuffExplain.text = AF.MC.GetString(314 + ItemCode) + AF.MC.GetString(24) + "\n" + AF.MC.GetString(25) + AF.MC.GetString(314 + ItemCode);
                 }
-                else if (ItemCode == 0)
+                else if (ItemCode == (int)AF.CraftItemType.furnace)
                 {
                     if (j == 3)
                     {
@@ -302,19 +302,19 @@ public class CraftUIControl : MonoBehaviour
             foreach (GameObject g in Signs) { g.SetActive(false); }
             switch (ItemCode)
             {
-                case 0:
+                case (int)AF.CraftItemType.furnace:
                     Signs[3].SetActive(true);
                     break;
-                case 1:
+                case (int)AF.CraftItemType.forge:
                     Signs[0].SetActive(true);
                     break;
-                case 2:
+                case (int)AF.CraftItemType.handwork:
                     Signs[1].SetActive(true);
                     break;
-                case 3:
+                case (int)AF.CraftItemType.magic:
                     Signs[2].SetActive(true);
                     break;
-                case 4:
+                case (int)AF.CraftItemType.advanture:
                     Signs[0].SetActive(true);
                     Signs[1].SetActive(true);
                     Signs[3].SetActive(true);
@@ -337,7 +337,7 @@ public class CraftUIControl : MonoBehaviour
         SetAllSubFramDisable();
         AF.UI_s.Craft_gear.SetActive(true);
         CraftButton.GetComponentInChildren<Text>().text = AF.MC.GetString(45);
-        if (AF.User.user.CraftList[10][12] == 1.ToString() && ItemCode != 3)
+        if (AF.User.user.CraftList[10][12] == 1.ToString() && ItemCode != (int)AF.CraftItemType.magic)
         {
             AutoButton.SetActive(true);
             int auto = -999;
@@ -361,7 +361,7 @@ public class CraftUIControl : MonoBehaviour
             CraftButton.GetComponent<RectTransform>().sizeDelta = new Vector2(140, 30);
         }
         //Middle tap
-        if (ItemCode == 3)
+        if (ItemCode == (int)AF.CraftItemType.magic)
         {
             //Magic Gear
             DisplayingGearID = gearID;
@@ -373,13 +373,13 @@ public class CraftUIControl : MonoBehaviour
             GearInfo[3].transform.parent.gameObject.SetActive(true);
             //displaygear
             GearInfo[0].text = AF.Sys.Title()[int.Parse(AF.User.user.Storage[gearID][1])][AF.LanguageSetting] + AF.Sys.Gear()[m_gearID][1 + AF.LanguageSetting];
-            if ((m_gearID >= AF.GearCode[10]) && (m_gearID < AF.GearCode[11]) || (m_gearID >= 801 && m_gearID < 850))
+            if ((m_gearID >= AF.GearCode[(int)AF.GearType.Accessory]) && (m_gearID < AF.GearCode[(int)AF.GearType.ItemStart]) || (m_gearID >= 801 && m_gearID < 850))
             {
                 GearInfo[1].text = AF.MC.GetString(int.Parse(AF.User.user.Storage[gearID][3]) + 314) + " + " + AF.User.user.Storage[gearID][4] + "\n" + AF.MC.GetString(91);
             }
             else
             {
-                if (m_gearID >= AF.GearCode[7])
+                if (m_gearID >= AF.GearCode[(int)AF.GearType.Shield])
                 {
                     GearInfo[1].text = AF.MC.GetString(323) + " " + AF.User.user.Storage[gearID][3] + " - " + AF.User.user.Storage[gearID][4] + "\n" + AF.MC.GetString(343) + " " + AF.Sys.Gear()[int.Parse(AF.User.user.Storage[gearID][0])][10];
                 }
@@ -416,7 +416,7 @@ public class CraftUIControl : MonoBehaviour
             GearInfo[3].text = AF.MC.GetString(level) + "\n" + AF.Sys.Skill()[skillID][AF.LanguageSetting];
             //m_material
             GearInfo[4].text = AF.MC.GetString(21) + " " + AF.fomula.CostCalculate(CC.StaffID, 0).ToString();
-            if (m_gearID >= AF.GearCode[7])
+            if (m_gearID >= AF.GearCode[(int)AF.GearType.Shield])
             {
                 GearInfo[5].text = " ";
             }
@@ -431,7 +431,7 @@ public class CraftUIControl : MonoBehaviour
             element.GetComponent<Element>().DisplayElementAndMaterial(element.GetComponent<Element>().ElementCode);
             SkillImage.sprite = AF.item.Skills[skillID];
         }
-        else if (gearID < AF.GearCode[3] || (gearID >= AF.GearCode[11] && gearID < AF.GearCode[12]))
+        else if (gearID < AF.GearCode[(int)AF.GearType.staff] || (gearID >= AF.GearCode[(int)AF.GearType.ItemStart] && gearID < AF.GearCode[12]))
         {
             //Support+ItemShop+Enchant
             DisplayingGearID = gearID;
@@ -457,13 +457,13 @@ public class CraftUIControl : MonoBehaviour
             GearInfo[3].transform.parent.gameObject.SetActive(true);
             //displaygear
             GearInfo[0].text = AF.Sys.Gear()[gearID][1 + AF.LanguageSetting];
-            if ((gearID >= AF.GearCode[10] && gearID < AF.GearCode[11]) || (gearID >= 801 && gearID < 850))
+            if ((gearID >= AF.GearCode[(int)AF.GearType.Accessory] && gearID < AF.GearCode[(int)AF.GearType.ItemStart]) || (gearID >= 801 && gearID < 850))
             {
                 GearInfo[1].text = AF.MC.GetString(91);
             }
             else
             {
-                if (gearID >= AF.GearCode[7])
+                if (gearID >= AF.GearCode[(int)AF.GearType.Shield])
                 {
                     GearInfo[1].text = AF.MC.GetString(323) + " " + AF.Sys.Gear()[gearID][9];
                 }
@@ -502,7 +502,7 @@ public class CraftUIControl : MonoBehaviour
             GearInfo[3].text = AF.MC.GetString(level) + "\n" + AF.Sys.Skill()[skillID][AF.LanguageSetting];
             //material
             GearInfo[4].text = AF.MC.GetString(21) + " " + AF.fomula.CostCalculate(CC.StaffID, gearID).ToString();
-            if (gearID >= AF.GearCode[7])
+            if (gearID >= AF.GearCode[(int)AF.GearType.Shield])
             {
                 GearInfo[5].text = " ";
             }
@@ -604,7 +604,7 @@ public class CraftUIControl : MonoBehaviour
         if (AF.User.user.CraftList[num][ItemCode * 4 + ItemID] == 0.ToString())
         {
             int price = 0;
-            if (ItemCode == 3)
+            if (ItemCode == (int)AF.CraftItemType.magic)
             {
                 price = AF.fomula.CostCalculate(CC.StaffID, 0);
             }
@@ -617,7 +617,7 @@ public class CraftUIControl : MonoBehaviour
                 AF.MC.ShowOverallUI(AF.MC.GetString(45), AF.MC.GetString(174), AF.MC.GetString(18));
                 return;
             }
-            if (ItemCode != 3)
+            if (ItemCode != (int)AF.CraftItemType.magic)
             {
                 if (AF.MC.CheckCraftAvialableAndReduceTheMaterial(DisplayingGearID))
                 {
@@ -646,7 +646,7 @@ public class CraftUIControl : MonoBehaviour
     public void TakeThingsFromCraftList(int gearID, int MyID)
     {
         //magic: the enchanted gear goes back to the chest, so with no room there it stays in the queue
-        if (ItemCode == 3 && AF.User.user.Storage.Count >= AF.User.user.storage)
+        if (ItemCode == (int)AF.CraftItemType.magic && AF.User.user.Storage.Count >= AF.User.user.storage)
         {
             return;
         }
@@ -673,7 +673,7 @@ public class CraftUIControl : MonoBehaviour
         }
         DisplayCraftingGears();
         //check gear storage limit
-        if (ItemCode == 3)
+        if (ItemCode == (int)AF.CraftItemType.magic)
         {
             //magic
             for (int i = 0; i <= 1; i++)
@@ -711,7 +711,7 @@ public class CraftUIControl : MonoBehaviour
     public void ShowSkillInfo()
     {
 
-        if (ItemCode == 3)
+        if (ItemCode == (int)AF.CraftItemType.magic)
         {
             skillID = int.Parse(AF.Sys.Gear()[int.Parse(AF.User.user.Storage[DisplayingGearID][0])][13]);
         }
@@ -1034,7 +1034,7 @@ public class CraftUIControl : MonoBehaviour
         int gearID = DisplayingGearID;
         if (i == 5)
         {
-            if (gearID < AF.GearCode[3] || (gearID >= AF.GearCode[11] && gearID < AF.GearCode[12]))
+            if (gearID < AF.GearCode[(int)AF.GearType.staff] || (gearID >= AF.GearCode[(int)AF.GearType.ItemStart] && gearID < AF.GearCode[12]))
             {
                 AF.MC.ShowOverallUI(AF.MC.GetString(225), AF.MC.GetString(219 + i), AF.MC.GetString(74));
             }
