@@ -23,16 +23,16 @@ public class MissionDisplay : MonoBehaviour
     {
         CurrentButtonID = buttonID;
         
-        foreach (Button a0 in Buttons)
+        foreach (Button button in Buttons)
         {
-            a0.interactable = true;
+            button.interactable = true;
         }
         Buttons[buttonID].interactable = false;
         try
         {
-            foreach (GameObject a in GOs)
+            foreach (GameObject go in GOs)
             {
-                Destroy(a);
+                Destroy(go);
             }
 
         }
@@ -64,30 +64,30 @@ public class MissionDisplay : MonoBehaviour
         }
         if (buttonID == 1 && AF.User.user.tutorial > 50)
         {
-            GameObject goo = Instantiate(prefab, Vector3.zero, Quaternion.identity);
-            goo.transform.SetParent(gameObject.transform);
-            GOs.Add(goo);
-            MissionClass q = new MissionClass();
-            q.MissionID = -1;
-            goo.GetComponent<Mission>().Reset(q, this);
+            GameObject random1 = Instantiate(prefab, Vector3.zero, Quaternion.identity);
+            random1.transform.SetParent(gameObject.transform);
+            GOs.Add(random1);
+            MissionClass mission1 = new MissionClass();
+            mission1.MissionID = -1;
+            random1.GetComponent<Mission>().Reset(mission1, this);
             count++;
             //----------------
-            GameObject goo2 = Instantiate(prefab, Vector3.zero, Quaternion.identity);
-            goo2.transform.SetParent(gameObject.transform);
-            GOs.Add(goo2);
-            MissionClass q2 = new MissionClass();
-            q2.MissionID = -2;
-            goo2.GetComponent<Mission>().Reset(q2, this);
+            GameObject random2 = Instantiate(prefab, Vector3.zero, Quaternion.identity);
+            random2.transform.SetParent(gameObject.transform);
+            GOs.Add(random2);
+            MissionClass mission2 = new MissionClass();
+            mission2.MissionID = -2;
+            random2.GetComponent<Mission>().Reset(mission2, this);
             count++;
         }
         List<MissionClass> MissionAvailable = new List<MissionClass>();
         List<MissionClass> MissionLocked = new List<MissionClass>();
-        foreach (int a in MissionIDRaw)
+        foreach (int missionID in MissionIDRaw)
         {
-            if (int.Parse(AF.Sys.Mission()[a][14]) == buttonID)
+            if (int.Parse(AF.Sys.Mission()[missionID][14]) == buttonID)
             {
                 MissionClass ms = new MissionClass();
-                ms.MissionID = a;
+                ms.MissionID = missionID;
                 CheckIfMissionAvailable(ref ms);
                 if (ms.Available)
                 {
@@ -100,22 +100,22 @@ public class MissionDisplay : MonoBehaviour
             }
 
         }
-        foreach (MissionClass a in MissionAvailable)
+        foreach (MissionClass mission in MissionAvailable)
         {
             GameObject go = Instantiate(prefab, Vector3.zero, Quaternion.identity);
             go.transform.SetParent(gameObject.transform);
             GOs.Add(go);
-            go.GetComponent<Mission>().Reset(a, this);
+            go.GetComponent<Mission>().Reset(mission, this);
             count++;
         }
-        foreach (MissionClass a in MissionLocked)
+        foreach (MissionClass mission in MissionLocked)
         {
-            if(a.RequiredNumber == "!")
+            if(mission.RequiredNumber == "!")
             { continue; }
-            GameObject goo = Instantiate(prefab, Vector3.zero, Quaternion.identity);
-            goo.transform.SetParent(gameObject.transform);
-            GOs.Add(goo);
-            goo.GetComponent<Mission>().Reset(a, this);
+            GameObject go = Instantiate(prefab, Vector3.zero, Quaternion.identity);
+            go.transform.SetParent(gameObject.transform);
+            GOs.Add(go);
+            go.GetComponent<Mission>().Reset(mission, this);
             count++;
         }
         //-------------------------------------------
@@ -131,9 +131,9 @@ public class MissionDisplay : MonoBehaviour
 
     public void Close()
     {
-        foreach (GameObject goo in GOs)
+        foreach (GameObject go in GOs)
         {
-            Destroy(goo);
+            Destroy(go);
         }
         AF.UI_s.Mission_new.SetActive(false);
         UI_Mission.SetActive(false);
@@ -241,15 +241,15 @@ public class MissionDisplay : MonoBehaviour
         {
             //素材
             int MaterialType = int.Parse(NeedStuffStr1[0].Remove(0, 1));
-            int needCoin = int.Parse(NeedStuffStr1[1].Remove(0, 1));
+            int requiredNumber = int.Parse(NeedStuffStr1[1].Remove(0, 1));
             int NowMaterial = AF.User.user.Material[MaterialType];
-            if (NowMaterial < needCoin)
+            if (NowMaterial < requiredNumber)
             {
                 MC.Available = false;
             }
             MC.displayNumber = true;
             MC.ExistNumber = NowMaterial.ToString();
-            MC.RequiredNumber = needCoin.ToString();
+            MC.RequiredNumber = requiredNumber.ToString();
         }
         else if (NeedStuffStr2[0] == 'W')
         {
@@ -267,7 +267,7 @@ public class MissionDisplay : MonoBehaviour
                     }
                     else
                     {
-                        bool pdata = true;
+                        bool thisOne = true;
                         //檢查額外的數值要求-------------------------------------
                         for (int j = 2;j < NeedStuffStr1.Length;j++)
                         {
@@ -277,7 +277,7 @@ public class MissionDisplay : MonoBehaviour
                                 int mixAmount = int.Parse(NeedStuffStr1[j].Remove(0, 1));
                                 if (int.Parse(AF.User.user.Storage[i][5]) != mixAmount)
                                 {
-                                    pdata = false;
+                                    thisOne = false;
                                 }
                             }
                             else if (NeedStuffStr3[0] == 'A')//加法
@@ -285,7 +285,7 @@ public class MissionDisplay : MonoBehaviour
                                 int addAmount = int.Parse(NeedStuffStr1[j].Remove(0, 1));
                                 if (int.Parse(AF.User.user.Storage[i][4]) < addAmount)
                                 {
-                                    pdata = false;
+                                    thisOne = false;
                                 }
                             }
                             else if(NeedStuffStr3[0] == 'I')
@@ -293,11 +293,11 @@ public class MissionDisplay : MonoBehaviour
                                 int magicAmount = int.Parse(NeedStuffStr1[j].Remove(0, 1));
                                 if (int.Parse(AF.User.user.Storage[i][7]) < magicAmount)
                                 {
-                                    pdata = false;
+                                    thisOne = false;
                                 }
                             }
                         }
-                        if (pdata)
+                        if (thisOne)
                         {
                             now++;
                         }
@@ -317,7 +317,7 @@ public class MissionDisplay : MonoBehaviour
         {
             //敵人
             int EnemyType = int.Parse(NeedStuffStr1[0].Remove(0, 1));
-            int EnemyType2 = int.Parse(NeedStuffStr1[1].Remove(0, 1));
+            int requiredNumber = int.Parse(NeedStuffStr1[1].Remove(0, 1));
             int enemysubType = int.Parse(NeedStuffStr1[2].Remove(0, 1));
             int now = 0;
             if(enemysubType == 99)
@@ -421,23 +421,23 @@ public class MissionDisplay : MonoBehaviour
                         break;
                 }
             }
-            if (now < EnemyType2)
+            if (now < requiredNumber)
             {
                 MC.Available = false;
             }
             MC.displayNumber = true;
             MC.ExistNumber = now.ToString();
-            MC.RequiredNumber = EnemyType2.ToString();
+            MC.RequiredNumber = requiredNumber.ToString();
         }
         else if (NeedStuffStr2[0] == 'S')
         {
             //技能
-            int EnemyType = int.Parse(NeedStuffStr1[0].Remove(0, 1));
-            int enemysubType = int.Parse(NeedStuffStr1[1].Remove(0, 1));
+            int skillID = int.Parse(NeedStuffStr1[0].Remove(0, 1));
+            int staffID = int.Parse(NeedStuffStr1[1].Remove(0, 1));
             int now = 0;
-            if(AF.User.user.StuffSkill[EnemyType] != null)
+            if(AF.User.user.StuffSkill[skillID] != null)
             {
-                now = int.Parse(AF.User.user.StuffSkill[EnemyType][enemysubType]);
+                now = int.Parse(AF.User.user.StuffSkill[skillID][staffID]);
                 if (now == 999)
                 {
                     MC.Available = true;
@@ -451,17 +451,17 @@ public class MissionDisplay : MonoBehaviour
             {
                 MC.Available = false;
             }
-            int yyy = int.Parse(AF.Sys.Skill()[EnemyType][8]);
+            int maxExp = int.Parse(AF.Sys.Skill()[skillID][8]);
             if(now == 999)
             {
                 MC.displayNumber = true;
-                MC.ExistNumber = yyy.ToString();
-                MC.RequiredNumber = yyy.ToString();
+                MC.ExistNumber = maxExp.ToString();
+                MC.RequiredNumber = maxExp.ToString();
                 return;
             }
             MC.displayNumber = true;
             MC.ExistNumber = now.ToString();
-            MC.RequiredNumber = yyy.ToString();
+            MC.RequiredNumber = maxExp.ToString();
         }
     }
 
