@@ -19,10 +19,10 @@ public class MissionFianal : MonoBehaviour {
         if (!Start)
         { return; }
         GetComponent<RectTransform>().localScale = new Vector2(GetComponent<RectTransform>().localScale.x - 4 * Time.deltaTime, GetComponent<RectTransform>().localScale.y - 4 * Time.deltaTime);
-        Text a = GetComponent<Text>();
-        a.color = a.color + new Color(0, 0, 0, 1f) * Time.deltaTime;
-        Outline b = GetComponent<Outline>();
-        b.effectDistance = b.effectDistance - new Vector2(12, 12) * Time.deltaTime;
+        Text text = GetComponent<Text>();
+        text.color = text.color + new Color(0, 0, 0, 1f) * Time.deltaTime;
+        Outline outline = GetComponent<Outline>();
+        outline.effectDistance = outline.effectDistance - new Vector2(12, 12) * Time.deltaTime;
         if (GetComponent<Text>().color.a >= 1)
         {
             GetComponent<RectTransform>().localScale = new Vector2(1, 1);

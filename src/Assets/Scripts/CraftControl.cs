@@ -740,36 +740,36 @@ public class CraftControl : MonoBehaviour
                 break;
         }
 
-        int a = int.Parse(AF.User.user.Stuff[StaffID][AtrributeID * 2 + 2]);
-        int b = int.Parse(AF.User.user.Stuff[StaffID][AtrributeID * 2 + 1]);
+        int exp = int.Parse(AF.User.user.Stuff[StaffID][AtrributeID * 2 + 2]);
+        int attribute = int.Parse(AF.User.user.Stuff[StaffID][AtrributeID * 2 + 1]);
 
-        if (b >= 999)
+        if (attribute >= 999)
             yield break;
 
-        int c = a + AddPoint;
+        int expLeft = exp + AddPoint;
         int RealAdd = 0;
 
-        while (c >= AF.fomula.Exp(b))
+        while (expLeft >= AF.fomula.Exp(attribute))
         {
-            c -= AF.fomula.Exp(b);
-            b++;
+            expLeft -= AF.fomula.Exp(attribute);
+            attribute++;
             RealAdd++;
 
-            if (b >= 999)
+            if (attribute >= 999)
             {
-                b = 999;
+                attribute = 999;
             }
         }
 
-        AF.User.user.Stuff[StaffID][AtrributeID * 2 + 2] = c.ToString();
+        AF.User.user.Stuff[StaffID][AtrributeID * 2 + 2] = expLeft.ToString();
 
 
         if (RealAdd > 0)
         {
-            AF.User.user.Stuff[StaffID][AtrributeID * 2 + 1] = b.ToString();
+            AF.User.user.Stuff[StaffID][AtrributeID * 2 + 1] = attribute.ToString();
 
-            CheckStuffAchievement(b);
-            if (b == 999)
+            CheckStuffAchievement(attribute);
+            if (attribute == 999)
                 CheckStuffAchievementAllAttribute(StaffID);
 
             yield return new WaitForSeconds(1);

@@ -650,26 +650,26 @@ public class CraftUIControl : MonoBehaviour
         {
             return;
         }
-        int tempnum = 0;
+        int last = 0;
         for (int i = 9; i >= 0; i--)
         {
             if (AF.User.user.CraftList[i][ItemCode * 4 + ItemID] != 0.ToString())
             {
-                tempnum = i;
+                last = i;
                 break;
             }
         }
-        if (MyID == tempnum)
+        if (MyID == last)
         {
             AF.User.user.CraftList[MyID][ItemCode * 4 + ItemID] = 0.ToString();
         }
         else
         {
-            for (int i = MyID; i < tempnum; i++)
+            for (int i = MyID; i < last; i++)
             {
                 AF.User.user.CraftList[i][ItemCode * 4 + ItemID] = AF.User.user.CraftList[i + 1][ItemCode * 4 + ItemID];
             }
-            AF.User.user.CraftList[tempnum][ItemCode * 4 + ItemID] = 0.ToString();
+            AF.User.user.CraftList[last][ItemCode * 4 + ItemID] = 0.ToString();
         }
         DisplayCraftingGears();
         //check gear storage limit

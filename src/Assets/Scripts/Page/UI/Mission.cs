@@ -442,8 +442,8 @@ public class Mission : MonoBehaviour {
 			string[] split;
 			split = PlayerPrefs.GetString("RMRequirement").Split('@');
 			int ItemID = int.Parse(split[0].Remove(0,1));
-			int GearID = int.Parse(AF.Sys.Gear()[ItemID][0]);
-			switch(GearID){
+			int ItemCode = int.Parse(AF.Sys.Gear()[ItemID][0]);
+			switch(ItemCode){
 				case 1: //1手
 					AF.MC.ShowOverallUI(AF.MC.GetString(347), AF.Sys.Gear()[1105][1+AF.LanguageSetting], AF.MC.GetString(18));
 					break;
@@ -456,8 +456,8 @@ public class Mission : MonoBehaviour {
 			string[] split;
 			split = PlayerPrefs.GetString("RMRequirement2").Split('@');
 			int ItemID = int.Parse(split[0].Remove(0,1));
-			int GearID = int.Parse(AF.Sys.Gear()[ItemID][0]);
-			switch(GearID){
+			int ItemCode = int.Parse(AF.Sys.Gear()[ItemID][0]);
+			switch(ItemCode){
 				case 1: //1手
 					AF.MC.ShowOverallUI(AF.MC.GetString(347), AF.Sys.Gear()[1105][1+AF.LanguageSetting], AF.MC.GetString(18));
 					break;
@@ -600,11 +600,11 @@ public class Mission : MonoBehaviour {
 					}
 					//get gear name
 					if(!string.IsNullOrEmpty(AF.Sys.Gear()[ID][0])){
-						int ThisGear = int.Parse(AF.Sys.Gear()[ID][0]);
+						int ItemCode = int.Parse(AF.Sys.Gear()[ID][0]);
 						if(content != null){
 							content += "\n";
 						}
-						switch(ThisGear){
+						switch(ItemCode){
 							case 0:
 								content += AF.Sys.Gear()[1101][1+AF.LanguageSetting];
 								break;
