@@ -536,11 +536,11 @@ public class CraftControl : MonoBehaviour
 
                 if (StaffID == 9) {
                     if (GearID >= 726 && GearID <= 736)
-                        if (UnityEngine.Random.Range(0, 100) <= 66)
+                        if (Random.Range(0, 100) <= 66)
                             AddUpMaterial++;
                 } else if (StaffID == 51) {
                     if (GearID >= 201 && GearID <= 212)
-                        if (UnityEngine.Random.Range(0, 100) <= 30)
+                        if (Random.Range(0, 100) <= 30)
                             AddUpMaterial++;
                 }
 
@@ -650,7 +650,7 @@ public class CraftControl : MonoBehaviour
     //Create ItemPlus animation!
     void CreateItemPlus(int GEARID, int number, int magic, bool special)
     {
-        GameObject ItemCloneP = Instantiate(AF.UI_s.ItemPlusPrefab, Base.transform.position, Quaternion.identity) as GameObject;
+        GameObject ItemCloneP = Instantiate(AF.UI_s.ItemPlusPrefab, Base.transform.position, Quaternion.identity);
         ItemCloneP.transform.SetParent(AF.UI_s.transform);
         ItemCloneP.GetComponentInChildren<SpriteRenderer>().sprite = AF.item.GearList[GEARID];
         ItemCloneP.GetComponentInChildren<Text>().text = "+ " + number.ToString();
@@ -774,7 +774,7 @@ public class CraftControl : MonoBehaviour
 
             yield return new WaitForSeconds(1);
 
-            GameObject CreateP = Instantiate(AF.item.AttributeAdd, Base.transform.position, Quaternion.identity) as GameObject;
+            GameObject CreateP = Instantiate(AF.item.AttributeAdd, Base.transform.position, Quaternion.identity);
             CreateP.transform.SetParent(AF.UI_s.transform);
 
             CreateP.GetComponent<Text>().text = AF.MC.GetString(AtrributeID + 314);

@@ -55,7 +55,7 @@ public class ForgeAnimator : MonoBehaviour
         try
         {
             CharacterAnimator CA = this.GetComponent<CraftControl>().staff.GetComponent<CharacterAnimator>();
-            CA.LeftHandWeapon.GetComponentInChildren<SpriteRenderer>().color = UnityEngine.Color.white;
+            CA.LeftHandWeapon.GetComponentInChildren<SpriteRenderer>().color = Color.white;
             CA.Animate_start(1, "idle");
         }
         catch
@@ -100,7 +100,7 @@ public class ForgeAnimator : MonoBehaviour
         yield return new WaitForSeconds(1f);
         CA.LeftHandWeapon.GetComponentInChildren<SpriteOutline>().enabled = false;
         CA.ItemGrabWave(1, true, false, true, AF.item.GearList[gearID]);
-        CA.LeftHandWeapon.GetComponentInChildren<SpriteRenderer>().color = UnityEngine.Color.red;
+        CA.LeftHandWeapon.GetComponentInChildren<SpriteRenderer>().color = Color.red;
         yield return new WaitForSeconds(1f);
         Instantiate(AF.item.Partical_Shop[4],Partical1+ this.transform.position, Quaternion.identity);
         AF.MC.PlayAudio(Smoke);

@@ -78,7 +78,7 @@ public class ChestOnclick : MonoBehaviour
 
 	IEnumerator Idle()
 	{
-		yield return new WaitForSeconds(UnityEngine.Random.Range(20, 100));
+		yield return new WaitForSeconds(Random.Range(20, 100));
 
 		if (!AF.EC.Onevent && PlayerPrefs.GetInt("stafftalk") == 1)
 		{
@@ -86,15 +86,15 @@ public class ChestOnclick : MonoBehaviour
 			int items_count = AF.User.user.Storage.Count;
 			if (items_count == 0)					// 현재 창고에 기어가 하나도 없을 때
 			{
-				msg = AF.MC.GetString(UnityEngine.Random.Range(289, 292));
+				msg = AF.MC.GetString(Random.Range(289, 292));
 			}
 			else if (items_count == AF.User.user.storage)			// 창고가 가득찼을 때
 			{
-				msg = AF.MC.GetString(UnityEngine.Random.Range(292, 295));
+				msg = AF.MC.GetString(Random.Range(292, 295));
 			}
 			else           // 그 외에
 			{
-				msg = AF.MC.GetString(UnityEngine.Random.Range(295, 297));
+				msg = AF.MC.GetString(Random.Range(295, 297));
 			}	
 
 			GetComponent<CharacterSpeak>().Speak(msg, 0.5f);

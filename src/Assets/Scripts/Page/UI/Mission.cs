@@ -18,7 +18,7 @@ public class Mission : MonoBehaviour {
 	void Update () {
 		if(MissionID == - 1){
 			TimeSpan elapsed;
-			elapsed = (Convert.ToDateTime(PlayerPrefs.GetString("RMTime"))).AddMinutes(5) - System.DateTime.Now;
+			elapsed = (Convert.ToDateTime(PlayerPrefs.GetString("RMTime"))).AddMinutes(5) - DateTime.Now;
 			if(elapsed.TotalSeconds < 0){
 				AF.MC.ResetRandomMission();
 				Reset(thisMC, MD);
@@ -32,7 +32,7 @@ public class Mission : MonoBehaviour {
 		}
 		if(MissionID == - 2){
 			TimeSpan elapsed;
-			elapsed = (Convert.ToDateTime(PlayerPrefs.GetString("RMTime2"))).AddMinutes(30) - System.DateTime.Now;
+			elapsed = (Convert.ToDateTime(PlayerPrefs.GetString("RMTime2"))).AddMinutes(30) - DateTime.Now;
 			if(elapsed.TotalSeconds < 0){
 				AF.MC.ResetRandomMission2();
 				Reset(thisMC, MD);
