@@ -690,8 +690,7 @@ public class CraftControl : MonoBehaviour
         }
         EXP *= int.Parse(AF.Sys.Gear()[gearID][(int)(AF.GearSyS.GearWorkload)]) / 5;
         //skill related add up!
-        List<int> staffskills = new List<int>();
-        staffskills = AF.StaffDB.StaffSkills(this.StaffID);
+        List<int> staffskills = AF.StaffDB.StaffSkills(this.StaffID);
         if (staffskills.Contains(519))
             EXP = (int)(EXP * 1.1f);
         if (staffskills.Contains(520))
@@ -709,8 +708,7 @@ public class CraftControl : MonoBehaviour
         if (staff == null)
             return;
         if (!Shared) {
-            List<int> staffskills = new List<int>();
-            staffskills = AF.StaffDB.StaffSkills(this.StaffID);
+            List<int> staffskills = AF.StaffDB.StaffSkills(this.StaffID);
             //Share Craft EXP with other staffs!
             if (staffskills.Contains(525) || staffskills.Contains(526) ||
                 staffskills.Contains(527)) {

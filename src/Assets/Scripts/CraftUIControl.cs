@@ -1073,8 +1073,7 @@ public class CraftUIControl : MonoBehaviour
         List<int> AdvCode = new List<int>();
         for (int i = 0; i <= 13; i++)
         {
-            List<int> temp = new List<int>();
-            temp = AF.Sys.readID(AF.Sys.Adv(), 9 + i, gearcode.ToString());
+            List<int> temp = AF.Sys.readID(AF.Sys.Adv(), 9 + i, gearcode.ToString());
             if (temp != null)
             {
                 foreach (int j in temp)
@@ -1119,8 +1118,7 @@ public class CraftUIControl : MonoBehaviour
         AdvCode = new List<int>();
         for (int i = 0; i <= 2; i++)
         {
-            List<int> temp = new List<int>();
-            temp = AF.Sys.readID(AF.Sys.Enemy(), 9 + i, gearcode.ToString());
+            List<int> temp = AF.Sys.readID(AF.Sys.Enemy(), 9 + i, gearcode.ToString());
             if (temp != null)
             {
                 foreach (int j in temp)

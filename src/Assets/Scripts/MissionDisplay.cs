@@ -141,8 +141,7 @@ public class MissionDisplay : MonoBehaviour
 
     public void CheckIfMissionAvailable(ref MissionClass MC)
     {
-        List<string> work = new List<string>();
-        work = AF.Sys.ReadLineNew(MC.MissionID, AF.Sys.Mission());
+        List<string> work = AF.Sys.ReadLineNew(MC.MissionID, AF.Sys.Mission());
         //current number-----------
         MC.Available = true;
         string NeedStuffStr = null;

@@ -479,8 +479,7 @@ public class Mission : MonoBehaviour {
 				if(array[0] == 'K'){    //KILLs
 					List<int> ans = new List<int>();
 					for(int j = 0; j <= 4; j++){
-						List<int> tempAns = new List<int>();
-						tempAns = AF.Sys.readID(AF.Sys.Adv(), 4+j, ID.ToString());
+						List<int> tempAns = AF.Sys.readID(AF.Sys.Adv(), 4+j, ID.ToString());
 						if(tempAns != null){
 							foreach(int temp in tempAns){
 								ans.Add(temp);
@@ -488,8 +487,7 @@ public class Mission : MonoBehaviour {
 						}
 					}
 					for(int j = 0; j <= 1; j++){
-						List<int> tempAns = new List<int>();
-						tempAns = AF.Sys.readID(AF.Sys.Adv(), 23+j, ID.ToString());
+						List<int> tempAns = AF.Sys.readID(AF.Sys.Adv(), 23+j, ID.ToString());
 						if(tempAns != null){
 							foreach(int temp in tempAns){
 								ans.Add(temp);
@@ -532,8 +530,7 @@ public class Mission : MonoBehaviour {
 					//GETall
 					List<int> ans = new List<int>();
 					for(int j = 0; j <= 13; j++){
-						List<int> tempAns = new List<int>();
-						tempAns = AF.Sys.readID(AF.Sys.Adv(), 9 + j, ID.ToString());
+						List<int> tempAns = AF.Sys.readID(AF.Sys.Adv(), 9 + j, ID.ToString());
 						if(tempAns != null){
 							foreach(int temp in tempAns){
 								if(!ans.Contains(temp)){
@@ -566,8 +563,7 @@ public class Mission : MonoBehaviour {
 
 					ans = new List<int>();
 					for(int j = 0; j <= 2; j++){
-						List<int> tempAns = new List<int>();
-						tempAns = AF.Sys.readID(AF.Sys.Enemy(), 9 + j, ID.ToString());
+						List<int> tempAns = AF.Sys.readID(AF.Sys.Enemy(), 9 + j, ID.ToString());
 						if(tempAns != null){
 							foreach(int temp in tempAns){
 								if(!ans.Contains(temp)){
