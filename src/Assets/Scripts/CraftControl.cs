@@ -37,7 +37,7 @@ public class CraftControl : MonoBehaviour
 
     public void CheckAuto()
     {
-        if (AF.User.user.CraftList[10][ItemCode * 4 + ItemID] != 0.ToString() && ItemCode != 3) {
+        if (AF.User.user.CraftList[10][ItemCode * 4 + ItemID] != 0.ToString() && ItemCode != (int)AF.CraftItemType.magic) {
             Auto = int.Parse(AF.User.user.CraftList[10][ItemCode * 4 + ItemID]);
         } else
             Auto = -1;
@@ -48,7 +48,7 @@ public class CraftControl : MonoBehaviour
 
     public void Click()
     {
-        if (ItemCode == 4 && crafting)
+        if (ItemCode == (int)AF.CraftItemType.advanture && crafting)
         {
             if (gameObject.GetComponent<CraftControl>().craft_rate < 1)
                 AF.UI_s.GotoAdvanture();
@@ -65,7 +65,7 @@ public class CraftControl : MonoBehaviour
 
     public void StartWorking()
     {
-        if (ItemCode == 4) //Adventure
+        if (ItemCode == (int)AF.CraftItemType.advanture) //Adventure
         {
             staff.GetComponent<CharacterAnimator>().Animate_start(1, "idle");
             GetComponentInChildren<HorseAnimator>().Horse_act("idle");
@@ -76,7 +76,7 @@ public class CraftControl : MonoBehaviour
 
     public void StopWorking()
     {
-        if (ItemCode == 4) //Adventure
+        if (ItemCode == (int)AF.CraftItemType.advanture) //Adventure
         {
             
         }
@@ -96,7 +96,7 @@ public class CraftControl : MonoBehaviour
     //Every second is a time unit!
     void Update()
     {
-        if (craft_rate >= 1 && crafting == true && ItemCode != 4)
+        if (craft_rate >= 1 && crafting == true && ItemCode != (int)AF.CraftItemType.advanture)
         {
             crafting = false;
             craft_rate = 1;
@@ -113,7 +113,7 @@ public class CraftControl : MonoBehaviour
         if (!AF.shop_running)
             return;
 
-        if (ItemCode != 4)
+        if (ItemCode != (int)AF.CraftItemType.advanture)
         {
             if (crafting == true)
             {
@@ -127,7 +127,7 @@ public class CraftControl : MonoBehaviour
     {
         CheckCraftList();//getting the first item.
 
-        if (ItemCode != 0 && AF.UI_s.CheckGearInTemp(ItemID, ItemCode)) {//Evening items
+        if (ItemCode != (int)AF.CraftItemType.furnace && AF.UI_s.CheckGearInTemp(ItemID, ItemCode)) {//Evening items
             Base.SetActive(true);
             craft_rate = 1;
             bar_rate.transform.localScale = new Vector3(1, 1);
@@ -244,7 +244,7 @@ public class CraftControl : MonoBehaviour
                 Base.SetActive(true);
                 StaffID = int.Parse(AF.User.user.ShopItem[ItemID][ItemCode + 6]);
                 CreateOnDisplay(GearID);
-                if (ItemCode == 0)
+                if (ItemCode == (int)AF.CraftItemType.furnace)
                     StaffPoint = int.Parse(AF.User.user.Stuff[StaffID][9]);
                 else
                     StaffPoint = int.Parse(AF.User.user.Stuff[StaffID][ItemCode * 2 + 1]);
@@ -353,11 +353,11 @@ public class CraftControl : MonoBehaviour
         //craft skill!
         if (StaffID == 5 && ItemCode == (int)AF.CraftItemType.forge)//Skilled in armor.
             LukRate *= 1.15f;
-        else if (StaffID == 11 && (ItemCode == (int)AF.CraftItemType.forge || ItemCode == 2) && gearnum >= AF.GearCode[(int)AF.GearType.Head] && gearnum < AF.GearCode[(int)AF.GearType.Body])//Mr. Armor, allways makes armor good.
+        else if (StaffID == 11 && (ItemCode == (int)AF.CraftItemType.forge || ItemCode == (int)AF.CraftItemType.handwork) && gearnum >= AF.GearCode[(int)AF.GearType.Head] && gearnum < AF.GearCode[(int)AF.GearType.Body])//Mr. Armor, allways makes armor good.
             LukRate *= 1.2f;
         else if(StaffID == 12 && ItemCode == (int)AF.CraftItemType.magic)//MS, make astor!
             LukRate *= 1.1f;
-        else if (StaffID == 14 && ItemCode == 2)//RED
+        else if (StaffID == 14 && ItemCode == (int)AF.CraftItemType.handwork)//RED
             LukRate *= 1.15f;
         else if (StaffID == 48)
             LukRate *= 1.1f;
@@ -536,11 +536,11 @@ public class CraftControl : MonoBehaviour
 
                 if (StaffID == 9) {
                     if (GearID >= 726 && GearID <= 736)
-                        if (UnityEngine.Random.Range(0, 100) <= 66)
+                        if (Random.Range(0, 100) <= 66)
                             AddUpMaterial++;
                 } else if (StaffID == 51) {
                     if (GearID >= 201 && GearID <= 212)
-                        if (UnityEngine.Random.Range(0, 100) <= 30)
+                        if (Random.Range(0, 100) <= 30)
                             AddUpMaterial++;
                 }
 
@@ -601,7 +601,7 @@ public class CraftControl : MonoBehaviour
             return;
 
         int CraftListNum = 0;
-        if (ItemCode == 3) {
+        if (ItemCode == (int)AF.CraftItemType.magic) {
             //Move to InTemp first.
             int tempID = 0;
             AF.UI_s.PutStorageInTempForMagic(gearID, elementID, ref tempID);
@@ -619,7 +619,7 @@ public class CraftControl : MonoBehaviour
     //When finding out there is an extra space in the Storage (when doesn't have enough space)
     public void TryPutTempInStorage()
     {
-        if (ItemCode == 0)
+        if (ItemCode == (int)AF.CraftItemType.furnace)
             return;
 
         if (!AF.UI_s.CheckGearInTemp(ItemID, ItemCode))
@@ -636,7 +636,7 @@ public class CraftControl : MonoBehaviour
     }
 
     public void TryFindSpaceInstorage() {
-        if (ItemCode == 0 || ItemCode >= (int)AF.CraftItemType.advanture)
+        if (ItemCode == (int)AF.CraftItemType.furnace || ItemCode >= (int)AF.CraftItemType.advanture)
             return;
         if(AF.UI_s.CheckGearInTemp(ItemID, ItemCode))
             TryPutTempInStorage();
@@ -650,7 +650,7 @@ public class CraftControl : MonoBehaviour
     //Create ItemPlus animation!
     void CreateItemPlus(int GEARID, int number, int magic, bool special)
     {
-        GameObject ItemCloneP = Instantiate(AF.UI_s.ItemPlusPrefab, Base.transform.position, Quaternion.identity) as GameObject;
+        GameObject ItemCloneP = Instantiate(AF.UI_s.ItemPlusPrefab, Base.transform.position, Quaternion.identity);
         ItemCloneP.transform.SetParent(AF.UI_s.transform);
         ItemCloneP.GetComponentInChildren<SpriteRenderer>().sprite = AF.item.GearList[GEARID];
         ItemCloneP.GetComponentInChildren<Text>().text = "+ " + number.ToString();
@@ -690,8 +690,7 @@ public class CraftControl : MonoBehaviour
         }
         EXP *= int.Parse(AF.Sys.Gear()[gearID][(int)(AF.GearSyS.GearWorkload)]) / 5;
         //skill related add up!
-        List<int> staffskills = new List<int>();
-        staffskills = AF.StaffDB.StaffSkills(this.StaffID);
+        List<int> staffskills = AF.StaffDB.StaffSkills(this.StaffID);
         if (staffskills.Contains(519))
             EXP = (int)(EXP * 1.1f);
         if (staffskills.Contains(520))
@@ -709,8 +708,7 @@ public class CraftControl : MonoBehaviour
         if (staff == null)
             return;
         if (!Shared) {
-            List<int> staffskills = new List<int>();
-            staffskills = AF.StaffDB.StaffSkills(this.StaffID);
+            List<int> staffskills = AF.StaffDB.StaffSkills(this.StaffID);
             //Share Craft EXP with other staffs!
             if (staffskills.Contains(525) || staffskills.Contains(526) ||
                 staffskills.Contains(527)) {
@@ -726,55 +724,55 @@ public class CraftControl : MonoBehaviour
         int AtrributeID = 0;
         switch (ItemCode)//these attributes follow the {id} in lang. files. 
         {
-            case 0://Furnace
+            case (int)AF.CraftItemType.furnace://Furnace
                 AtrributeID = 4;//charisma
                 break;
-            case 1://Forge
+            case (int)AF.CraftItemType.forge://Forge
                 AtrributeID = 1;//dexterity
                 break;
-            case 2:
+            case (int)AF.CraftItemType.handwork:
                 AtrributeID = 2;//intelligence
                 break;
-            case 3:
+            case (int)AF.CraftItemType.magic:
                 AtrributeID = 3;//confidence.
                 break;
         }
 
-        int a = int.Parse(AF.User.user.Stuff[StaffID][AtrributeID * 2 + 2]);
-        int b = int.Parse(AF.User.user.Stuff[StaffID][AtrributeID * 2 + 1]);
+        int exp = int.Parse(AF.User.user.Stuff[StaffID][AtrributeID * 2 + 2]);
+        int attribute = int.Parse(AF.User.user.Stuff[StaffID][AtrributeID * 2 + 1]);
 
-        if (b >= 999)
+        if (attribute >= 999)
             yield break;
 
-        int c = a + AddPoint;
+        int expLeft = exp + AddPoint;
         int RealAdd = 0;
 
-        while (c >= AF.fomula.Exp(b))
+        while (expLeft >= AF.fomula.Exp(attribute))
         {
-            c -= AF.fomula.Exp(b);
-            b++;
+            expLeft -= AF.fomula.Exp(attribute);
+            attribute++;
             RealAdd++;
 
-            if (b >= 999)
+            if (attribute >= 999)
             {
-                b = 999;
+                attribute = 999;
             }
         }
 
-        AF.User.user.Stuff[StaffID][AtrributeID * 2 + 2] = c.ToString();
+        AF.User.user.Stuff[StaffID][AtrributeID * 2 + 2] = expLeft.ToString();
 
 
         if (RealAdd > 0)
         {
-            AF.User.user.Stuff[StaffID][AtrributeID * 2 + 1] = b.ToString();
+            AF.User.user.Stuff[StaffID][AtrributeID * 2 + 1] = attribute.ToString();
 
-            CheckStuffAchievement(b);
-            if (b == 999)
+            CheckStuffAchievement(attribute);
+            if (attribute == 999)
                 CheckStuffAchievementAllAttribute(StaffID);
 
             yield return new WaitForSeconds(1);
 
-            GameObject CreateP = Instantiate(AF.item.AttributeAdd, Base.transform.position, Quaternion.identity) as GameObject;
+            GameObject CreateP = Instantiate(AF.item.AttributeAdd, Base.transform.position, Quaternion.identity);
             CreateP.transform.SetParent(AF.UI_s.transform);
 
             CreateP.GetComponent<Text>().text = AF.MC.GetString(AtrributeID + 314);
@@ -792,19 +790,19 @@ public class CraftControl : MonoBehaviour
         {
             switch (ItemCode)
             {
-                case 0:
+                case (int)AF.CraftItemType.furnace:
                     GetComponent<FurnaceAnimator>().reset();
                     break;
-                case 1:
+                case (int)AF.CraftItemType.forge:
                     GetComponent<ForgeAnimator>().reset();
                     break;
-                case 2:
+                case (int)AF.CraftItemType.handwork:
                     GetComponent<CraftTableAnimator>().reset();
                     break;
-                case 3:
+                case (int)AF.CraftItemType.magic:
                     GetComponent<MagicAnimator>().reset();
                     break;
-                case 4:
+                case (int)AF.CraftItemType.advanture:
                     GetComponent<HayAnimator>().reset();
                     break;
             }
@@ -813,19 +811,19 @@ public class CraftControl : MonoBehaviour
         {
             switch (ItemCode)
             {
-                case 0:
+                case (int)AF.CraftItemType.furnace:
                     GetComponent<FurnaceAnimator>().close();
                     break;
-                case 1:
+                case (int)AF.CraftItemType.forge:
                     GetComponent<ForgeAnimator>().close();
                     break;
-                case 2:
+                case (int)AF.CraftItemType.handwork:
                     GetComponent<CraftTableAnimator>().close();
                     break;
-                case 3:
+                case (int)AF.CraftItemType.magic:
                     GetComponent<MagicAnimator>().close();
                     break;
-                case 4:
+                case (int)AF.CraftItemType.advanture:
                     GetComponent<HayAnimator>().close();
                     break;
             }

@@ -18,7 +18,7 @@ public class Mission : MonoBehaviour {
 	void Update () {
 		if(MissionID == - 1){
 			TimeSpan elapsed;
-			elapsed = (Convert.ToDateTime(PlayerPrefs.GetString("RMTime"))).AddMinutes(5) - System.DateTime.Now;
+			elapsed = (Convert.ToDateTime(PlayerPrefs.GetString("RMTime"))).AddMinutes(5) - DateTime.Now;
 			if(elapsed.TotalSeconds < 0){
 				AF.MC.ResetRandomMission();
 				Reset(thisMC, MD);
@@ -32,7 +32,7 @@ public class Mission : MonoBehaviour {
 		}
 		if(MissionID == - 2){
 			TimeSpan elapsed;
-			elapsed = (Convert.ToDateTime(PlayerPrefs.GetString("RMTime2"))).AddMinutes(30) - System.DateTime.Now;
+			elapsed = (Convert.ToDateTime(PlayerPrefs.GetString("RMTime2"))).AddMinutes(30) - DateTime.Now;
 			if(elapsed.TotalSeconds < 0){
 				AF.MC.ResetRandomMission2();
 				Reset(thisMC, MD);
@@ -442,8 +442,8 @@ public class Mission : MonoBehaviour {
 			string[] split;
 			split = PlayerPrefs.GetString("RMRequirement").Split('@');
 			int ItemID = int.Parse(split[0].Remove(0,1));
-			int GearID = int.Parse(AF.Sys.Gear()[ItemID][0]);
-			switch(GearID){
+			int ItemCode = int.Parse(AF.Sys.Gear()[ItemID][0]);
+			switch(ItemCode){
 				case 1: //1手
 					AF.MC.ShowOverallUI(AF.MC.GetString(347), AF.Sys.Gear()[1105][1+AF.LanguageSetting], AF.MC.GetString(18));
 					break;
@@ -456,8 +456,8 @@ public class Mission : MonoBehaviour {
 			string[] split;
 			split = PlayerPrefs.GetString("RMRequirement2").Split('@');
 			int ItemID = int.Parse(split[0].Remove(0,1));
-			int GearID = int.Parse(AF.Sys.Gear()[ItemID][0]);
-			switch(GearID){
+			int ItemCode = int.Parse(AF.Sys.Gear()[ItemID][0]);
+			switch(ItemCode){
 				case 1: //1手
 					AF.MC.ShowOverallUI(AF.MC.GetString(347), AF.Sys.Gear()[1105][1+AF.LanguageSetting], AF.MC.GetString(18));
 					break;
@@ -479,8 +479,7 @@ public class Mission : MonoBehaviour {
 				if(array[0] == 'K'){    //KILLs
 					List<int> ans = new List<int>();
 					for(int j = 0; j <= 4; j++){
-						List<int> tempAns = new List<int>();
-						tempAns = AF.Sys.readID(AF.Sys.Adv(), 4+j, ID.ToString());
+						List<int> tempAns = AF.Sys.readID(AF.Sys.Adv(), 4+j, ID.ToString());
 						if(tempAns != null){
 							foreach(int temp in tempAns){
 								ans.Add(temp);
@@ -488,8 +487,7 @@ public class Mission : MonoBehaviour {
 						}
 					}
 					for(int j = 0; j <= 1; j++){
-						List<int> tempAns = new List<int>();
-						tempAns = AF.Sys.readID(AF.Sys.Adv(), 23+j, ID.ToString());
+						List<int> tempAns = AF.Sys.readID(AF.Sys.Adv(), 23+j, ID.ToString());
 						if(tempAns != null){
 							foreach(int temp in tempAns){
 								ans.Add(temp);
@@ -532,8 +530,7 @@ public class Mission : MonoBehaviour {
 					//GETall
 					List<int> ans = new List<int>();
 					for(int j = 0; j <= 13; j++){
-						List<int> tempAns = new List<int>();
-						tempAns = AF.Sys.readID(AF.Sys.Adv(), 9 + j, ID.ToString());
+						List<int> tempAns = AF.Sys.readID(AF.Sys.Adv(), 9 + j, ID.ToString());
 						if(tempAns != null){
 							foreach(int temp in tempAns){
 								if(!ans.Contains(temp)){
@@ -566,8 +563,7 @@ public class Mission : MonoBehaviour {
 
 					ans = new List<int>();
 					for(int j = 0; j <= 2; j++){
-						List<int> tempAns = new List<int>();
-						tempAns = AF.Sys.readID(AF.Sys.Enemy(), 9 + j, ID.ToString());
+						List<int> tempAns = AF.Sys.readID(AF.Sys.Enemy(), 9 + j, ID.ToString());
 						if(tempAns != null){
 							foreach(int temp in tempAns){
 								if(!ans.Contains(temp)){
@@ -600,11 +596,11 @@ public class Mission : MonoBehaviour {
 					}
 					//get gear name
 					if(!string.IsNullOrEmpty(AF.Sys.Gear()[ID][0])){
-						int ThisGear = int.Parse(AF.Sys.Gear()[ID][0]);
+						int ItemCode = int.Parse(AF.Sys.Gear()[ID][0]);
 						if(content != null){
 							content += "\n";
 						}
-						switch(ThisGear){
+						switch(ItemCode){
 							case 0:
 								content += AF.Sys.Gear()[1101][1+AF.LanguageSetting];
 								break;
