@@ -9,23 +9,23 @@ public class AutoObjectSwitch : MonoBehaviour
     {
         if (!PlayerPrefs.HasKey("language0"))
         {
-            ChangeSprite(uni);
+            ChangeObject(uni);
             return;
         }
         if (PlayerPrefs.GetInt("language0") == 1)
         {
-            ChangeSprite(cn);
+            ChangeObject(cn);
             return;
         }
         if (uni != null)
         {
-            ChangeSprite(uni);
+            ChangeObject(uni);
             return;
         }
-        ChangeSprite(null);
+        ChangeObject(null);
     }
 
-    private void ChangeSprite(GameObject g)
+    private void ChangeObject(GameObject g)
     {
         uni.SetActive(false);
         cn.SetActive(false);

@@ -14,10 +14,10 @@ public class TimeControl : MonoBehaviour
     }
     public void Reset()
     {
-        int s = (int)Time.timeScale - 1;
+        int selected = (int)Time.timeScale - 1;
         for (int i = 0; i < sprites.Count; i++)
         {
-            if(i == s)
+            if(i == selected)
             {
                 sprites[i].GetComponent<SpriteOutline>().enabled = true;
 

@@ -33,7 +33,7 @@ public class TutorUI : MonoBehaviour
         bool start = false;
         bool setup = false;
         bool end = false;
-        bool sc = false;
+        bool styled = false;
         for(int i = 0; i < s.Length; i++)
         {
             if (s[i] == '<' && s[i+1] != '/')
@@ -56,7 +56,7 @@ public class TutorUI : MonoBehaviour
                 if (s[i] == '>')
                 {
                     end = false;
-                    sc = false;
+                    styled = false;
                 }
             }
             else if (start)
@@ -68,7 +68,7 @@ public class TutorUI : MonoBehaviour
                     if(s[i] == '>')
                     {
                         start = false;
-                        sc = true;
+                        styled = true;
                     }
                 }
                 else if(s[i] == '=')
@@ -84,13 +84,13 @@ public class TutorUI : MonoBehaviour
                     if (s[i] == '>')
                     {
                         start = false;
-                        sc = true;
+                        styled = true;
                     }
                 }
             }
             else if (s[i] != '@')
             {
-                if (sc)
+                if (styled)
                 {
                     if (i == s.Length - 1)
                     {
@@ -166,17 +166,17 @@ public class TutorUI : MonoBehaviour
     }
     public void ResetTutor(int i)
     {
-        int a = ID + i;
-        if (a < 0)
+        int page = ID + i;
+        if (page < 0)
         {
-            a = 0;
+            page = 0;
         }
-        else if (a > availableID)
+        else if (page > availableID)
         {
-            a = availableID;
+            page = availableID;
 
         }
-        SetTutor(a);
+        SetTutor(page);
     }
 
     private void SetButtons()

@@ -375,15 +375,15 @@ public class CharacterAnimator : MonoBehaviour
             case (4):
                 if (!AF.EC.Onevent)
                 {
-                    int rannn = Random.Range(0, 3);
+                    int talk = Random.Range(0, 3);
                     string s = null;
                     if (boss)
                     {
-                        s = AF.Sys.Staff()[AF.User.user.BossID][AF.LanguageSetting + (4 * rannn) + 10];
+                        s = AF.Sys.Staff()[AF.User.user.BossID][AF.LanguageSetting + (4 * talk) + 10];
                     }
                     else
                     {
-                        s = AF.Sys.Staff()[GetComponent<StuffDrag>().StuffID][AF.LanguageSetting + (4 * rannn) + 10];
+                        s = AF.Sys.Staff()[GetComponent<StuffDrag>().StuffID][AF.LanguageSetting + (4 * talk) + 10];
                     }
                     GetComponent<CharacterSpeak>().Speak(s, 0.5f, true);
                     yield return new WaitForSeconds(1f);

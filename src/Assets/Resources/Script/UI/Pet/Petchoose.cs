@@ -26,8 +26,8 @@ public class Petchoose : MonoBehaviour
     }
     public void SetRandomPet()
     {
-        int a = PetID;
-        while (PetID == a)
+        int previous = PetID;
+        while (PetID == previous)
         {
             PetID = Random.Range(0, 8);
         }

@@ -17,8 +17,8 @@ public class Self_moveup : MonoBehaviour
 
         if (fade)
         {
-            var a = gameObject.GetComponent<Text>();
-            a.color -= new Color(0f, 0f, 0f, 0.2f * Time.deltaTime);
+            var text = gameObject.GetComponent<Text>();
+            text.color -= new Color(0f, 0f, 0f, 0.2f * Time.deltaTime);
         }
     }
     IEnumerator timer()
