@@ -141,7 +141,7 @@ public class PlatFormSwitch : MonoBehaviour
     //Check if the platform is updated
     public void CheckPlatFormAchievementUpdated()
     {
-        List<int> temp = new List<int>();
+        List<int> notUpdated = new List<int>();
         for (int i = 0; i <= 130; i++)
         {
             //Confirm whether a task has been completed, but the task has not been updated (check the local PlayerPref, indicating that the task has been completed but the platform has not been updated, then check the platform, the platform is not updated) and then updated
@@ -150,17 +150,17 @@ public class PlatFormSwitch : MonoBehaviour
                 //if the Achieve is completed but unlocked on PC, tag it
                 if (PlayerPrefs.GetInt("ACHPE" + i.ToString()) == 0 && !CheckAchievementUnlocked(i))
                 {
-                    temp.Add(i);
+                    notUpdated.Add(i);
                 }
             }
         }
-        if (temp.Count == 0)
+        if (notUpdated.Count == 0)
         {
             return;
         }
         else
         {
-            UnlockAchievement(temp);
+            UnlockAchievement(notUpdated);
         }
     }
 
@@ -209,8 +209,7 @@ public class PlatFormSwitch : MonoBehaviour
 
     public void UnlockAchievement(List<int> achievementsID)
     {
-        platform tem = ActingPlatform;
-        switch (tem)
+        switch (ActingPlatform)
         {
             case platform.steam:
                 for (int i = 0; i < achievementsID.Count; i++)
@@ -417,9 +416,9 @@ public class Steam
 
     public bool GetAchievementUnlocked(int ID)
     {
-        bool tem;
-        SteamUserStats.GetAchievement("wsfach" + ID, out tem);    
-        return tem;
+        bool achieved;
+        SteamUserStats.GetAchievement("wsfach" + ID, out achieved);    
+        return achieved;
     }
 
     public void UnlockAchievement(string achievementStr)
@@ -449,8 +448,8 @@ public class Steam
 public partial class WeGame
 {
     private bool is_rail_initialed_ = false;
-    private rail.IRailAchievementHelper achievement_helper_;
-    private rail.IRailPlayerAchievement player_achievement_;
+    private IRailAchievementHelper achievement_helper_;
+    private IRailPlayerAchievement player_achievement_;
     IRailSystemHelper sys_helper;
     IRailUtils rail_util_;
 
