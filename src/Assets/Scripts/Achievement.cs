@@ -182,30 +182,29 @@ public class Achievement : MonoBehaviour
 
     public void SetStatMoney(int Value)
     {
-        int S = Value;
-        if (PlayerPrefs.GetInt("AchMoney") < S)
+        if (PlayerPrefs.GetInt("AchMoney") < Value)
         {
-            PlayerPrefs.SetInt("AchMoney", S);
-            if (S >= 10000)
+            PlayerPrefs.SetInt("AchMoney", Value);
+            if (Value >= 10000)
             {
 
                 AF.MC.UnlockAchievement(0);
             }
-            if (S >= 100000)
+            if (Value >= 100000)
             {
 
                 AF.MC.UnlockAchievement(1);
             }
-            if (S >= 1000000)
+            if (Value >= 1000000)
             {
 
                 AF.MC.UnlockAchievement(2);
             }
-            if (S >= 10000000)
+            if (Value >= 10000000)
             {
                 AF.MC.UnlockAchievement(3);
             }
-            PlatFormPointer.pf.UpdateLeaderboard("0", S);
+            PlatFormPointer.pf.UpdateLeaderboard("0", Value);
         }
 
 

@@ -54,18 +54,16 @@ public class BWTest : MonoBehaviour
                 if (t.Contains(SentiWords[i]) || t == SentiWords[i])
                 {
                     Debug.Log("包含敏感词汇:" + SentiWords[i] + "," + "需要进行替换");
-                    string s = t;
                     //把所有敏感词汇替换成*
-                    int r = SentiWords[i].ToCharArray().Length;
-                    string ss = "";
-                    for (int q = 0; q < r; q++)
+                    int length = SentiWords[i].ToCharArray().Length;
+                    string stars = "";
+                    for (int q = 0; q < length; q++)
                     {
-                        ss = ss + "*";
+                        stars = stars + "*";
 
                     }
-                    Debug.Log(s.Replace(SentiWords[i], ss));
-                    s = s.Replace(SentiWords[i], ss);
-                    t = s;
+                    Debug.Log(t.Replace(SentiWords[i], stars));
+                    t = t.Replace(SentiWords[i], stars);
 
                 }
                 t = t.Replace(SentiWords[i], "*");

@@ -32,7 +32,6 @@ public class DisplayAllAchievements : MonoBehaviour
         {
 
         }
-        int num = 0;
         GOs = new List<GameObject>();
         for (int i = 0; i < AF.Sys.Achevement().Length; i++)
         {
@@ -40,7 +39,6 @@ public class DisplayAllAchievements : MonoBehaviour
             go.transform.SetParent(this.gameObject.transform);
             GOs.Add(go);
             go.GetComponent<AchievementPrefab>().Reset(i);
-            num += 1;
         }
         StartCoroutine(ScrollBarSet());
     }

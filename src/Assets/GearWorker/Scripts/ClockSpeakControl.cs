@@ -11,7 +11,7 @@ public class ClockSpeakControl : MonoBehaviour
 
 	IEnumerator Idle()
 	{
-		yield return new WaitForSeconds(UnityEngine.Random.Range(15, 100));
+		yield return new WaitForSeconds(Random.Range(15, 100));
 
 		if (!AF.EC.Onevent && PlayerPrefs.GetInt("stafftalk") == 1)
 		{
@@ -20,11 +20,11 @@ public class ClockSpeakControl : MonoBehaviour
 
 			if ((int)speed == 1)
 			{
-				msg = AF.MC.GetString(UnityEngine.Random.Range(334, 338));
+				msg = AF.MC.GetString(Random.Range(334, 338));
 			}
 			else
 			{
-				msg = AF.MC.GetString(UnityEngine.Random.Range(336, 340));
+				msg = AF.MC.GetString(Random.Range(336, 340));
 			}
 
 			GetComponent<CharacterSpeak>().Speak(msg, 0.5f);

@@ -323,8 +323,7 @@ public class ShowControl : MonoBehaviour
         CSs[2].DestroySpeek();
         Particals[1].SetActive(true);
         Particals[2].SetActive(true);
-        int a = BossID;
-        boss = Instantiate(Boss[a], new Vector3(5, -23, 0), Quaternion.identity);
+        boss = Instantiate(Boss[BossID], new Vector3(5, -23, 0), Quaternion.identity);
         boss.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
         showboss = true;
         CharacterAnimator BossCA = boss.GetComponent<CharacterAnimator>();
@@ -496,8 +495,7 @@ public class ShowControl : MonoBehaviour
     }
     public void SelectPet()
     {
-        int a = PC.PetID;
-        User.user.PetID = a;
+        User.user.PetID = PC.PetID;
         User.SaveAll();
         Pages[1].SetActive(false);
         Canvas.GetComponentInChildren<Animator>().SetBool("enter", true);
