@@ -233,7 +233,7 @@ public class MainControl : MonoBehaviour
         yield return null;
         foreach (CraftControl cc in Tables())
         {
-            if (cc.ItemCode >= 4 || cc.staff == null || cc.crafting)
+            if (cc.ItemCode >= (int)AF.CraftItemType.advanture || cc.staff == null || cc.crafting)
                 continue;
             int slot = cc.ItemCode * 4 + cc.ItemID;
             if (AF.User.user.CraftList[0][slot] != 0.ToString() || AF.User.user.CraftList[1][slot] != 0.ToString() || cc.Auto >= 0)
@@ -299,7 +299,7 @@ public class MainControl : MonoBehaviour
             return;
         foreach (CraftControl other in Tables())
         {
-            if (other != cc && other.ItemCode < 4 && other.staff != null && other.StaffID != cc.StaffID)
+            if (other != cc && other.ItemCode < (int)AF.CraftItemType.advanture && other.staff != null && other.StaffID != cc.StaffID)
                 other.GetEXP(share, true);
         }
     }
@@ -453,7 +453,7 @@ public class MainControl : MonoBehaviour
             case 'G':
                 int gear = int.Parse(nums[0]);
                 int count = int.Parse(nums[1]);
-                if ((gear >= AF.GearCode[3] && gear < AF.GearCode[11]) || (gear >= AF.GearCode[12] && gear < 900))
+                if ((gear >= AF.GearCode[(int)AF.GearType.staff] && gear < AF.GearCode[(int)AF.GearType.ItemStart]) || (gear >= AF.GearCode[12] && gear < 900))
                 {
                     for (int i = 0; i < count; i++)
                     {
@@ -508,7 +508,7 @@ public class MainControl : MonoBehaviour
         gear.gearID = gearID;
         gear.ATKmax = ParseOr(row[9], 0);
         gear.ATKmin = gear.ATKmax;
-        if ((gearID >= AF.GearCode[10] && gearID < AF.GearCode[11]) || (gearID >= 801 && gearID < 850))
+        if ((gearID >= AF.GearCode[(int)AF.GearType.Accessory] && gearID < AF.GearCode[(int)AF.GearType.ItemStart]) || (gearID >= 801 && gearID < 850))
             gear.ATKmin = ParseOr(row[12], 0);
         gear.crafter = User.FirstStaff;
         AF.fomula.GearNameSetter(ref gear);
@@ -629,7 +629,7 @@ public class MainControl : MonoBehaviour
     {
         List<int> known = new List<int>();
         List<int> all = new List<int>();
-        for (int g = AF.GearCode[3]; g < AF.GearCode[10]; g++)
+        for (int g = AF.GearCode[(int)AF.GearType.staff]; g < AF.GearCode[(int)AF.GearType.Accessory]; g++)
         {
             if (AF.Sys.Gear()[g] == null || string.IsNullOrEmpty(AF.Sys.Gear()[g][0]))
                 continue;
