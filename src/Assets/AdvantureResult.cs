@@ -85,11 +85,9 @@ public class AdvantureResult : MonoBehaviour
             if (AF.User.user.Onuse[5 * stuffID + i] != null)
             {
                 int GearID = int.Parse(AF.User.user.Onuse[5 * stuffID + i][0]);
-                {
-                    int attriNum = int.Parse(AF.Sys.Gear()[GearID][12]);
-                    int basicPoint = int.Parse(AF.Sys.Gear()[GearID][11]);
-                    TotalAdd[attriNum] = TotalAdd[attriNum] + AF.fomula.JP(JP, basicPoint);
-                }
+                int attriNum = int.Parse(AF.Sys.Gear()[GearID][12]);
+                int basicPoint = int.Parse(AF.Sys.Gear()[GearID][11]);
+                TotalAdd[attriNum] = TotalAdd[attriNum] + AF.fomula.JP(JP, basicPoint);
             }
         }
         for (int j = 0; j < 6; j++)
